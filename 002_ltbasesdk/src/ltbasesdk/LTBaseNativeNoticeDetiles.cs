@@ -1,0 +1,96 @@
+using UnityEngine;
+
+namespace ltbasesdk
+{
+    public class LTBaseNativeNoticeDetiles
+    {
+        private static ObraRaWebview mLTSpecifyingWebView;
+        private LTBaseNativeNoticeDetilsNet mLTBaseNativeNoticeDetilsNet;
+        private static string mActivityId;
+        private static string mActivityName;
+        private static string mActivtyUrl;
+        private static string mActivityContent;
+        public LTBaseNativeNoticeDetiles()
+        {
+
+        }
+        LTBaseSDKActivityDetilsListener mLTBaseSDKActivityDetilsListener;
+        public LTBaseNativeNoticeDetiles(LTBaseSDKActivityDetilsListener listener)
+        {
+            this.mLTBaseSDKActivityDetilsListener = listener;
+
+            lTBaseNativeNoticeDetilsNet_Callback mLTBaseNativeNoticeDetilsNet_Callback = new lTBaseNativeNoticeDetilsNet_Callback(mLTBaseSDKActivityDetilsListener);
+            this.mLTBaseNativeNoticeDetilsNet = new LTBaseNativeNoticeDetilsNet(mLTBaseNativeNoticeDetilsNet_Callback);
+        }
+
+        private class lTBaseNativeNoticeDetilsNet_Callback : LTBaseNativeNoticeDetilsNet.LTBaseNativeNoticeNet_Net_callback
+        {
+            private LTBaseSDKActivityDetilsListener ltBaseSDKActivityDetilsListener;
+            public lTBaseNativeNoticeDetilsNet_Callback(LTBaseSDKActivityDetilsListener LtBaseSDKActivityDetilsListener)
+            {
+                this.ltBaseSDKActivityDetilsListener = LtBaseSDKActivityDetilsListener;
+            }
+            public void Fail(int code)
+            {
+                LTBaseDataCollector.GetInstance().hideloading();
+                LTBaseSdkLog.Log("LTBaseNativeNoticeDetiles LTBaseNativeNoticeNet_Net_callback  Fail code = " + code);
+                if (ltBaseSDKActivityDetilsListener != null)
+                {
+                    ltBaseSDKActivityDetilsListener.LTBaseSDKNoActivityDetils(LTBaseNativeNoticeDetiles.mActivityId);
+                }
+            }
+            public void Success(LitJson.JsonData data)
+            {
+                LTBaseSdkLog.Log("LTBaseNativeNoticeDetiles LTBaseNativeNoticeNet_Net_callback  Success data = " + data.ToJson());
+                LTBaseDataCollector.GetInstance().hideloading();
+                try
+                {
+                    LTBaseNativeNoticeDetiles.mActivityName = (string)data["activityName"];
+                    LTBaseNativeNoticeDetiles.mActivtyUrl = (string)data["url"];
+                    LTBaseNativeNoticeDetiles.mActivityContent = (string)data["activityContent"];
+
+                }
+                catch (LitJson.JsonException e) { }
+                if (!OBRARAUtils.isEmpty(LTBaseNativeNoticeDetiles.mActivtyUrl))
+                {
+                    if (ltBaseSDKActivityDetilsListener != null)
+                    {
+                        ltBaseSDKActivityDetilsListener.LTBaseSDKActivityDetilsStart(LTBaseNativeNoticeDetiles.mActivityId);
+                    }
+                    LTBaseNativeNoticeDetiles.mLTSpecifyingWebView.showWebView(LTBaseNativeNoticeDetiles.mActivtyUrl, null, null);
+                }
+            }
+        }
+
+        public void sendGetNotice(string activityId, string serverId, string roleId, string roleLevel, string roleVipLevel)
+        {
+            mActivityId = activityId;
+            mLTBaseNativeNoticeDetilsNet.sendGetNotice(activityId, serverId, roleId, roleLevel, roleVipLevel);
+            mLTSpecifyingWebView = new ObraRaWebview(new mClose_callback(mLTBaseSDKActivityDetilsListener), null);
+
+            mLTSpecifyingWebView.WebviewZoom = 3f;
+            mLTSpecifyingWebView.adjustmentProportion(0.82f, 0.82f);
+            mLTSpecifyingWebView.isShowNavigationBar = true;
+
+        }
+
+
+        private class mClose_callback : ObraRaWebview.RalroRo_Webview_Base_Close_callback
+        {
+            LTBaseSDKActivityDetilsListener mLTBaseSDKActivityDetilsListener;
+            public mClose_callback(LTBaseSDKActivityDetilsListener lTBaseSDKActivityDetilsListener)
+            {
+                mLTBaseSDKActivityDetilsListener = lTBaseSDKActivityDetilsListener;
+            }
+
+            public void Close_Webview()
+            {
+                LTBaseSdkLog.Log("LTBaseNativeNoticeDetiles RalroRo_Webview_Base_Close_callback  Close_Webview ");
+                if (mLTBaseSDKActivityDetilsListener != null)
+                {
+                    mLTBaseSDKActivityDetilsListener.LTBaseSDKActivityDetilsClose(LTBaseNativeNoticeDetiles.mActivityId,null);
+                }
+            }
+        }
+    }
+}

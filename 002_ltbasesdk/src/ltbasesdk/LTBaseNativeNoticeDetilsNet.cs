@@ -1,0 +1,161 @@
+using BestHTTP;
+using System;
+using UnityEngine;
+
+namespace ltbasesdk
+{
+    public class LTBaseNativeNoticeDetilsNet : LTBaseNetWork
+    {
+        private LTBaseNativeNoticeNet_Net_callback mCallback = null;
+        private const string LoginSubURL = "/api/sdk/inner/activity/get.htm";
+        private string NoticeUrl = null;
+
+        public LTBaseNativeNoticeDetilsNet(LTBaseNativeNoticeNet_Net_callback callback)
+        {
+            this.mCallback = callback;
+
+            NoticeUrl = getNoticetUrl();
+        }
+
+
+        bool isConnectioning = false;
+        public void sendGetNotice(string activityId, string serverId, string roleId, string roleLevel, string roleVipLevel)
+        {
+            if (isConnectioning)
+            {
+                return;
+            }
+            if (OBRARAUtils.isEmpty(NoticeUrl))
+            {
+                mCallback.Fail(-1);
+                return;
+            }
+
+            LitJson.JsonData mJsonData = new LitJson.JsonData();
+
+            try
+            {
+                mJsonData["activityId"] = activityId;
+                mJsonData["serverId"] = serverId;
+                mJsonData["roleId"] = roleId;
+                mJsonData["roleLevel"] = roleLevel;
+                mJsonData["roleVipLevel"] = roleVipLevel;
+            }
+            catch (LitJson.JsonException e) { }
+            isConnectioning = true;
+            LTBaseDataCollector.GetInstance().startloading();
+            this.startTask(NoticeUrl, mJsonData.ToJson());
+        }
+
+        protected override bool Response(string data)
+        {
+            LTBaseDataCollector.GetInstance().hideloading();
+            isConnectioning = false;
+            LitJson.JsonData jsondata = null;
+            if (data == null || data.Length <= 0)
+            {
+                if (mCallback != null)
+                {
+                    mCallback.Fail(-1);
+                }
+
+                return false;
+            }
+
+            string status = null;
+            try
+            {
+                jsondata = LitJson.JsonMapper.ToObject(data);
+                string desc = (string)jsondata["desc"];
+                status = (string)jsondata["status"];
+                string reset = (string)jsondata["reset"];
+
+                if (!OBRARAUtils.isEmpty(status) && "0".Equals(status))
+                {
+                    mCallback.Success(jsondata["data"]);
+                    return false;
+                }
+                mCallback.Fail(-1);
+                return false;
+            }
+            catch (LitJson.JsonException e)
+            {
+                mCallback.Fail(-1);
+            }
+            return false;
+        }
+
+        private string getNoticetUrl()
+        {
+            string gscFrontUrl = LTBaseDataCollector.GetInstance().InitDataInfo.GscFrontUrl;
+            if (OBRARAUtils.isEmpty(gscFrontUrl))
+            {
+                return "";
+            }
+
+            string tempInitUrl = "";
+            string tempHeadHttp = "";
+            if (gscFrontUrl.StartsWith("http://"))
+            {
+                tempHeadHttp = gscFrontUrl.Substring("http://".Length);
+                int slashIndex = tempHeadHttp.IndexOf("/");
+                tempInitUrl = "http://" + (slashIndex < 0 ? tempHeadHttp : tempHeadHttp.Substring(0, slashIndex));
+            }
+            else if (gscFrontUrl.StartsWith("https://"))
+            {
+                tempHeadHttp = gscFrontUrl.Substring("https://".Length);
+                int slashIndex = tempHeadHttp.IndexOf("/");
+                tempInitUrl = "https://" + (slashIndex < 0 ? tempHeadHttp : tempHeadHttp.Substring(0, slashIndex));
+            }
+            LTBaseSdkLog.Log("service tempInitUrl =" + tempInitUrl);
+            return tempInitUrl + LoginSubURL;
+        }
+
+        protected void startTask(string url, string data)
+        {
+            this.hg = url;
+            this.Run(data);
+        }
+
+        protected void Run(System.Object data)
+        {
+            LTBaseSdkLog.Log("url == " + this.hg);
+            LTBaseSdkLog.Log("data == " + data);
+
+            string res = LTBaseSdkDes.LTBASE_Encrypt((string)data);
+            LTBaseSdkLog.Log("dataEn == " + res);
+
+            request = new HTTPRequest(new System.Uri(this.hg + "?secretStr=" + res), HTTPMethods.Post, false, true, OnRequestFinished);
+            request.SetHeaderList(LTBaseDataCollector.GetInstance().getNetHeader());
+            request.Send();
+        }
+
+        protected void OnRequestFinished(HTTPRequest request, HTTPResponse response)
+        {
+            string res = null;
+            if (response != null)
+            {
+                LTBaseSdkLog.Log("fanhui" + response.StatusCode);
+                string datares = response.DataAsText;
+                LTBaseSdkLog.Log("Request Finished!Text received DataAsText: " + response.DataAsText);
+                if (!OBRARAUtils.isEmpty(datares))
+                {
+                    res = LTBaseSdkDes.LTBASE_Decrypt(datares);
+                }
+            }
+            else
+            {
+                LTBaseSdkLog.Log("response == null url: " + this.hg + "  reason : " + request.Exception);
+                LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError", "网络错误", "SDK_NetError", "网络错误", "URL == " + hg + "  Error Info: " + request.Exception);
+            }
+            LTBaseSdkLog.Log("res: " + res);
+            this.Response(res);
+        }
+
+        public interface LTBaseNativeNoticeNet_Net_callback
+        {
+            void Fail(int code);
+            void Success(LitJson.JsonData data);
+        }
+    }
+}

@@ -1,0 +1,327 @@
+using System;
+using UnityEngine;
+using LitJson;
+
+namespace ltbasesdk
+{
+    public class LTChargeGetChargeInfo : LTBaseNetWork
+    {
+        private string GetBilling_Url;
+        private const int net_flag_getcharge = 0;
+        private const int net_flag_getproplist = 1;
+		private const int net_flag_GiftExchange = 2;
+
+		public interface IGetChargeInfo_Listener
+		{
+			void start();
+			void GetChargeInfo_Res(int status, int code, string des, JsonData res);
+		}
+
+		private LTPropInfo mPropInfo;
+		private LTUserInfo mUserInfo;
+		private LTRoleInfo mRoleInfo;
+		private IGetChargeInfo_Listener mListener;
+		private string ExtendParams;
+		private string Gameurl;
+
+        private string _key = "";
+
+        public LTChargeGetChargeInfo()
+        {
+            mUserInfo = LTBaseDataCollector.GetInstance().UserInfo;
+            mRoleInfo = LTBaseDataCollector.GetInstance().RoleInfo;
+            GetBilling_Url = LTBaseDataCollector.GetInstance().InitDataInfo.BillingUrl+ "/gameClient/main.do";
+		}
+
+
+		public void start_getChargeInfo_new(string propid, string propname, string propcount, string chargeCash, string currencyType, string Params, string gameurl, string virtualCoinUnit, string virtualCoin, IGetChargeInfo_Listener listener, string rolelv, string roleviplv)
+        {
+            mPropInfo = LTBaseDataCollector.GetInstance().getLTPropInfo(propid);
+			ExtendParams = Params;
+			Gameurl = gameurl;
+			mListener = listener;
+            if (mListener != null)
+            {
+                mListener.start();
+            }
+
+            if (OBRARAUtils.isEmpty(GetBilling_Url))
+            {
+                string message = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_payurlerror");
+                LTBaseSdkLog.Log("message = = = " + message);
+				LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 计费中心地址错误");
+				mListener.GetChargeInfo_Res(-1, -2, "", null);
+                return;
+            }
+			startTask(GetBilling_Url, ReqData_getChargeInfo_new(net_flag_getcharge, propid, propname, propcount, chargeCash, currencyType, virtualCoinUnit, virtualCoin, rolelv, roleviplv));
+		}
+
+		public void start_PCQRcodeChargeInfo(string propid, string propname, string propcount, string chargeCash, string currencyType, string Params, string gameurl, string virtualCoinUnit, string virtualCoin, IGetChargeInfo_Listener listener, string rolelv, string roleviplv)
+		{
+			LTBaseSdkLog.Log("start_PCQRcodeChargeInfo start ");
+			mListener = listener;
+			if (mListener != null)
+			{
+				mListener.start();
+			}
+			string str = ReqData_getChargeInfo_new(0, propid, propname, propcount, chargeCash, currencyType, virtualCoinUnit, virtualCoin, rolelv, roleviplv);
+			LTBaseDataCollector.GetInstance().ChargeInfo = new LTChargeInfo
+			{
+				PropId = propid,
+				PropName = propname,
+				PropCount = propcount,
+				OrderId = ""
+			};
+			ObraRaWebview mWebView = new ObraRaWebview(null, str);
+			LTBaseSdkLog.Log("start_PCQRcodeChargeInfo ===== " + LTBaseDataCollector.GetInstance().InitDataInfo.PcenterQrcodeIndexUrl);
+			mWebView.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.PcenterQrcodeIndexUrl);
+		}
+
+		private string ReqData_getChargeInfo_new(int flag, string propid, string propname, string propcount, string chargeCash, string currencyType, string virtualCoinUnit, string virtualCoin, string rolelv, string roleviplv)
+        {
+            JsonData Req = new JsonData();
+			JsonData options = new JsonData();
+			try {
+				options["chargeCash"] = chargeCash;
+				options["currencyType"] = currencyType;
+                options["propId"] = isStringNull(propid);
+                options["virtualCoinUnit"] = isStringNull_2(virtualCoinUnit);
+                options["virtualCoin"] = isStringNull_2(virtualCoin);
+                options["propName"] = isStringNull(propname);
+                options["propCount"] = isStringNull(propcount);
+                options["sdkVersion"] = isStringNull(LTBaseConstant.SDKVER);
+                options["userId"] = isStringNull(mUserInfo.UserID);
+                options["userIdV1"] = isStringNull(mUserInfo.UserID_V1);
+                options["userIdV2"] = isStringNull(mUserInfo.UserID_V2);
+                options["deviceType"] = isStringNull(mUserInfo.UserDeviceType);
+                options["userVersion"] = isStringNull(LTBaseDataCollector.GetInstance().InitDataInfo.UserVersion);
+                options["roleId"] = isStringNull(mRoleInfo.RoleId);
+                options["roleName"] = isStringNull(mRoleInfo.RoleName);
+                options["gameType"] = isStringNull("1");
+                options["gameServerId"] = isStringNull(mRoleInfo.GameServerId);
+                options["gameClientVersion"] = isStringNull(LTBaseDataCollector.GetInstance().GameInfo.GameVersion);
+                options["extendParams"] = isStringNull(ExtendParams);
+                options["deliverUrl"] = isStringNull(Gameurl);
+                options["roleLevel"] = isStringNull(rolelv);
+                options["roleVipLevel"] = isStringNull(roleviplv);
+
+                JsonData channelInfo = LTChannelsManage.GetInstance().channelsPayJson();
+                if (channelInfo == null)
+                {
+                    channelInfo = new JsonData();
+                }
+                channelInfo["age"] = isStringNull(mUserInfo.UserAge);
+                channelInfo["isAdult"] = isStringNull(mUserInfo.UserisAdult);
+                channelInfo["identityId"] = isStringNull(mUserInfo.IdentityId);
+                options["channelInfo"] = channelInfo;
+
+                options["netGameExtendInfo"] = OBRARAUtils.StringTransformation(rolelv) + "|" + OBRARAUtils.StringTransformation(roleviplv);
+                Req["common"] = ReqData_head(flag);
+                Req["options"] = options;
+            }
+            catch (JsonException) { }
+            LTBaseSdkLog.Log("ReqData_getChargeInfo()  = " + Req.ToJson());
+            return Req.ToJson();
+        }
+        private JsonData ReqData_head(int flag)
+        {
+            currentFlag = flag;
+            JsonData head = new JsonData();
+            try
+            {
+                JsonData optionsinfo = new JsonData();
+                switch (flag)
+                {
+                    case net_flag_getcharge:
+                        head["interfaceId"] = "0002";
+                        break;
+                    case net_flag_getproplist:
+                        head["interfaceId"] = "0001";
+                        break;
+                    case net_flag_GiftExchange:
+                        head["interfaceId"] = "0008";
+                        break;
+                    default:
+                        break;
+                }
+                head["tokenId"] = isStringNull(mUserInfo.UserToken);
+                head["sessionId"] = isStringNull(LTBaseDataCollector.GetInstance().InitDataInfo.SessionId);
+                head["serviceId"] = isStringNull(LTBaseDataCollector.GetInstance().DataLocalInfo.ServiceID);
+                head["channelId"] = isStringNull(LTBaseDataCollector.GetInstance().DataLocalInfo.ChannelID);
+                head["deviceGroupId"] = isStringNull(LTBaseDataCollector.GetInstance().DataLocalInfo.DeviceGroupID);
+                head["localeId"] = isStringNull(LTBaseDataCollector.GetInstance().DataLocalInfo.LocaleID);
+
+                head["pCode"] = isStringNull(LTBaseDataCollector.GetInstance().getPcode());
+                optionsinfo["mac"] = isStringNull(LTBaseDataCollector.GetInstance().MapPhoneInfo["p_info_mac"]);
+                optionsinfo["idfa"] = "";
+                optionsinfo["deviceUniqueId"] = "";
+                optionsinfo["phoneNum"] = isStringNull(LTBaseDataCollector.GetInstance().MapPhoneInfo["p_info_phonenum"]);
+                head["device"] = optionsinfo;
+            }
+            catch (JsonException) { }
+            return head;
+        }
+
+        private string isStringNull(string arg)
+        {
+            if (arg == null)
+            {
+                return "";
+            }
+            return arg;
+        }
+
+		private string isStringNull_2(string arg)
+        {
+            if (OBRARAUtils.isEmpty(arg))
+            {
+                return "-1";
+            }
+            return arg;
+        }
+
+		public void start_GiftExchange(IGetChargeInfo_Listener listener, string GiftCode, string url, string extendParams)
+		{
+			mListener = listener;
+			if (mListener != null)
+			{
+				mListener.start();
+			}
+
+			if (OBRARAUtils.isEmpty(GetBilling_Url))
+			{
+				string message = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_payurlerror");
+				mListener.GetChargeInfo_Res(-1, -2, "", null);
+				return;
+			}
+			startTask(GetBilling_Url, ReqData_GiftExchange(net_flag_GiftExchange, GiftCode, url, extendParams));
+		}
+
+		private string ReqData_GiftExchange(int flag, string GiftCode, string URL, string extendParams)
+		{
+			JsonData Req = new JsonData();
+			JsonData options = new JsonData();
+			try
+			{
+				options["gamecode"] = GiftCode;
+				options["userId"] = isStringNull(mUserInfo.UserID);
+				options["roleId"] = isStringNull(mRoleInfo.RoleId);
+				options["roleName"] = isStringNull(mRoleInfo.RoleName);
+				options["roleLevel"] = isStringNull(mRoleInfo.RoleLv);
+				options["roleVipLevel"] = isStringNull(mRoleInfo.RoleVipLv);
+				options["gameServerName"] = isStringNull(mRoleInfo.GameServerName);
+				options["gameServerId"] = isStringNull(mRoleInfo.GameServerId);
+				options["deliverUrl"] = isStringNull(URL);
+				options["extendParams"] = isStringNull(extendParams);
+
+				Req["common"] = ReqData_head(flag);
+				Req["options"] = options;
+			}
+			catch (JsonException) { }
+			LTBaseSdkLog.Log("ReqData_GiftExchange()  = " + Req.ToJson());
+
+			return Req.ToJson();
+		}
+
+		protected override bool Response(string req)
+		{
+			LTBaseDataCollector.GetInstance().StatusInfo = "下单回调状态: ";
+			LTBaseDataCollector.GetInstance().DataInfo = "下单回调数据: ";
+			string desc = "";
+			if (req == null || req == "")
+			{
+				LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 服务端返回数据为null");
+				mListener.GetChargeInfo_Res(-1, -1, "", null);
+				return false;
+			}
+			JsonData ks = null;
+			JsonData res = null;
+			string reset = "-1";
+			string status = "-1";
+			try
+			{
+				JsonData Response = JsonMapper.ToObject(req);
+				ks = Response["common"];
+				res = Response["options"];
+				status = (string)ks["status"];
+				reset = (string)ks["reset"];
+				desc = (string)ks["desc"];
+				LTBaseDataCollector.GetInstance().StatusInfo = "下单回调状态: reset = " + reset + "  status = " + status + "  errorDesc = " + desc;
+				LTBaseSdkLog.Log("---------" + LTBaseDataCollector.GetInstance().StatusInfo);
+				if (status == "1" && reset == "26000")
+				{
+					LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 服务端返回限制 req:" + req);
+					new LTMessageBoxUI(new DialogInfo() { openType = OpenMessageType.Middle, warnInfo =desc , onMiddle = onClickConfirm });
+					return true;
+				}
+			}
+			catch (JsonException){ }
+			if (mListener != null)
+			{
+				mListener.GetChargeInfo_Res(int.Parse(status), int.Parse(reset), desc, res);
+			}
+			return true;
+		}
+
+		public void onClickConfirm()
+        {
+			if (currentFlag == net_flag_getcharge)
+            {
+				LTBaseUnionCallBack.PaymentFail(-4);
+				return;
+            }
+			if (mListener != null)
+			{
+				mListener.GetChargeInfo_Res(-1, -1, "", null);
+			}
+		}
+
+		public void onClickCancel()
+        {
+		}
+		private int currentFlag = 0;
+
+        protected void startTask(string url, string data)
+        {
+            LTBaseSdkLog.Log(" startTask data = " + data);
+
+            hg = url;
+            Run(data);
+        }
+        protected void Run(object data)
+        {
+            LTBaseSdkLog.Log("data == " + data);
+            LTBaseSdkLog.Log("url == " + hg);
+            _key = OBRARAUtils.CreateSecretKey();
+            LTBaseSdkLog.Log("_key created");
+            string dataEn = LTBaseSdkDes.LTBASE_EncryptDataKey((string)data, _key);
+            string dk = LTBaseSdkDes.EncryptByDESFromdefKey(_key);
+            LTBaseSdkLog.Log("jsonStr=" + dataEn + "&dk=" + dk);
+            request = new BestHTTP.HTTPRequest(new Uri(hg + "?jsonStr=" + dataEn + "&dk=" + dk), BestHTTP.HTTPMethods.Post, false, true, OnRequestFinished);
+            request.SetHeaderList(LTBaseDataCollector.GetInstance().getNetHeader());
+            request.Send();
+        }
+        protected void OnRequestFinished(BestHTTP.HTTPRequest request, BestHTTP.HTTPResponse response)
+        {
+            string dataDe = null;
+            if (response != null)
+            {
+                LTBaseSdkLog.Log("fanhui" + response.StatusCode);
+                string dataAsText = response.DataAsText;
+                LTBaseSdkLog.Log("Request Finished!Text received DataAsText: " + response.DataAsText);
+                if (!OBRARAUtils.isEmpty(dataAsText))
+                {
+                    dataDe = LTBaseSdkDes.LTBASE_DecryptDataKey(dataAsText, _key);
+                }
+            }
+            else
+            {
+                LTBaseSdkLog.Log("response == null url: " + hg + "  reason : " + request.Exception);
+                LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError", "网络错误", "SDK_NetError", "网络错误", "URL == " + hg + "  Error Info: " + request.Exception);
+            }
+            LTBaseSdkLog.Log("res: " + dataDe);
+            Response(dataDe);
+        }
+
+    }
+}
