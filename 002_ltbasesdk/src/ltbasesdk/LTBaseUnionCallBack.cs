@@ -2,7 +2,6 @@ using LitJson;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using LTBaseSdkLog;
 using dravanor;
 using ltbasesdk_statistics;
 
@@ -60,7 +59,7 @@ namespace ltbasesdk
             // The init event is sent before the game is notified, so it is recorded even if the
             // game's handler throws.
             LTStatisticsEntry.GetInstance().sendSdkEventLog("3002","sdk-init-succes",null);
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack InitSuccess");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack InitSuccess");
             DravaNorListener.GetInstance().onInitSuccess("");
         }
 
@@ -74,7 +73,7 @@ namespace ltbasesdk
             // The failure code and message go both into the analytics point and into the JSON sent
             // to the game as "code" and "msg".
             LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_init_fail", "初始化失败", "初始化", "初始化", " 初始化失败  code: "+code.ToString()+" message:"+message);
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack InitFail code = " +code.ToString() + " message = "+message);
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack InitFail code = " +code.ToString() + " message = "+message);
             JsonData jsonData = new JsonData();
             jsonData["code"] = code;
             jsonData["msg"] = message; 
@@ -92,10 +91,10 @@ namespace ltbasesdk
             // The login-in-progress flag is cleared first, so a new login can start even if a
             // later step in this handler throws.
             LTBaseDataCollector.isExecuteLogin = false;
-            LTBaseSdkLog.LTBaseSdkLog.Log("LoginSuccess");
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack LoginSuccess userInfo = "+userInfo);
+            LTBaseSdkLog.Log("LoginSuccess");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack LoginSuccess userInfo = "+userInfo);
             LTBaseDataCollector.GetInstance().RenturnLoginUserInfo = userInfo;
-            LTBaseSdkLog.LTBaseSdkLog.Log("LTAccountEntry, LTAccountLogin  checkActivateCodeSwitch == "+LTBaseDataCollector.GetInstance().checkActivateCodeSwitch()+" isLimit = "+LTBaseDataCollector.GetInstance().UserInfo.UserLoginIsLimit);
+            LTBaseSdkLog.Log("LTAccountEntry, LTAccountLogin  checkActivateCodeSwitch == "+LTBaseDataCollector.GetInstance().checkActivateCodeSwitch()+" isLimit = "+LTBaseDataCollector.GetInstance().UserInfo.UserLoginIsLimit);
 
 
             // Any role data from the previous session is replaced with a fresh empty object, while
@@ -131,7 +130,7 @@ namespace ltbasesdk
             }
             catch (JsonException Exception)
             {
-                   LTBaseSdkLog.LTBaseSdkLog.Log(Exception.Message);
+                   LTBaseSdkLog.Log(Exception.Message);
             }
 
             LTGameUserData mLTGameUserData =  new  LTGameUserData();
@@ -176,7 +175,7 @@ namespace ltbasesdk
 
             }catch(Exception e)
             {
-                LTBaseSdkLog.LTBaseSdkLog.Log("LTBaseSDKLog LTBaseUnionCallBack LoginSuccess e = "+e.ToString());
+                LTBaseSdkLog.Log("LTBaseSDKLog LTBaseUnionCallBack LoginSuccess e = "+e.ToString());
             }
 
             // Field names here make up the login contract with the game, and the switch-account
@@ -229,7 +228,7 @@ namespace ltbasesdk
             LTStatisticsEntry.GetInstance().sendAccountLoginFail(Convert.ToString(code),message,message);
 
 
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack LoginFail code = " +code.ToString() +" message = "+message);
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack LoginFail code = " +code.ToString() +" message = "+message);
             JsonData jsonData = new JsonData();
             jsonData["code"] = code;
             jsonData["msg"] = message;
@@ -246,7 +245,7 @@ namespace ltbasesdk
         public static void  LoginCancel(int code,string message)
         {
             LTBaseDataCollector.isExecuteLogin = false;
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack LoginCancel code = " +code.ToString() + " message = "+message);
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack LoginCancel code = " +code.ToString() + " message = "+message);
             // A cancel is recorded with the same login-fail analytics event as a real failure.
             LTStatisticsEntry.GetInstance().sendAccountLoginFail(Convert.ToString(code),message,message);
 
@@ -264,7 +263,7 @@ namespace ltbasesdk
         /// </summary>
         public static void LogoutSuccess()
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack LogoutSuccess ");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack LogoutSuccess ");
             // The logout report is started before the user data below is cleared.
             LTBaseDataReportToServer mLTBaseDataReportToServer = new LTBaseDataReportToServer();
             mLTBaseDataReportToServer.StartDataReport("logout");
@@ -297,7 +296,7 @@ namespace ltbasesdk
         public static void LogoutFail(int code)
         {
             // Only logs; the game receives no logout-failed callback.
-            LTBaseSdkLog.LTBaseSdkLog.Log("LTBaseUnionCallBack >> LogoutFail  code = "+code.ToString());
+            LTBaseSdkLog.Log("LTBaseUnionCallBack >> LogoutFail  code = "+code.ToString());
         }
 
 
@@ -306,7 +305,7 @@ namespace ltbasesdk
         /// </summary>
         public static void  PaymentOrderSuccess()
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log("LTBaseUnionCallBack >> PaymentOrderSuccess  ");
+            LTBaseSdkLog.Log("LTBaseUnionCallBack >> PaymentOrderSuccess  ");
             // Each payment result clears the pay-in-progress flag before it reports anything.
             LTBaseDataCollector.isIsExecutePay = false;
 
@@ -335,7 +334,7 @@ namespace ltbasesdk
         public static void PaymentSuccess()
         {
 
-            LTBaseSdkLog.LTBaseSdkLog.Log("LTBaseUnionCallBack >> PaymentSuccess  ");
+            LTBaseSdkLog.Log("LTBaseUnionCallBack >> PaymentSuccess  ");
             LTBaseDataCollector.isIsExecutePay = false;
 
 
@@ -369,7 +368,7 @@ namespace ltbasesdk
         /// <param name="pbid"></param>
         public static void  PaymentFail(int code,string ssid,string pbid)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log("LTBaseUnionCallBack >> PaymentFail   code = "+code.ToString()+"  ssid = "+ssid+" pbid = "+pbid);
+            LTBaseSdkLog.Log("LTBaseUnionCallBack >> PaymentFail   code = "+code.ToString()+"  ssid = "+ssid+" pbid = "+pbid);
 
             LTBaseDataCollector.isIsExecutePay = false;
             string orderId="";
@@ -394,7 +393,7 @@ namespace ltbasesdk
         /// </summary>
         public static void PaymentFail(int code)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log("LTBaseUnionCallBack >> PaymentFail  code = "+code.ToString());
+            LTBaseSdkLog.Log("LTBaseUnionCallBack >> PaymentFail  code = "+code.ToString());
             LTBaseDataCollector.isIsExecutePay = false;
             if (LTBaseDataCollector.GetInstance().ChargeInfo != null)
             {
@@ -429,8 +428,8 @@ namespace ltbasesdk
             // Switch failure also clears the login flag but, unlike LoginFail, records no
             // analytics and does not hide loading.
             LTBaseDataCollector.isExecuteLogin = false;
-            LTBaseSdkLog.LTBaseSdkLog.Log("SwitchingLoginFail code:" + code.ToString());
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack SwitchingLoginFail code = " +code.ToString() +" message = "+message);
+            LTBaseSdkLog.Log("SwitchingLoginFail code:" + code.ToString());
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack SwitchingLoginFail code = " +code.ToString() +" message = "+message);
             
             JsonData jsonData = new JsonData();
             jsonData["code"] = code;
@@ -454,8 +453,8 @@ namespace ltbasesdk
             // Apart from the report above, this mirrors LoginSuccess, but it skips the login
             // notice listener and does not hide loading.
             LTBaseDataCollector.isExecuteLogin = false;
-            LTBaseSdkLog.LTBaseSdkLog.Log("SwitchingLoginSuccess");
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack SwitchingLoginSuccess userInfo = "+userInfo);
+            LTBaseSdkLog.Log("SwitchingLoginSuccess");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack SwitchingLoginSuccess userInfo = "+userInfo);
             LTBaseDataCollector.GetInstance().RenturnLoginUserInfo = userInfo;
 
             if( LTBaseDataCollector.GetInstance().RoleInfo !=null)
@@ -483,7 +482,7 @@ namespace ltbasesdk
             }
             catch (JsonException Exception)
             {
-                LTBaseSdkLog.LTBaseSdkLog.Log(Exception.Message);
+                LTBaseSdkLog.Log(Exception.Message);
             }
 
             LTGameUserData mLTGameUserData =  new  LTGameUserData();
@@ -556,7 +555,7 @@ namespace ltbasesdk
         /// <param name="extendParams"></param>
         public static void GiftCodeSuccess(string giftid, string extendParams)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack GiftCodeSuccess giftid = "+giftid+" extendParams = "+extendParams);
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack GiftCodeSuccess giftid = "+giftid+" extendParams = "+extendParams);
             JsonData jsonData = new JsonData();
             jsonData["giftid"] = giftid;
             jsonData["extendParams"] = extendParams;
@@ -572,7 +571,7 @@ namespace ltbasesdk
         /// <param name="message"></param>
         public static void GiftCodeFail(int code, string message)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack GiftCodeFail code = " + code.ToString() + " message = "+message);
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack GiftCodeFail code = " + code.ToString() + " message = "+message);
             JsonData jsonData = new JsonData();
             jsonData["code"] = code;
             jsonData["msg"] = message;
@@ -586,7 +585,7 @@ namespace ltbasesdk
         /// <param name="cdnPath"></param>
         public static void getPathSuccess(JsonData cdnPath)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack getPathSuccess cdnPath = "+cdnPath.ToJson());
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack getPathSuccess cdnPath = "+cdnPath.ToJson());
            DravaNorListener.GetInstance().GetPathSuccess(cdnPath);
         }
         /// <summary>
@@ -595,7 +594,7 @@ namespace ltbasesdk
         /// <param name="code"></param>
         public static void getPathFail(int code)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack getPathFail code = "+code.ToString());
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack getPathFail code = "+code.ToString());
             DravaNorListener.GetInstance().GetPathFail(code);
         }
          /// <summary>
@@ -605,7 +604,7 @@ namespace ltbasesdk
         /// <param name="data"></param>
         public static void sdkActivityDetilsClose(string activityId,string data)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkActivityDetilsClose activityId = "+activityId+"  data ==== "+data);
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkActivityDetilsClose activityId = "+activityId+"  data ==== "+data);
             DravaNorListener.GetInstance().SDKActivityDetilsClose(activityId,data);
         }
          /// <summary>
@@ -614,7 +613,7 @@ namespace ltbasesdk
         /// <param name="activityId"></param>
         public static void sdkActivityDetilsStart(string activityId)
         {
-             LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkActivityDetilsStart activityId = "+activityId);
+             LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkActivityDetilsStart activityId = "+activityId);
             DravaNorListener.GetInstance().SDKActivityDetilsStart(activityId);
         }
          /// <summary>
@@ -623,7 +622,7 @@ namespace ltbasesdk
         /// <param name="activityId"></param>
         public static void sdkNoActivityDetils(string activityId)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkNoActivityDetils activityId = "+activityId);
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkNoActivityDetils activityId = "+activityId);
             DravaNorListener.GetInstance().SDKNoActivityDetils(activityId);
         }
          /// <summary>
@@ -632,7 +631,7 @@ namespace ltbasesdk
         /// <param name="data"></param>
         public static void sdkActivityNoticeClose(string data)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkActivityNoticeClose data = "+data);
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkActivityNoticeClose data = "+data);
             DravaNorListener.GetInstance().SDKActivityNoticeClose(data);
         }
          /// <summary>
@@ -640,7 +639,7 @@ namespace ltbasesdk
         /// </summary>
         public static void sdkActivityNoticeStart()
         {
-              LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkActivityNoticeStart ");
+              LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkActivityNoticeStart ");
             DravaNorListener.GetInstance().SDKActivityNoticeStart();
         }
          /// <summary>
@@ -648,7 +647,7 @@ namespace ltbasesdk
         /// </summary>
         public static void sdkLoginNoticeClose()
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkLoginNoticeClose ");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkLoginNoticeClose ");
             DravaNorListener.GetInstance().SDKLoginNoticeClose();
         }
          /// <summary>
@@ -656,7 +655,7 @@ namespace ltbasesdk
         /// </summary>
         public static void sdkLoginNoticeStart()
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack SDKLoginNoticeStart ");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack SDKLoginNoticeStart ");
             DravaNorListener.GetInstance().SDKLoginNoticeStart();
         }
          /// <summary>
@@ -664,7 +663,7 @@ namespace ltbasesdk
         /// </summary>
         public static void sdkNoActivityNotice()
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack SDKNoActivityNotice ");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack SDKNoActivityNotice ");
             DravaNorListener.GetInstance().SDKNoActivityNotice();
         }
          /// <summary>
@@ -672,7 +671,7 @@ namespace ltbasesdk
         /// </summary>
         public static void sdkNoLoginNotice()
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack SDKNoLoginNotice ");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack SDKNoLoginNotice ");
             DravaNorListener.GetInstance().SDKNoLoginNotice();
         }
 
@@ -681,7 +680,7 @@ namespace ltbasesdk
         /// </summary>
         public static void sdkQRcodeClose()
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkQRcodeClose ");
+            LTBaseSdkLog.Log(" LTBaseUnionCallBack sdkQRcodeClose ");
             DravaNorListener.GetInstance().SdkQRcodeClose();
         }
 
@@ -692,7 +691,7 @@ namespace ltbasesdk
         /// <param name="data"></param>
         public static void getNoticeSuccess(String data)
         {
-              LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack getNoticeSuccess ");
+              LTBaseSdkLog.Log(" LTBaseUnionCallBack getNoticeSuccess ");
             DravaNorListener.GetInstance().GetNoticeSuccess(data);
         }
         /// <summary>
@@ -701,7 +700,7 @@ namespace ltbasesdk
         /// <param name="code"></param>
         public static void getNoticeFail(int code)
         {
-               LTBaseSdkLog.LTBaseSdkLog.Log(" LTBaseUnionCallBack getNoticeFail ");
+               LTBaseSdkLog.Log(" LTBaseUnionCallBack getNoticeFail ");
                  JsonData jsonData = new JsonData();
             // The code is sent as a string here, while other failure messages send it as a number.
             jsonData["code"] = code.ToString();
@@ -716,7 +715,7 @@ namespace ltbasesdk
         /// <param name="agreeDetails">同意协议详情（isOpen为false时回传，如果该字段值为true则用户同意了对应的勾选项）</param>
         public static void AgreementListener(bool isOpen, bool isAgree, JsonData agreeDetails)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" AgreementListener isOpen:" + isOpen + " isAgree:" + isAgree);
+            LTBaseSdkLog.Log(" AgreementListener isOpen:" + isOpen + " isAgree:" + isAgree);
             // Without a registered agreement listener, nothing is forwarded and no analytics event
             // is sent.
             if (LTBaseDataCollector.GetInstance().AgreementListener != null)
@@ -759,7 +758,7 @@ namespace ltbasesdk
         /// <param name="value">绑定失败详情/绑定成功用户信息</param>
         public static void AccountBindListener(bool isSuccess, int code , string value)
         {
-            LTBaseSdkLog.LTBaseSdkLog.Log(" AccountBindListener isSuccess:" + isSuccess+ " code:"+code+ " value:"+value);
+            LTBaseSdkLog.Log(" AccountBindListener isSuccess:" + isSuccess+ " code:"+code+ " value:"+value);
 
             // Bind results are dropped when no bind listener is registered.
             if (LTBaseDataCollector.GetInstance().MLTBaseAccountBindListener != null)

@@ -94,7 +94,7 @@ namespace ltbasesdk
             {
 				LTBaseSdkLog.Log("LTBaseSDKLog "+" LTBase_AppleLogin AppleSignInSuccess ");
 				
-				Dictionary<String, Object> loginDic = new Dictionary<string, object> ();
+				Dictionary<string, object> loginDic = new Dictionary<string, object> ();
 				loginDic["state"] = state;
 				loginDic["code"] = code;
 				loginDic["idToken"] = idToken;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using LitJson;
-using LTBaseSdkLog;
 
 namespace ltbasesdk
 {
@@ -825,7 +824,7 @@ namespace ltbasesdk
             {
                 return false;
             }
-            LTBaseSdkLog.LTBaseSdkLog.Log("parseToBaseInfo!!!!");
+            LTBaseSdkLog.Log("parseToBaseInfo!!!!");
             // The status and data strings are reset before parsing, so a failed parse does not
             // leave the previous attempt's text in them.
             LTBaseDataCollector.GetInstance().StatusInfo = "初始化回调状态: ";
@@ -841,18 +840,18 @@ namespace ltbasesdk
                 string errorCode = (string)jsonObjectResponse["errorCode"];
                 string status = (string)jsonObjectResponse["status"];
                 string errorDesc = (string)jsonObjectResponse["errorDesc"];
-                LTBaseSdkLog.LTBaseSdkLog.Log("errorcode = " + errorCode);
-                LTBaseSdkLog.LTBaseSdkLog.Log("status = " + status);
-                LTBaseSdkLog.LTBaseSdkLog.Log("errorDesc = " + errorDesc);
+                LTBaseSdkLog.Log("errorcode = " + errorCode);
+                LTBaseSdkLog.Log("status = " + status);
+                LTBaseSdkLog.Log("errorDesc = " + errorDesc);
                 LTBaseDataCollector.GetInstance().StatusInfo = "初始化回调状态: errorcode = " + errorCode + "  status = " + status + "  errorDesc = " + errorDesc;
-                LTBaseSdkLog.LTBaseSdkLog.Log("---------" + LTBaseDataCollector.GetInstance().StatusInfo);
+                LTBaseSdkLog.Log("---------" + LTBaseDataCollector.GetInstance().StatusInfo);
                 if (status.Equals("1"))
                 {
                     LitJson.JsonData dataobject = jsonObjectResponse["data"];
                     string sessionId = (string)jsonObjectResponse["data"]["sessionId"];
                     // The real session ID is logged only when it is null or empty; any non-empty
                     // value is logged as "***".
-                    LTBaseSdkLog.LTBaseSdkLog.Log("sessionId = " + (string.IsNullOrEmpty(sessionId) ? sessionId : "***"));
+                    LTBaseSdkLog.Log("sessionId = " + (string.IsNullOrEmpty(sessionId) ? sessionId : "***"));
                     LTBaseDataCollector.GetInstance().DataInfo = "初始化回调数据: sessionId = " + sessionId;
                     LitJson.JsonData optionsObject = jsonObjectResponse["data"]["initInfo"];
                     string ucenterUrl = (string)optionsObject["ucenterEntryUrl"];
@@ -901,12 +900,12 @@ namespace ltbasesdk
                     // Unlike the switches above, pushServerUrl is read without a presence check,
                     // so a reply that lacks it fails the parse.
                     PushServerUrl = (string)optionsObject["pushServerUrl"];
-                    LTBaseSdkLog.LTBaseSdkLog.Log("ucenterCoreUrl = " + coreUrl);
-                    LTBaseSdkLog.LTBaseSdkLog.Log("ucenterEntryUrl = " + ucenterUrl);
-                    LTBaseSdkLog.LTBaseSdkLog.Log("sdkPageUrl = " + sdkPageUrl);
-                    LTBaseSdkLog.LTBaseSdkLog.Log("bcenterUrl = " + bcenterUrl);
-                    LTBaseSdkLog.LTBaseSdkLog.Log("gscFrontUrl = " + gscFrontUrl);
-                    LTBaseSdkLog.LTBaseSdkLog.Log("ucenterHeartbeatUrl = " + ucenterHeartbeatUrl);
+                    LTBaseSdkLog.Log("ucenterCoreUrl = " + coreUrl);
+                    LTBaseSdkLog.Log("ucenterEntryUrl = " + ucenterUrl);
+                    LTBaseSdkLog.Log("sdkPageUrl = " + sdkPageUrl);
+                    LTBaseSdkLog.Log("bcenterUrl = " + bcenterUrl);
+                    LTBaseSdkLog.Log("gscFrontUrl = " + gscFrontUrl);
+                    LTBaseSdkLog.Log("ucenterHeartbeatUrl = " + ucenterHeartbeatUrl);
 
                     SdkPageUrl = sdkPageUrl;
                     String sdkPageHttpPath = sdkPageUrl;
@@ -954,7 +953,7 @@ namespace ltbasesdk
                     if (IsLimit.Equals("1"))
                     {
                         string limitDesc = (string)limitData["limitDesc"];
-                        LTBaseSdkLog.LTBaseSdkLog.Log("限制初始化 原因 " + limitDesc);
+                        LTBaseSdkLog.Log("限制初始化 原因 " + limitDesc);
                         TipExitGameText = limitDesc;
                         // Creating the dialog is enough to show it. Its confirm button runs
                         // onClickConfirm, which restarts start-up.
@@ -972,7 +971,7 @@ namespace ltbasesdk
                     else if (IsLimit.Equals("2"))
                     {
                         string limitDesc = (string)limitData["limitDesc"];
-                        LTBaseSdkLog.LTBaseSdkLog.Log("限制初始化 原因 " + limitDesc);
+                        LTBaseSdkLog.Log("限制初始化 原因 " + limitDesc);
                         TipExitGameText = limitDesc;
 
                         DialogInfo loginInfo = new DialogInfo()
@@ -995,8 +994,8 @@ namespace ltbasesdk
                     {
                         string noticeswitch = (string)noticeData["switch"];
                         string content = (string)noticeData["content"];
-                        LTBaseSdkLog.LTBaseSdkLog.Log("noticeswitch === " + noticeswitch);
-                        LTBaseSdkLog.LTBaseSdkLog.Log("content ==== " + content);
+                        LTBaseSdkLog.Log("noticeswitch === " + noticeswitch);
+                        LTBaseSdkLog.Log("content ==== " + content);
 
                         if (noticeswitch.Equals("1"))
                         {
@@ -1059,22 +1058,22 @@ namespace ltbasesdk
                     if (agreementData.Keys.Contains("switch"))
                     {
                         string agreementSwitch = (string)agreementData["switch"];
-                        LTBaseSdkLog.LTBaseSdkLog.Log("agreementswitch === " + agreementSwitch);
+                        LTBaseSdkLog.Log("agreementswitch === " + agreementSwitch);
                         AgreementSwitch = agreementSwitch;
                     }
                     if (agreementData.Keys.Contains("version"))
                     {
                         string agreementVersion = (string)agreementData["version"];
-                        LTBaseSdkLog.LTBaseSdkLog.Log("agreementversion ==== " + agreementVersion);
+                        LTBaseSdkLog.Log("agreementversion ==== " + agreementVersion);
                         AgreementVersion = agreementVersion;
                     }
                     string ip = (string)jsonObjectResponse["data"]["ip"];
-                    LTBaseSdkLog.LTBaseSdkLog.Log("ip ==== " + ip);
+                    LTBaseSdkLog.Log("ip ==== " + ip);
                     InitIP = ip;
                     if (optionsObject.Keys.Contains("customerServiceSwitch"))
                     {
                         Float_customer = (string)optionsObject["customerServiceSwitch"];
-                        LTBaseSdkLog.LTBaseSdkLog.Log("Float_customer ==== " + Float_customer);
+                        LTBaseSdkLog.Log("Float_customer ==== " + Float_customer);
                     }
                     // When the reply has no ralroroId, the value stored earlier is read back and
                     // saved again, so the field survives restarts.
@@ -1092,20 +1091,20 @@ namespace ltbasesdk
                 }
                 else
                 {
-                    LTBaseSdkLog.LTBaseSdkLog.Log("praseToBaseInfo is status = " + status + " errorCode = " + errorCode);
+                    LTBaseSdkLog.Log("praseToBaseInfo is status = " + status + " errorCode = " + errorCode);
                     return false;
                 }
 
             }
             catch (JsonException e)
             {
-                LTBaseSdkLog.LTBaseSdkLog.Log(e.Message);
+                LTBaseSdkLog.Log(e.Message);
                 return false;
 
             }
             catch (Exception e)
             {
-                LTBaseSdkLog.LTBaseSdkLog.Log(e.Message);
+                LTBaseSdkLog.Log(e.Message);
                 return false;
             }
         }
@@ -1126,7 +1125,7 @@ namespace ltbasesdk
             }
             catch (Exception e)
             {
-                LTBaseSdkLog.LTBaseSdkLog.Log(e.Message);
+                LTBaseSdkLog.Log(e.Message);
             }
         }
         private void TestSure()

@@ -78,7 +78,7 @@ namespace ltbasesdk
 				LTBaseFloatView.GetInstance().updateWindowPosition();
 				mCallback.InitSuccess(mFlag);
 				LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_ucenterinit_success", "用户中心初始化成功", "初始化", "初始化", " 联网成功数据为:" + res);
-				LTBaseDataCollector.GetInstance().getLTAccountHeartBeat().startHeartbeat(isPay: false);
+				LTBaseDataCollector.GetInstance().getLTAccountHeartBeat().startHeartbeat(false);
 			}
 			else
 			{

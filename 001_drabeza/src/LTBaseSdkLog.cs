@@ -1,8 +1,8 @@
 using UnityEngine;
 using System;
 
-namespace drabeza {
-	public class DraveVik {
+namespace ltbasesdk {
+	public class LTBaseSdkLog {
 		/// <summary>
 		/// Global switch checked on every call; false silences plain, error and warning output
 		/// alike, so errors vanish too. Being a mutable static field, any code may flip it at
@@ -13,7 +13,7 @@ namespace drabeza {
 		{
 			// Passing null context logs with no scene object attached; the switch is checked only
 			// in the two-argument overload.
-			DraveVik.Log(message, null);
+			LTBaseSdkLog.Log(message, null);
 		}
 
 		public static void Log(object message, UnityEngine.Object context)
@@ -25,7 +25,7 @@ namespace drabeza {
 
 		public static void LogError(object message)
 		{
-			DraveVik.LogError(message, null);
+			LTBaseSdkLog.LogError(message, null);
 		}
 
 		public static void LogError(object message, UnityEngine.Object context)
@@ -37,7 +37,7 @@ namespace drabeza {
 
 		public static void LogWarning(object message)
 		{
-			DraveVik.LogWarning(message, null);
+			LTBaseSdkLog.LogWarning(message, null);
 		}
 
 		public static void LogWarning(object message, UnityEngine.Object context)

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+using UnityEngine;
+
+namespace ltbasesdk
+{
+    public class LTBase_GoogleLogin { public void setLoginListener(LTBaseOtherLoginListener l) { } public void StartLogin() { } }
+}
