@@ -4,7 +4,7 @@ using ltbasesdk;
 using ltbasesdk_statistics;
 using Xunit;
 
-namespace LTBaseSDK.Tests
+namespace Tests
 {
     /// <summary>The SDK's own stores: envelope, ini, user database, statistics queue.</summary>
     public class StoreTests : IDisposable

@@ -1,9 +1,16 @@
-using System;
-using System.Collections.Generic;
 using LitJson;
-using UnityEngine;
 
 namespace ltbasesdk
 {
-    public class LTOfficialPayQQPay { public void Pay(JsonData data, ObraRaWebview webview) { } }
+    /// <summary>
+    /// QQ wallet H5 pay (driverid 2105440003120000): the same flow as WeChat H5, see
+    /// LTOfficialPayWXpayH5.
+    /// </summary>
+    public class LTOfficialPayQQPay
+    {
+        public void Pay(JsonData data, ObraRaWebview webview)
+        {
+            LTOfficialPayWXpayH5.OpenPayPage("LTOfficialPayQQPay", data, webview);
+        }
+    }
 }

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using dravanor;
+using ltbasesdk;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using ZenFulcrum.EmbeddedBrowser;
+
+namespace Tests
+{
+    /// <summary>
+    /// One run of the game, in an AppDomain of its own so that the SDK's singletons start fresh:
+    /// the host's part (paths, canvas, listener) and the frame loop, driven by the test.
+    /// </summary>
+    public class GameSession
+    {
+        public static GameSession Current;
+        public readonly List<KeyValuePair<string, object[]>> Callbacks = new List<KeyValuePair<string, object[]>>();
+        public readonly List<PageCall> PageCalls = new List<PageCall>();
+        public readonly List<string> OpenedUrls = new List<string>();
+        public readonly string Dir;
+        private int pageId;
+
+        private GameSession(string dir)
+        {
+            Dir = dir;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
+            Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture;
+            Application.persistentDataPath = Path.Combine(dir, "data");
+            Application.streamingAssetsPath = Path.Combine(dir, "StreamingAssets");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            Debug.unityLogger.logEnabled = false;
+            BrowserGUI.Register();
+            new GameObject("Canvas");
+            DravaNorListener.GetInstance().Handler = (name, values) => Callbacks.Add(new KeyValuePair<string, object[]>(name, values));
+            Browser.PageCalled += PageCalls.Add;
+            Application.urlOpened += OpenedUrls.Add;
+        }
+
+        /// <summary>A test folder holding a copy of the SDK's StreamingAssets, which a test may edit.</summary>
+        public static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ltgame-" + Guid.NewGuid().ToString("N"));
+            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets");
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(dir, "StreamingAssets", file.Substring(source.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            return dir;
+        }
+
+        /// <summary>Runs body in a new AppDomain for the game in dir; returns what the body left in Output.</summary>
+        public static string Run(string dir, CrossAppDomainDelegate body, string input = null)
+        {
+            AppDomain domain = AppDomain.CreateDomain("game", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                Runner runner = (Runner)domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
+                return runner.Run(dir, input, body);
+            }
+            finally
+            {
+                try
+                {
+                    AppDomain.Unload(domain);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("unload: " + e.Message);
+                }
+            }
+        }
+
+        public static string Input { get; private set; }
+
+        public static string Output { get; set; }
+
+        private class Runner : MarshalByRefObject
+        {
+            public string Run(string dir, string input, CrossAppDomainDelegate body)
+            {
+                try
+                {
+                    Input = input;
+                    Current = new GameSession(dir);
+                    body();
+                    return Output;
+                }
+                catch (Exception e)
+                {
+                    // Assertion exceptions do not cross AppDomains; their text does.
+                    throw new Exception(e.ToString());
+                }
+            }
+        }
+
+        public static LTBaseSDK Sdk => LTBaseSDK.GetInstance();
+
+        public bool Until(Func<bool> condition, double seconds = 10)
+        {
+            return EngineLoop.RunUntil(condition, seconds);
+        }
+
+        public void Frames(double seconds)
+        {
+            EngineLoop.RunUntil(() => false, seconds);
+        }
+
+        /// <summary>Values of the first callback of that name not yet taken; fails after the timeout.</summary>
+        public object[] Take(string name, double seconds = 10)
+        {
+            Assert.True(Until(() => Callbacks.Any(c => c.Key == name), seconds),
+                "no " + name + "; got " + string.Join(", ", Callbacks.Select(c => c.Key)));
+            KeyValuePair<string, object[]> found = Callbacks.First(c => c.Key == name);
+            Callbacks.Remove(found);
+            return found.Value;
+        }
+
+        public bool Has(string name)
+        {
+            return Callbacks.Any(c => c.Key == name);
+        }
+
+        /// <summary>Start and init, as a game does, up to the end of the update check.</summary>
+        public void Init()
+        {
+            Sdk.LTBase_Start();
+            Sdk.LTBase_init("1.0.0", "1", "");
+            Take("onInitSuccess");
+            Assert.True(Until(() => LTBaseDataCollector.GetInstance().isBaseNetInitSuccess), "network init did not finish");
+        }
+
+        public Button Button(string label)
+        {
+            return UnityEngine.Object.FindObjectsOfType<Button>()
+                .LastOrDefault(b => b.GetComponentInChildren<Text>()?.text == label || b.gameObject.name == label);
+        }
+
+        public void Click(string label)
+        {
+            Button button = Button(label);
+            Assert.True(button != null, "no button " + label);
+            button.onClick.Invoke();
+        }
+
+        /// <summary>The newest open page, once it has loaded.</summary>
+        public Browser Page(string pathPart = "")
+        {
+            Browser found = null;
+            Assert.True(Until(() => (found = UnityEngine.Object.FindObjectsOfType<Browser>()
+                .LastOrDefault(b => b.IsLoaded && b.Url.Contains(pathPart))) != null), "no page " + pathPart);
+            return found;
+        }
+
+        /// <summary>Calls a function that the SDK registered in the page, as the page would.</summary>
+        public string CallPage(string function, string dataJson = null)
+        {
+            string id = "t" + ++pageId;
+            Assert.True(Page().CallFromPage(function, id, dataJson), "page has no " + function);
+            return id;
+        }
+
+        /// <summary>What the SDK answered (pcCallback) to the page call with that id.</summary>
+        public string Answer(string id)
+        {
+            PageCall call = null;
+            Assert.True(Until(() => (call = PageCalls.LastOrDefault(c => c.Name == "pcCallback" && (string)c.Args[0] == "\"" + id + "\"")) != null),
+                "no answer to " + id);
+            return (string)call.Args[1];
+        }
+    }
+}
