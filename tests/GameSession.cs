@@ -167,6 +167,15 @@ namespace Tests
             return id;
         }
 
+        /// <summary>The argument of the newest call of that function into a page whose URL contains pathPart.</summary>
+        public string PageCall(string function, string pathPart = "")
+        {
+            PageCall call = null;
+            Assert.True(Until(() => (call = PageCalls.LastOrDefault(c => c.Name == function && c.Browser.Url.Contains(pathPart))) != null),
+                "no " + function + " in " + pathPart);
+            return (string)call.Args[0];
+        }
+
         /// <summary>What the SDK answered (pcCallback) to the page call with that id.</summary>
         public string Answer(string id)
         {

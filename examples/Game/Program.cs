@@ -46,7 +46,7 @@ namespace Game
             new GameObject("Canvas");
             DravaNorListener.GetInstance().Handler = (name, values) =>
                 Console.WriteLine("callback " + name + " " + string.Join(" ", values.Select(Show)));
-            Browser.PageCalled += call => Console.WriteLine("page call " + call);
+            Browser.PageCalled += call => Console.WriteLine("page call " + Cut(call.ToString()));
             Browser.AnyLoad += (browser, result) => Console.WriteLine("page loaded " + browser.Url);
             Application.urlOpened += url => Console.WriteLine("open url " + url);
 
@@ -185,6 +185,11 @@ namespace Game
                 t.GetProperty(e.Key, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.SetValue(o, e.Value);
             }
             return o;
+        }
+
+        private static string Cut(string text)
+        {
+            return text.Length > 300 ? text.Substring(0, 300) + "..." : text;
         }
 
         private static string Show(object value)
