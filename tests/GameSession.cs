@@ -42,7 +42,10 @@ namespace Tests
             Application.urlOpened += OpenedUrls.Add;
         }
 
-        /// <summary>A test folder holding a copy of the SDK's StreamingAssets, which a test may edit.</summary>
+        /// <summary>The server stand-in's port: LT_TEST_PORT, else the one the SDK's data names.</summary>
+        public static readonly int Port = int.TryParse(Environment.GetEnvironmentVariable("LT_TEST_PORT"), out int p) ? p : 18511;
+
+        /// <summary>A test folder holding a copy of the SDK's StreamingAssets (pointed at Port), which a test may edit.</summary>
         public static string NewDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "ltgame-" + Guid.NewGuid().ToString("N"));
@@ -51,7 +54,7 @@ namespace Tests
             {
                 string target = Path.Combine(dir, "StreamingAssets", file.Substring(source.Length + 1));
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
+                File.WriteAllText(target, File.ReadAllText(file).Replace("127.0.0.1:18511", "127.0.0.1:" + Port));
             }
             return dir;
         }

@@ -12,7 +12,7 @@ namespace Tests
     /// </summary>
     public abstract class JobTest : IDisposable
     {
-        protected readonly ServerStandIn Server = new ServerStandIn(18511);
+        protected readonly ServerStandIn Server = new ServerStandIn(GameSession.Port);
         protected readonly string Dir = GameSession.NewDir();
 
         protected JobTest()

@@ -313,7 +313,12 @@ namespace ltbasesdk
   */
         public void LimitTipsUI()
         {
-
+            LTBaseSdkLog.Log("LimitTipsUI tip = " + LTBaseDataCollector.GetInstance().InitDataInfo?.TipExitGameText);
+            new LTMessageBoxUI(new DialogInfo
+            {
+                openType = OpenMessageType.Middle,
+                warnInfo = LTBaseDataCollector.GetInstance().InitDataInfo?.TipExitGameText,
+            });
         }
 
         /**
@@ -321,7 +326,7 @@ namespace ltbasesdk
  */
         public void OpenActivityNotice()
         {
-
+            LTBaseOpenActivityNotice();
         }
 
 
@@ -721,6 +726,17 @@ namespace ltbasesdk
         /// </summary>
         public void ShowSplashScreen()
         {
+            LTBaseSdkLog.Log("ShowSplashScreen");
+            // The art is a blank placeholder covering the whole canvas.
+            GameObject splash = LTMessageBoxUI.CreateRoot("SplashScreen");
+            splash.AddComponent<UnityEngine.UI.RawImage>().texture = new Texture2D(2, 2);
+            LTMonoSys.Instance.StartCoroutine(HideSplashScreen(splash));
+        }
+
+        private IEnumerator HideSplashScreen(GameObject splash)
+        {
+            yield return new WaitForSeconds(2f);
+            UnityEngine.Object.Destroy(splash);
         }
 
 
