@@ -1506,7 +1506,7 @@ public class ObraRaWebview
             var listinfo = LTUserInfoDatabase.getUserInfoList(false, false);
 
             var jsons = new JsonData();
-
+            jsons.SetJsonType(JsonType.Array);
             foreach (var userinfo in listinfo) jsons.Add(JSpraseToBaseInfo(userinfo));
             LTBaseSdkLog.Log("invokeSdkGetLoginedUsers = " + jsons.ToJson());
 
@@ -2563,7 +2563,7 @@ public class ObraRaWebview
 //                "data": "0"  0未支付，1支付失败，其他表示支付成功， else 支付成功
 //            }
             var callbackId = jk[0]["id"].AsJSON;
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON).Trim('"');
             LTBaseSdkLog.Log($"invokeSdkPCPayStatus  data = {data}");
 
             if ("1".Equals(data))
@@ -2836,6 +2836,8 @@ public class ObraRaWebview
     public void PayFail(string ssid, string pbid)
     {
         LTBaseSdkLog.Log(" PaymentOrderSuccess ssid = " + ssid + ", pbid =" + pbid);
+        LTBaseDataCollector.GetInstance().hideloading();
+        LTBaseUnionCallBack.PaymentFail(LTBaseErrorCode.Charging_Fail, ssid, pbid);
     }
     public void LoginSuccess(string data)
     {

@@ -114,7 +114,8 @@ namespace Game
                     case "page":
                         Browser browser = UnityEngine.Object.FindObjectsOfType<Browser>().LastOrDefault();
                         string id = "p" + ++pageCallId;
-                        bool called = browser != null && browser.CallFromPage(rest[0], id, rest.Count > 1 ? rest[1] : null);
+                        string json = line.Substring(line.IndexOf(rest[0], "page".Length) + rest[0].Length).Trim();
+                        bool called = browser != null && browser.CallFromPage(rest[0], id, json.Length > 0 ? json : null);
                         Console.WriteLine(called ? "page " + rest[0] + " id " + id : "no page function " + rest[0]);
                         break;
                     default:

@@ -57,6 +57,10 @@ namespace ltbasesdk
                     {
                         ltBaseSDKActivityDetilsListener.LTBaseSDKActivityDetilsStart(LTBaseNativeNoticeDetiles.mActivityId);
                     }
+                    mLTSpecifyingWebView = new ObraRaWebview(new mClose_callback(ltBaseSDKActivityDetilsListener), null);
+                    mLTSpecifyingWebView.WebviewZoom = 3f;
+                    mLTSpecifyingWebView.adjustmentProportion(0.82f, 0.82f);
+                    mLTSpecifyingWebView.isShowNavigationBar = true;
                     LTBaseNativeNoticeDetiles.mLTSpecifyingWebView.showWebView(LTBaseNativeNoticeDetiles.mActivtyUrl, null, null);
                 }
             }
@@ -66,12 +70,6 @@ namespace ltbasesdk
         {
             mActivityId = activityId;
             mLTBaseNativeNoticeDetilsNet.sendGetNotice(activityId, serverId, roleId, roleLevel, roleVipLevel);
-            mLTSpecifyingWebView = new ObraRaWebview(new mClose_callback(mLTBaseSDKActivityDetilsListener), null);
-
-            mLTSpecifyingWebView.WebviewZoom = 3f;
-            mLTSpecifyingWebView.adjustmentProportion(0.82f, 0.82f);
-            mLTSpecifyingWebView.isShowNavigationBar = true;
-
         }
 
 
