@@ -70,14 +70,20 @@ namespace Tests
             }
             finally
             {
-                try
+                // An unload that waits on a thread stuck in the network is left behind, not waited for.
+                Thread unload = new Thread(() =>
                 {
-                    AppDomain.Unload(domain);
-                }
-                catch (Exception e)
-                {
-                    Console.WriteLine("unload: " + e.Message);
-                }
+                    try
+                    {
+                        AppDomain.Unload(domain);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("unload: " + e.Message);
+                    }
+                }) { IsBackground = true };
+                unload.Start();
+                unload.Join(10000);
             }
         }
 

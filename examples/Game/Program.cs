@@ -3,7 +3,8 @@
 // "LTBaseSDKSendGameInfoLog 4010 key a=1"); an LTProduct, LTRoleInfo or dictionary argument is
 // built from the remaining key=value words, and listeners print what they get. Also:
 // "click <label>" clicks a button on screen, "page <function> <json>" acts as the open web page,
-// "screen" prints what is on the canvas, "wait <seconds>" lets frames run, "quit".
+// "navigate <url>" sends the open page elsewhere (as a provider's redirect does), "screen" prints
+// what is on the canvas, "wait <seconds>" lets frames run, "quit".
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -117,6 +118,9 @@ namespace Game
                         string json = line.Substring(line.IndexOf(rest[0], "page".Length) + rest[0].Length).Trim();
                         bool called = browser != null && browser.CallFromPage(rest[0], id, json.Length > 0 ? json : null);
                         Console.WriteLine(called ? "page " + rest[0] + " id " + id : "no page function " + rest[0]);
+                        break;
+                    case "navigate":
+                        UnityEngine.Object.FindObjectsOfType<Browser>().Last().Url = rest[0];
                         break;
                     default:
                         CallSdk(name, rest);

@@ -257,6 +257,7 @@ namespace LTServer
                 c.What = service.Substring(service.LastIndexOf('.') + 1);
                 lock (State.Sync)
                 {
+                    State.Headers[c.What] = c.Headers;
                     reply = Service(c.What, r, c);
                 }
             }

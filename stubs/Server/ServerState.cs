@@ -4,6 +4,7 @@
 // the collections while the server runs does it inside ServerState.With.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using LitJson;
@@ -155,6 +156,8 @@ namespace LTServer
         public readonly List<StatLog> StatLogs = new List<StatLog>();
         /// <summary>Wallet binding per user id.</summary>
         public readonly Dictionary<string, WalletBind> Wallets = new Dictionary<string, WalletBind>();
+        /// <summary>The request headers of the last ucenter request per service ("userRoleInfo" ...).</summary>
+        public readonly Dictionary<string, NameValueCollection> Headers = new Dictionary<string, NameValueCollection>();
         private int nextUser = 10001;
         private int nextOrder = 1;
 

@@ -497,7 +497,7 @@ namespace ltbasesdk
 
         public void LTBaseSDKSendAnalyticsInfoLog(string logKey, Dictionary<string, object> logValue)
         {
-            LTBaseSdkLog.Log("logKey : " + logKey + "  logValue : " + logValue.ToString());
+            LTBaseSdkLog.Log("logKey : " + logKey + "  logValue : " + JsonMapper.ToJson(logValue));
         }
 
         /// <param name="roleinfo">角色信息</param>

@@ -308,9 +308,9 @@ namespace ltbasesdk_statistics
                 {
                     foreach (KeyValuePair<string, object> kv in logValue)
                     {
-                        // A non-string value throws. The catch below only logs it, so the event is
-                        // dropped.
-                        obj[kv.Key] = (string)kv.Value;
+                        // Numbers stay numbers, so that the server can count them. A value of another
+                        // type (not string, int, long, double or bool) throws, and the event is dropped.
+                        obj[kv.Key] = kv.Value == null ? null : new JsonData(kv.Value);
                     }
                 }
                 obj["time"] = OBRARAUtils.getTimeDate();
