@@ -69,7 +69,14 @@ namespace Tests
                 Current.Init();
                 Sdk.LTBase_Login();
                 Assert.Equal(Input, ((UserInfo)Current.Take("onLoginSuccess")[0]).uid);
+                // The login page logs the stored tourist in again, on its own device id.
+                Sdk.LTBaseSDKLogout();
+                Current.Frames(3);
+                Sdk.LTBase_Login();
+                Current.Page("/login/login_switch");
+                Assert.Contains("\\\"userId\\\":\\\"" + Input + "\\\"", Current.Answer(Current.CallPage("invokeSdkUserLogin", "{\"userId\":\"" + Input + "\"}")));
             }, uid);
+            Assert.Equal(1, Server.State.With(s => s.Users.Values.Count(u => u.DeviceId != "")));
         }
 
         [Fact]

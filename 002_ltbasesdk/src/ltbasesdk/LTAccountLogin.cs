@@ -354,6 +354,8 @@ namespace ltbasesdk
                 LTBaseDataCollector.GetInstance().UserInfo.UserPwd = LTAccountLogin.mPwd;
                 LTBaseDataCollector.GetInstance().UserInfo.UserLoginFlag = 0;
                 LTBaseDataCollector.GetInstance().UserInfo.UserType = 1;
+                // The page logs a stored tourist in again with its own device id.
+                LTBaseDataCollector.GetInstance().UserInfo.UserRandomDeviceId = LTBaseAccountNetLoginQuick.GetUserRandomDeviceId();
                 LTUserInfoDatabase.save(LTBaseDataCollector.GetInstance().UserInfo);
                 Returninfo = data.ToString();
             }
