@@ -58,7 +58,8 @@ namespace Tests
                 gray[(texture.height - 1 - i / texture.width) * texture.width + i % texture.width] = pixels[i].r;
             }
             LuminanceSource source = new RGBLuminanceSource(gray, texture.width, texture.height, RGBLuminanceSource.BitmapFormat.Gray8);
-            return new QRCodeReader().decode(new BinaryBitmap(new HybridBinarizer(source))).Text;
+            Dictionary<DecodeHintType, object> pure = new Dictionary<DecodeHintType, object> { [DecodeHintType.PURE_BARCODE] = true };
+            return new QRCodeReader().decode(new BinaryBitmap(new HybridBinarizer(source)), pure).Text;
         }
 
         [Fact]
