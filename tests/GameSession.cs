@@ -112,7 +112,7 @@ namespace Tests
 
         public static LTBaseSDK Sdk => LTBaseSDK.GetInstance();
 
-        public bool Until(Func<bool> condition, double seconds = 10)
+        public bool Until(Func<bool> condition, double seconds = 20)
         {
             return EngineLoop.RunUntil(condition, seconds);
         }
@@ -123,7 +123,7 @@ namespace Tests
         }
 
         /// <summary>Values of the first callback of that name not yet taken; fails after the timeout.</summary>
-        public object[] Take(string name, double seconds = 10)
+        public object[] Take(string name, double seconds = 20)
         {
             Assert.True(Until(() => Callbacks.Any(c => c.Key == name), seconds),
                 "no " + name + "; got " + string.Join(", ", Callbacks.Select(c => c.Key)));

@@ -96,7 +96,17 @@ namespace LTServer
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(_ => Serve(context));
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    try
+                    {
+                        Serve(context);
+                    }
+                    catch (Exception)
+                    {
+                        // The client went away before it was read.
+                    }
+                });
             }
         }
 

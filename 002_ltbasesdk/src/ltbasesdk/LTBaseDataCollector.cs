@@ -917,7 +917,21 @@ namespace ltbasesdk
         /// keeps a reference will see it change on the next call. Any key that isn't overwritten
         /// below stays from earlier use, except "Content-Type", which is removed first.
         /// </summary>
+        /// <summary>
+        /// Requests are also sent from timer threads, so the shared map is filled under a lock and
+        /// each caller gets its own copy.
+        /// </summary>
         public Dictionary<string, string> getNetHeader()
+        {
+            lock (netHeaderLock)
+            {
+                return new Dictionary<string, string>(fillNetHeader());
+            }
+        }
+
+        private readonly object netHeaderLock = new object();
+
+        private Dictionary<string, string> fillNetHeader()
         {
             if (mNetHeaderMap == null)
             {
