@@ -35,7 +35,7 @@ namespace ltbasesdk
                 json["roleName"] = OBRARAUtils.getNotNull(role == null ? null : role.RoleName);
                 json["serverId"] = OBRARAUtils.getNotNull(role == null ? null : role.GameServerId);
                 json["pCode"] = OBRARAUtils.getNotNull(collector.getPcode());
-                json["happenTime"] = DateTime.Now.ToString("yyyyMMddHHmmss");
+                json["happenTime"] = OBRARAUtils.getTimeDate();
                 startTask(url, json.ToJson());
             }
             catch (Exception e)
