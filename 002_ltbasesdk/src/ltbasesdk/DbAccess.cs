@@ -22,16 +22,24 @@ namespace ltbasesdk
             C.CURRENTUSERTYPE, C.USERLOGINOTHERTYPE, C.USERTHIRDTYPE, C.USERLOGINTOKEN, C.USERPLATFORMID,
             C.USERDEVICETYPE, C.USERSNID, C.SDKEXTPARAM, C.VIEWNAME, C.VIEWTYPE };
 
+        /// <summary>The database whose table this process has already made sure of.</summary>
+        private static string tableMadeFor;
+
         private SqliteConnection dbConnection;
 
         public DbAccess()
         {
             dbConnection = new SqliteConnection(appDBPath);
             dbConnection.Open();
+            if (appDBPath == tableMadeFor)
+            {
+                return;
+            }
             string columns = string.Join(", ", UserInfoColumns.Select(c => IntegerColumns.Contains(c)
                 ? c + " INTEGER NOT NULL DEFAULT 0" : c + " TEXT NOT NULL DEFAULT ''"));
             Execute("CREATE TABLE IF NOT EXISTS " + LTUserInfoDatabase.TABLE_NAME + " (" + C._ID
                 + " INTEGER PRIMARY KEY AUTOINCREMENT, " + columns + ")", new string[0]);
+            tableMadeFor = appDBPath;
         }
 
         /// <summary>Returns an open reader; the caller closes it.</summary>

@@ -13,10 +13,17 @@ namespace ltbasesdk_statistics
 
         public const string TABLE_NAME = "StatisticsInfo";
 
+        /// <summary>The database whose table this process has already made sure of.</summary>
+        private static string tableMadeFor;
+
         internal static SqliteConnection Open()
         {
             SqliteConnection connection = new SqliteConnection(DB_Name);
             connection.Open();
+            if (DB_Name == tableMadeFor)
+            {
+                return connection;
+            }
             using (SqliteCommand command = connection.CreateCommand())
             {
                 command.CommandText = "CREATE TABLE IF NOT EXISTS " + TABLE_NAME
@@ -24,6 +31,7 @@ namespace ltbasesdk_statistics
                     + " INFOKEY TEXT NOT NULL DEFAULT '', INFOVAL TEXT NOT NULL DEFAULT '', INFOFLAG TEXT NOT NULL DEFAULT '0')";
                 command.ExecuteNonQuery();
             }
+            tableMadeFor = DB_Name;
             return connection;
         }
     }
