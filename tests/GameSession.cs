@@ -3,18 +3,23 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using dravanor;
 using ltbasesdk;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using ZenFulcrum.EmbeddedBrowser;
+using Process = System.Diagnostics.Process;
+using ProcessStartInfo = System.Diagnostics.ProcessStartInfo;
 
 namespace Tests
 {
     /// <summary>
-    /// One run of the game, in an AppDomain of its own so that the SDK's singletons start fresh:
+    /// One run of the game, in a process of its own so that the SDK's singletons start fresh:
     /// the host's part (paths, canvas, listener) and the frame loop, driven by the test.
     /// </summary>
     public class GameSession
@@ -59,56 +64,75 @@ namespace Tests
             return dir;
         }
 
-        /// <summary>Runs body in a new AppDomain for the game in dir; returns what the body left in Output.</summary>
-        public static string Run(string dir, CrossAppDomainDelegate body, string input = null)
+        /// <summary>
+        /// Runs body in a process of its own (this assembly's Main) for the game in dir; returns
+        /// what the body left in Output. The body is a lambda that captures nothing.
+        /// </summary>
+        public static string Run(string dir, Action body, string input = null)
         {
-            AppDomain domain = AppDomain.CreateDomain("game", null, AppDomain.CurrentDomain.SetupInformation);
+            string inputFile = Path.Combine(dir, "input"), outputFile = Path.Combine(dir, "output");
+            File.Delete(outputFile);
+            File.Delete(inputFile);
+            if (input != null)
+            {
+                File.WriteAllText(inputFile, input);
+            }
+            ProcessStartInfo start = new ProcessStartInfo("mono",
+                "--debug \"" + typeof(GameSession).Assembly.Location + "\" \"" + dir + "\" " + body.Method.MetadataToken)
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true
+            };
+            using (Process game = Process.Start(start))
+            {
+                Task<string> error = game.StandardError.ReadToEndAsync();
+                if (!game.WaitForExit(120000))
+                {
+                    game.Kill();
+                    throw new Exception("the game did not end");
+                }
+                if (game.ExitCode != 0)
+                {
+                    // Assertion exceptions do not cross processes; their text does.
+                    throw new Exception(error.Result);
+                }
+            }
+            return File.Exists(outputFile) ? File.ReadAllText(outputFile) : null;
+        }
+
+        /// <summary>The game's process: dir and the body's metadata token.</summary>
+        public static void Main(string[] args)
+        {
+            string dir = args[0];
+            MethodBase body = typeof(GameSession).Module.ResolveMethod(int.Parse(args[1]));
+            string inputFile = Path.Combine(dir, "input");
+            int code = 0;
             try
             {
-                Runner runner = (Runner)domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
-                return runner.Run(dir, input, body);
-            }
-            finally
-            {
-                // An unload that waits on a thread stuck in the network is left behind, not waited for.
-                Thread unload = new Thread(() =>
+                Input = File.Exists(inputFile) ? File.ReadAllText(inputFile) : null;
+                Current = new GameSession(dir);
+                body.Invoke(body.IsStatic ? null : Activator.CreateInstance(body.DeclaringType, true), null);
+                if (Output != null)
                 {
-                    try
-                    {
-                        AppDomain.Unload(domain);
-                    }
-                    catch (Exception e)
-                    {
-                        Console.WriteLine("unload: " + e.Message);
-                    }
-                }) { IsBackground = true };
-                unload.Start();
-                unload.Join(10000);
+                    File.WriteAllText(Path.Combine(dir, "output"), Output);
+                }
             }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine((e as TargetInvocationException)?.InnerException ?? e);
+                code = 1;
+            }
+            // The process ends at once, as a game that is closed, without waiting for the SDK's
+            // requests in flight (Environment.Exit can wait on them for ever under Mono).
+            _exit(code);
         }
+
+        [DllImport("libc")]
+        private static extern void _exit(int status);
 
         public static string Input { get; private set; }
 
         public static string Output { get; set; }
-
-        private class Runner : MarshalByRefObject
-        {
-            public string Run(string dir, string input, CrossAppDomainDelegate body)
-            {
-                try
-                {
-                    Input = input;
-                    Current = new GameSession(dir);
-                    body();
-                    return Output;
-                }
-                catch (Exception e)
-                {
-                    // Assertion exceptions do not cross AppDomains; their text does.
-                    throw new Exception(e.ToString());
-                }
-            }
-        }
 
         public static LTBaseSDK Sdk => LTBaseSDK.GetInstance();
 

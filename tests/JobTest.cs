@@ -7,7 +7,7 @@ using LTServer;
 namespace Tests
 {
     /// <summary>
-    /// A job test: the server stand-in runs in the test's own AppDomain, the game in one of its
+    /// A job test: the server stand-in runs in the test's own process, the game in one of its
     /// own (GameSession.Run), with the SDK's data copied to a fresh folder.
     /// </summary>
     public abstract class JobTest : IDisposable
@@ -32,7 +32,7 @@ namespace Tests
             }
         }
 
-        protected string Game(CrossAppDomainDelegate body, string input = null)
+        protected string Game(Action body, string input = null)
         {
             return GameSession.Run(Dir, body, input);
         }

@@ -159,7 +159,7 @@ namespace Tests
         {
             Game(() => Current.Init());
             Server.State.With(s => s.Settings.InitRefused = true);
-            CrossAppDomainDelegate refusedInit = () =>
+            Action refusedInit = () =>
             {
                 Sdk.LTBase_init("");
                 Current.Frames(1);
@@ -259,20 +259,20 @@ namespace Tests
         [Fact]
         public void OnDestroyStopsTheHeartbeatAndTheWalletPolling()
         {
-            string uid = Game(() =>
+            Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                string user = ((UserInfo)Current.Take("onLoginSuccess")[0]).uid;
-                Sdk.onDestroy();
+                LogIn();
                 Sdk.LTMethodName_BindHuoBIGS();
                 new WebClient().DownloadString(ScanQRCode());
                 Sdk.onDestroy();
+                // The heartbeat's first beat comes 100 ms after it starts: one started just before onDestroy must not beat.
+                Sdk.LTBaseSDKRoleInfo(Role("2", "after-destroy"));
+                LTBaseDataCollector.GetInstance().getLTAccountHeartBeat().startHeartbeat(true);
+                Sdk.onDestroy();
                 Current.Frames(4);
                 Assert.False(Current.Has("BindHuoBIGSResult"));
-                Output = user;
             });
-            Assert.False(Server.State.With(s => s.Heartbeats.Any(h => h["userId"] == uid)));
+            Assert.False(Server.State.With(s => s.Heartbeats.Any(h => h["roleId"] == "after-destroy")));
         }
     }
 }
