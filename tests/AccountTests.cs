@@ -97,9 +97,7 @@ namespace Tests
         {
             Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                Current.Take("onLoginSuccess");
+                Current.LogIn();
                 new GameObject("GameCanvas");
                 Sdk.LTBaseSetGameCanvasName("GameCanvas");
                 Sdk.LTBaseUpdateLocale("en");
@@ -130,9 +128,7 @@ namespace Tests
         {
             Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                Current.Take("onLoginSuccess");
+                Current.LogIn();
                 Sdk.LTBaseShowOrderErrorTip();
                 Current.Click("OK");
                 Current.Take("onLogoutSuccess");

@@ -170,6 +170,14 @@ namespace Tests
             Assert.True(Until(() => LTBaseDataCollector.GetInstance().isBaseNetInitSuccess), "network init did not finish");
         }
 
+        /// <summary>Init, then the login as a game calls it; the uid that the game got.</summary>
+        public string LogIn()
+        {
+            Init();
+            Sdk.LTBase_Login();
+            return ((UserInfo)Take("onLoginSuccess")[0]).uid;
+        }
+
         public Button Button(string label)
         {
             return UnityEngine.Object.FindObjectsOfType<Button>()

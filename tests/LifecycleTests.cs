@@ -59,16 +59,12 @@ namespace Tests
         {
             string uid = Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                Output = ((UserInfo)Current.Take("onLoginSuccess")[0]).uid;
+                Output = Current.LogIn();
             });
             Assert.True(Server.State.With(s => s.Users[uid].DeviceId != ""));
             Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                Assert.Equal(Input, ((UserInfo)Current.Take("onLoginSuccess")[0]).uid);
+                Assert.Equal(Input, Current.LogIn());
                 // The login page logs the stored tourist in again, on its own device id.
                 Sdk.LTBaseSDKLogout();
                 Current.Frames(3);
@@ -85,9 +81,7 @@ namespace Tests
             string player = Server.State.With(s => s.Users.Values.First(u => u.UserName == "player1").UserId);
             Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                Current.Take("onLoginSuccess");
+                Current.LogIn();
                 Sdk.LTBaseSDKLogout();
                 Current.Take("onLogoutSuccess");
                 Current.Frames(3);
@@ -112,9 +106,7 @@ namespace Tests
         {
             Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                Current.Take("onLoginSuccess");
+                Current.LogIn();
                 Sdk.LTBase_Login();
                 Current.Frames(2);
                 Assert.False(Current.Has("onLoginSuccess"));
@@ -130,9 +122,7 @@ namespace Tests
             string player = Server.State.With(s => s.Users.Values.First(u => u.UserName == "player1").UserId);
             Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                Current.Take("onLoginSuccess");
+                Current.LogIn();
                 Current.Frames(3);
                 Sdk.LTBaseSDKSwitchAccount();
                 Current.Page("/login/login_switch");
@@ -148,9 +138,7 @@ namespace Tests
         {
             Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                Current.Take("onLoginSuccess");
+                Current.LogIn();
                 Sdk.LTBaseSDKLogout();
                 Current.Take("onLogoutSuccess");
                 Assert.False(LTBaseDataCollector.GetInstance().isLogin());

@@ -29,9 +29,7 @@ namespace Tests
         {
             Game(() =>
             {
-                Current.Init();
-                Sdk.LTBase_Login();
-                string uid = ((UserInfo)Current.Take("onLoginSuccess")[0]).uid;
+                string uid = Current.LogIn();
                 Sdk.LTBaseOpenAgreement();
                 SeePage(Sdk.LTBaseSDKShowUserCenter, "/h5/ucenter/menu");
                 Assert.False(Open("/ucenter/privacy"), "the agreement is off");

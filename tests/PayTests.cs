@@ -29,9 +29,7 @@ namespace Tests
 
         private static void LoginWithRole()
         {
-            Current.Init();
-            Sdk.LTBase_Login();
-            Current.Take("onLoginSuccess");
+            Current.LogIn();
             Sdk.LTBaseSDKRoleInfo(new LTRoleInfo { Sendtype = "2", RoleId = "r1", RoleName = "hero", GameServerId = "s1" });
         }
 

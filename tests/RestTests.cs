@@ -33,13 +33,6 @@ namespace Tests
             public void QRcodeClose() => Heard.Add("QRcodeClose");
         }
 
-        private static void LogIn()
-        {
-            Current.Init();
-            Sdk.LTBase_Login();
-            Current.Take("onLoginSuccess");
-        }
-
         private static RoleInfo Role(string type, string id)
         {
             return new RoleInfo { Sendtype = type, RoleId = id, RoleName = "Hero", GameServerId = "s1", RoleLv = "5" };
@@ -67,7 +60,7 @@ namespace Tests
         {
             Game(() =>
             {
-                LogIn();
+                Current.LogIn();
                 Sdk.LTBaseSDKRoleInfo(Role("1", "r1"));
                 Current.Frames(1);
             });
@@ -105,7 +98,7 @@ namespace Tests
             {
                 List<string> logged = new List<string>();
                 Application.logMessageReceived += (message, stack, type) => logged.Add(message);
-                LogIn();
+                Current.LogIn();
                 Sdk.LTBaseSDKSendGameInfoLog("4010", "game-key", new Dictionary<string, object> { ["level"] = "7", ["gold"] = 100 });
                 Sdk.LTBaseSDKSendAnalyticsInfoLog("analytic-key", new Dictionary<string, object> { ["stage"] = "boss-3" });
                 Assert.Contains(logged, m => m.Contains("analytic-key") && m.Contains("boss-3"));
@@ -119,7 +112,7 @@ namespace Tests
         {
             Game(() =>
             {
-                LogIn();
+                Current.LogIn();
                 Current.Frames(1);
                 string url = LTStatisticsData.getStatisticsUrl();
                 LTStatisticsData.setStatisticsUrl("http://127.0.0.1:1/st");
@@ -140,7 +133,7 @@ namespace Tests
         {
             Game(() =>
             {
-                LogIn();
+                Current.LogIn();
                 Assert.Equal(new[] { "1001", "2293", "01", "1", "1", "steam" }, new[] { Sdk.LTBase_GetServiceId(), Sdk.LTBase_GetChannelId(),
                     Sdk.LTBase_GetLocaleId(), Sdk.LTBase_GetDeviceGroupId(), Sdk.LTBase_GetOpId(), Sdk.LTBase_GetChannelName() });
                 string code = Encoding.UTF8.GetString(Convert.FromBase64String(Sdk.LTBaseSDKgetServicecode()));
@@ -198,7 +191,7 @@ namespace Tests
         {
             Game(() =>
             {
-                LogIn();
+                Current.LogIn();
                 Sdk.LTBaseShowQRcode("game text", new Listener());
                 Assert.Equal("game text", ScanQRCode());
                 Sdk.LTBaseCloseQRcode();
@@ -261,7 +254,7 @@ namespace Tests
         {
             Game(() =>
             {
-                LogIn();
+                Current.LogIn();
                 Sdk.LTMethodName_BindHuoBIGS();
                 new WebClient().DownloadString(ScanQRCode());
                 Sdk.onDestroy();
