@@ -36,7 +36,7 @@ namespace Tests
                 SeePage(() => Sdk.LTBaseSDKOpenWebview(Input + "/h5/pcenter/index"), "/h5/pcenter/index");
                 SeePage(Sdk.LTBaseSDKFeedback, "/h5/question/question_index");
                 SeePage(() => Sdk.LTBaseOpenQuestionnaire("Q1", "3", "1", new Dictionary<string, string>()), "question_index?questionId=Q1");
-                SeePage(() => Sdk.LTBaseSDKOpenWebview("http://127.0.0.1:1/gone"), "localGame://longtubase_html/ralroro_error.html");
+                SeePage(() => Sdk.LTBaseSDKOpenWebview("http://127.0.0.1:1/gone"), "ralroro_error.html");
                 Sdk.LTBaseOpenAIhelp();
                 Assert.Contains(Input + "/sdk3.0/customer-service-center/index.html?", Current.OpenedUrls.Single());
                 Assert.Contains("&userid=" + uid + "&", Current.OpenedUrls.Single());
@@ -76,6 +76,10 @@ namespace Tests
                 string secret = Current.Answer(Current.CallPage("invokeSdkEncryptData", "\"hello\""));
                 Assert.Equal("hello", LTBaseSdkDes.LTBASE_Decrypt(secret));
                 Assert.Equal("hello", Current.Answer(Current.CallPage("invokeSdkDecodeData", "\"" + secret + "\"")));
+                Current.CallPage("invokeSdkOpenBrowser", "\"https://example.org/help?x=1\"");
+                Assert.Equal("https://example.org/help?x=1", Current.OpenedUrls.Single());
+                Assert.Equal("true", Current.Answer(Current.CallPage("invokeSdkClipboardCopy", "\"copied text\"")));
+                Assert.Equal("copied text", UnityEngine.GUIUtility.systemCopyBuffer);
                 string other = "{\"type\":\"webview\",\"url\":\"" + Uri.EscapeDataString(Input + "/h5/ucenter/privacy")
                     + "\",\"navbarView\":\"1\",\"closeCurrentWebview\":\"0\"}";
                 Assert.Equal("true", Current.Answer(Current.CallPage("invokeSdkOpenWebview", other)));

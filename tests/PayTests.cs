@@ -135,8 +135,16 @@ namespace Tests
                 Assert.NotEqual("", ((PayResult)Current.Take("onPaySuccess")[0]).orderID);
                 Assert.Equal("103", ((ErrorMsg)Current.Take("onPayFailed")[0]).errCode);
                 Current.Take("onPayUnknown");
-            });
-            Assert.Equal(3, Server.State.With(s => s.Orders.Count));
+                // The pay page's native pay, with the SDK's own envelope, opens the H5 pay page; its close leaves the result unknown.
+                Sdk.LTBase_Pay(Gems());
+                Assert.True(Current.Until(() => UnityEngine.Object.FindObjectsOfType<Browser>().Count(b => b.IsLoaded && b.Url.EndsWith("/pcenter/index")) > 3));
+                string envelope = LTBaseSdkDes.LTBASE_Encrypt("{\"driverid\":\"" + ObraRaWebview.DRIVERID_WXPAY_H5 + "\",\"data\":{\"url\":\"" + Input + "/h5/pay/index\"}}");
+                Assert.Equal("true", Current.Answer(Current.CallPage("invokeSdkOpenNativePay", "\"" + envelope + "\"")));
+                Current.Page("/h5/pay/index");
+                Current.Click("CloseButton");
+                Assert.Equal(LTBaseDataCollector.GetInstance().ChargeInfo.OrderId, ((PayResult)Current.Take("onPayUnknown")[0]).orderID);
+            }, Server.BaseUrl);
+            Assert.Equal(4, Server.State.With(s => s.Orders.Count));
         }
 
         private class GiftListener : LTBaseGiftCodeListener

@@ -1283,7 +1283,7 @@ public class ObraRaWebview
         {
             var callback1 = jk[0]["id"].AsJSON;
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON).Trim('"');
 
             LTBaseSdkLog.Log("invokeSdkOpenNativePay  data = " + data);
             Pay(data);
@@ -2017,7 +2017,7 @@ public class ObraRaWebview
         {
             LTBaseSdkLog.Log("invokeSdkOpenBrowser");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON).Trim('"');
             var callback = jk[0]["id"].AsJSON;
             LTBaseSdkLog.Log("invokeSdkOpenBrowser url = " + data);
 
@@ -2032,7 +2032,7 @@ public class ObraRaWebview
         {
             LTBaseSdkLog.Log("invokeSdkClipboardCopy");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON).Trim('"');
             var callback = jk[0]["id"].AsJSON;
             if (!OBRARAUtils.isEmpty(data))
             {
