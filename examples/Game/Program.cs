@@ -2,7 +2,8 @@
 // typed commands. A command is an LTBaseSDK method's name with its arguments ("LTBase_Login",
 // "LTBaseSDKSendGameInfoLog 4010 key a=1"); an LTProduct, LTRoleInfo or dictionary argument is
 // built from the remaining key=value words, and listeners print what they get. Also:
-// "click <label>" clicks a button on screen, "page <function> <json>" acts as the open web page,
+// "click <label>" clicks a button on screen, "page <function> <json>" acts as the open web page
+// (but for the pay-result calls invokeSdkPayResult and invokeSdkPCPayStatus, which it refuses),
 // "navigate <url>" sends the open page elsewhere (as a provider's redirect does), "screen" prints
 // what is on the canvas, "wait <seconds>" lets frames run, "quit".
 using System;
@@ -113,6 +114,11 @@ namespace Game
                         button?.onClick.Invoke();
                         break;
                     case "page":
+                        if (rest[0] == "invokeSdkPayResult" || rest[0] == "invokeSdkPCPayStatus")
+                        {
+                            Console.WriteLine("won't act as " + rest[0] + ": only a payment's own page reports its result");
+                            break;
+                        }
                         Browser browser = UnityEngine.Object.FindObjectsOfType<Browser>().LastOrDefault();
                         string id = "p" + ++pageCallId;
                         string json = line.Substring(line.IndexOf(rest[0], "page".Length) + rest[0].Length).Trim();
