@@ -76,6 +76,20 @@ namespace Tests
         }
 
         [Fact]
+        public void UserLimitOpensTheActivationCodePromptInsteadOfLoggingIn()
+        {
+            Server.State.With(s => s.Settings.UserLimit = "3");
+            Game(() =>
+            {
+                Current.Init();
+                Sdk.LTBase_Login();
+                Current.Page("/h5/login/prompt_cdkey");
+                Current.Frames(1);
+                Assert.False(Current.Has("onLoginSuccess"));
+            });
+        }
+
+        [Fact]
         public void AfterLogoutLoginOpensTheLoginPageAndAStoredAccountIsRefusedOnceItsPasswordChanged()
         {
             string player = Server.State.With(s => s.Users.Values.First(u => u.UserName == "player1").UserId);

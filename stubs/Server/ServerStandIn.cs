@@ -416,7 +416,7 @@ namespace LTServer
                 "loginTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "isPayedUser", u.IsPayed ? "1" : "0",
                 "deviceType", "0003", "snid", c.Headers["oChannel"] ?? "");
             d["bindPhone"] = Obj("isNeed", "0", "bindTokenId", "B" + u.UserId);
-            d["limit"] = Obj("isLimit", "0", "limitDesc", "");
+            d["limit"] = Obj("isLimit", St.UserLimit, "limitDesc", "");
             d["identityAuth"] = Obj("status", "1", "idNum", "", "realName", "");
             d["bindChannelIds"] = Arr(u.BindChannelIds.Select(p => new JsonData(p)));
             return d;

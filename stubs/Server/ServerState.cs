@@ -39,6 +39,8 @@ namespace LTServer
         public string InitErrorDesc = "init refused";
         public string InitLimit = "0";
         public string InitLimitDesc = "";
+        /// <summary>The login reply's user limit.isLimit ("3": the activation-code prompt, which nothing here passes).</summary>
+        public string UserLimit = "0";
         public string Agreement = "0";
         public string AgreementVersion = "1";
         public string NoticeSwitch = "0";
