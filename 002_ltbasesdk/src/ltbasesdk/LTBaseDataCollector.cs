@@ -913,13 +913,10 @@ namespace ltbasesdk
         }
 
         /// <summary>
-        /// Returns the same dictionary instance on every call, rebuilt in place. A caller that
-        /// keeps a reference will see it change on the next call. Any key that isn't overwritten
-        /// below stays from earlier use, except "Content-Type", which is removed first.
-        /// </summary>
-        /// <summary>
-        /// Requests are also sent from timer threads, so the shared map is filled under a lock and
-        /// each caller gets its own copy.
+        /// Rebuilds the shared header map in place and returns a copy of it, so a caller's
+        /// dictionary does not change on a later call. Requests are also sent from timer threads,
+        /// so the map is filled under a lock. Any key that isn't overwritten below stays from
+        /// earlier use, except "Content-Type", which is removed first.
         /// </summary>
         public Dictionary<string, string> getNetHeader()
         {
