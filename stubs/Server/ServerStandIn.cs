@@ -395,7 +395,7 @@ namespace LTServer
             {
                 return Fail(c, St.InitErrorCode, St.InitErrorDesc);
             }
-            Session s = State.NewSession(c.Ip, S(r, "pCode"));
+            Session s = State.NewSession();
             string b = BaseUrl;
             JsonData data = Obj("sessionId", s.Id, "ip", c.Ip);
             data["initInfo"] = Obj("ucenterEntryUrl", b + "/uc", "sdkPageUrl", b + "/h5", "bcenterUrl", b + "/bc",
@@ -625,13 +625,7 @@ namespace LTServer
             string id = DateTime.Now.ToString("yyyyMMddHHmmss") + n.ToString("D4");
             JsonData data = Obj("steamOrderid", (7000000000L + n).ToString(), "steamTransid", (9000000000L + n).ToString(),
                 "notify_url", BaseUrl + "/bc/steam/notify?orderId=" + id, "ageSettingFlag", "0");
-            State.Orders[id] = new Order
-            {
-                OrderId = id, SessionId = S(common, "sessionId"), UserId = u.UserId, RoleId = S(opt, "roleId"),
-                ServerId = S(opt, "gameServerId"), PropId = S(opt, "propId"), PropName = S(opt, "propName"), ChargeCash = cash,
-                CurrencyType = S(opt, "currencyType"), ExtendParams = S(opt, "extendParams"), ChannelData = data,
-                ChannelInfo = S(opt, "channelInfo"),
-            };
+            State.Orders[id] = new Order { UserId = u.UserId, ChannelInfo = S(opt, "channelInfo") };
             JsonData options = Obj("orderId", id, "chargeType", "steam", "combinePrice", cash);
             options["currencyPrice"] = (int)Math.Round(price * 100);
             options["data"] = data;
@@ -661,7 +655,7 @@ namespace LTServer
             {
                 return Bill(c, "1", "660020", "already used", options);
             }
-            State.UsedGiftCodes.Add(new GiftUse { Code = code, GiftId = giftId, UserId = u.UserId, RoleId = S(opt, "roleId"), ServerId = S(opt, "gameServerId") });
+            State.UsedGiftCodes.Add(new GiftUse { Code = code, GiftId = giftId, UserId = u.UserId });
             options["giftId"] = giftId;
             return Bill(c, "1", "660021", "gift " + giftId, options);
         }
@@ -682,13 +676,12 @@ namespace LTServer
                     // LitJson writes an empty val node as nothing ("val":}); read it as {}.
                     r = Parse(Regex.Replace(body, @""":(?=[,}\]])", "\":{}"));
                 }
-                string uid = r.Keys.Contains("account") ? S(r["account"], "uid") : "";
                 JsonData logs = r["logs"];
                 lock (State.Sync)
                 {
                     for (int i = 0; i < logs.Count; i++)
                     {
-                        State.StatLogs.Add(new StatLog { Id = S(logs[i], "id"), Key = S(logs[i], "key"), Val = S(logs[i], "val"), UserId = uid });
+                        State.StatLogs.Add(new StatLog { Id = S(logs[i], "id"), Key = S(logs[i], "key"), Val = S(logs[i], "val") });
                     }
                 }
                 c.What = logs.Count + " logs";

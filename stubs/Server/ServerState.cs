@@ -88,27 +88,13 @@ namespace LTServer
     public class Session
     {
         public string Id;
-        public string Ip;
-        public string PCode;
         /// <summary>The user logged in on this session; null before a login.</summary>
         public string UserId;
-        public DateTime Created = DateTime.Now;
     }
 
     public class Order
     {
-        public string OrderId;
-        public string SessionId;
         public string UserId;
-        public string RoleId;
-        public string ServerId;
-        public string PropId;
-        public string PropName;
-        public string ChargeCash;
-        public string CurrencyType;
-        public string ExtendParams;
-        /// <summary>The channel data of the order's reply (steamOrderid, steamTransid, notify_url).</summary>
-        public JsonData ChannelData;
         /// <summary>The request's channelInfo (steamid, language, ...).</summary>
         public string ChannelInfo;
         public List<Dictionary<string, string>> Notifies = new List<Dictionary<string, string>>();
@@ -119,8 +105,6 @@ namespace LTServer
         public string Code;
         public string GiftId;
         public string UserId;
-        public string RoleId;
-        public string ServerId;
     }
 
     public class StatLog
@@ -129,7 +113,6 @@ namespace LTServer
         public string Key;
         /// <summary>The log's val as JSON text.</summary>
         public string Val;
-        public string UserId;
     }
 
     public class WalletBind
@@ -228,11 +211,11 @@ namespace LTServer
             }
         }
 
-        public Session NewSession(string ip, string pcode)
+        public Session NewSession()
         {
             lock (Sync)
             {
-                Session s = new Session { Id = Guid.NewGuid().ToString("N"), Ip = ip, PCode = pcode };
+                Session s = new Session { Id = Guid.NewGuid().ToString("N") };
                 Sessions[s.Id] = s;
                 return s;
             }

@@ -2,7 +2,7 @@
 // members that LTBase_Channels_Steam calls, plus SteamOverlay for the host. It talks to no Steam.
 // - SteamAPI.Init() always succeeds. Values come from this machine: the persona name is the OS
 //   user name, the steam id is derived from it, the app id is read from steam_appid.txt in the
-//   working directory (480 if there is none), the language is SteamAPI.Language ("english").
+//   working directory (480 if there is none), the language is "english".
 //   The other calls throw InvalidOperationException before Init, as Steamworks.NET does.
 // - Callbacks: answers are queued from any thread and dispatched on the main thread by
 //   SteamAPI.RunCallbacks(), which the SteamManager script calls in its Update on each frame.
@@ -10,7 +10,7 @@
 //   the user, and the client receives MicroTxnAuthorizationResponse_t. Here a Register call
 //   (not Create) on a Callback<MicroTxnAuthorizationResponse_t> stands for "the overlay asks the
 //   user": one MicroTxnAuthorizationResponse_t is queued for that callback, with m_unAppID = the
-//   app id, m_ulOrderID = a new order number of the stand-in's own (SteamOverlay.LastOrderId) and
+//   app id, m_ulOrderID = a new order number of the stand-in's own and
 //   m_bAuthorized = 0 (unpaid). Only a test's own call SteamOverlay.AuthorizeNext() makes it 1,
 //   for the next answer only; the stand-in never calls it itself.
 // - GetAuthSessionTicketResponse_t is declared for the caller's handler; nothing sends it.
@@ -24,7 +24,6 @@ namespace Steamworks
     public enum EResult
     {
         k_EResultOK = 1,
-        k_EResultFail = 2,
     }
 
     public struct HAuthTicket
@@ -102,9 +101,6 @@ namespace Steamworks
 
         internal static bool Running { get; private set; }
 
-        /// <summary>Host setting: the Steam client's language.</summary>
-        public static string Language { get; set; } = "english";
-
         public static uint AppId { get; private set; }
 
         public static bool Init()
@@ -157,7 +153,6 @@ namespace Steamworks
     {
         private static long nextOrder = DateTimeOffset.UtcNow.ToUnixTimeSeconds() * 1000;
         private static int authorizeNext;
-        private static long lastOrder;
 
         /// <summary>The user will authorize the next transaction (that one only).</summary>
         public static void AuthorizeNext()
@@ -165,13 +160,9 @@ namespace Steamworks
             Interlocked.Exchange(ref authorizeNext, 1);
         }
 
-        /// <summary>Order number of the last transaction the overlay asked about (0: none).</summary>
-        public static ulong LastOrderId => (ulong)Interlocked.Read(ref lastOrder);
-
         internal static MicroTxnAuthorizationResponse_t AskUser()
         {
             long order = Interlocked.Increment(ref nextOrder);
-            Interlocked.Exchange(ref lastOrder, order);
             return new MicroTxnAuthorizationResponse_t
             {
                 m_unAppID = SteamAPI.AppId,
@@ -231,7 +222,7 @@ namespace Steamworks
         public static string GetCurrentGameLanguage()
         {
             SteamAPI.Check();
-            return SteamAPI.Language;
+            return "english";
         }
     }
 }
