@@ -30,11 +30,6 @@ namespace Steamworks
     {
         public uint m_HAuthTicket;
 
-        public HAuthTicket(uint value)
-        {
-            m_HAuthTicket = value;
-        }
-
         public override string ToString()
         {
             return m_HAuthTicket.ToString();

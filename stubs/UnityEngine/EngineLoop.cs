@@ -88,19 +88,13 @@ namespace UnityEngine
         /// <summary>Seconds of scaled game time since start.</summary>
         public static float time { get; private set; }
 
-        public static float deltaTime { get; private set; }
-
-        public static int frameCount { get; private set; }
-
         public static float timeScale { get; set; } = 1f;
 
         internal static void Advance()
         {
             double now = clock.Elapsed.TotalSeconds;
-            deltaTime = (float)(now - last) * timeScale;
+            time += (float)(now - last) * timeScale;
             last = now;
-            time += deltaTime;
-            frameCount++;
         }
     }
 }

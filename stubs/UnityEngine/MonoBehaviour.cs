@@ -45,11 +45,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopAllCoroutines()
-        {
-            coroutines.Clear();
-        }
-
         internal void Tick()
         {
             if (!enabled || !gameObject.activeInHierarchy)

@@ -1,14 +1,13 @@
 // Stand-in for ZenFulcrum Embedded Browser's Browser component (an embedded Chromium renderer).
 // It renders nothing and runs no script. Setting Url fetches the page (a GET on a worker thread,
 // or a file for localGame://) and raises the load events on the main thread through EngineLoop.
-// What a page would do is done by the host: InvokeRegistered/CallFromPage call the functions the
-// code registered, and every CallFunction into the page is recorded (PageCalls, PageCalled).
+// What a page would do is done by the host: CallFromPage calls the functions the
+// code registered, and every CallFunction into the page is raised to the host (PageCalled).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 
@@ -45,13 +44,10 @@ namespace ZenFulcrum.EmbeddedBrowser
         public delegate void JSCallback(JSONNode args);
 
         private static readonly CookieManager cookieManager = new CookieManager();
-        private static string localGameRoot;
 
         private readonly Dictionary<string, JSCallback> functions = new Dictionary<string, JSCallback>();
         private readonly List<Action> whenLoaded = new List<Action>();
         private readonly List<KeyValuePair<float, Action>> replacers = new List<KeyValuePair<float, Action>>();
-        private readonly List<PageCall> calls = new List<PageCall>();
-        private readonly List<string> scripts = new List<string>();
         private readonly List<string> history = new List<string>();
         private int historyIndex = -1;
         private int navigation;
@@ -73,18 +69,11 @@ namespace ZenFulcrum.EmbeddedBrowser
         /// <summary>Host side: raised for every page that any browser loaded (payload as onLoad).</summary>
         public static event Action<Browser, JSONNode> AnyLoad;
 
-        /// <summary>Host side: raised for every page that any browser failed to get (payload as onFetchError).</summary>
-        public static event Action<Browser, JSONNode> AnyFetchError;
-
-        /// <summary>Host side: the folder that localGame://host/path maps to (default StreamingAssets/BrowserAssets).</summary>
-        public static string LocalGameRoot
-        {
-            get { return localGameRoot ?? Path.Combine(Application.streamingAssetsPath, "BrowserAssets"); }
-            set { localGameRoot = value; }
-        }
+        /// <summary>The folder that localGame://host/path maps to.</summary>
+        private static string LocalGameRoot => Path.Combine(Application.streamingAssetsPath, "BrowserAssets");
 
         /// <summary>Seconds a page fetch may take before it fails with ERR_TIMED_OUT.</summary>
-        public static int FetchTimeoutSeconds { get; set; } = 30;
+        private const int FetchTimeoutSeconds = 30;
 
         public string Url
         {
@@ -105,20 +94,6 @@ namespace ZenFulcrum.EmbeddedBrowser
 
         /// <summary>True once the page asked for last has loaded, until the next navigation.</summary>
         public bool IsLoaded { get; private set; }
-
-        /// <summary>Text of the last page loaded.</summary>
-        public string PageSource { get; private set; } = "";
-
-        public bool DevToolsShown { get; private set; }
-
-        /// <summary>Host side: names given to RegisterFunction, in order.</summary>
-        public IList<string> RegisteredFunctions => functions.Keys.ToList();
-
-        /// <summary>Host side: every CallFunction into this browser's page, in order.</summary>
-        public IList<PageCall> PageCalls => calls.AsReadOnly();
-
-        /// <summary>Host side: scripts given to EvalJSCSP, in order.</summary>
-        public IList<string> EvaluatedScripts => scripts.AsReadOnly();
 
         public void WhenLoaded(Action callback)
         {
@@ -144,7 +119,6 @@ namespace ZenFulcrum.EmbeddedBrowser
                 Name = name,
                 Args = (arguments ?? new JSONNode[0]).Select(a => a ?? JSONNode.NullNode).ToArray()
             };
-            calls.Add(call);
             PageCalled?.Invoke(call);
             Promise<JSONNode> promise = new Promise<JSONNode>();
             EngineLoop.Post(() =>
@@ -159,7 +133,6 @@ namespace ZenFulcrum.EmbeddedBrowser
 
         public IPromise<JSONNode> EvalJSCSP(string script, string scriptURL = "scripted command")
         {
-            scripts.Add(script);
             Promise<JSONNode> promise = new Promise<JSONNode>();
             promise.Resolve(JSONNode.InvalidNode);
             return promise;
@@ -183,12 +156,11 @@ namespace ZenFulcrum.EmbeddedBrowser
 
         public void ShowDevTools(bool show = true)
         {
-            DevToolsShown = show;
         }
 
-        /// <summary>Host side, acting as the page: calls a registered function with its argument array (main thread).
+        /// <summary>Calls a registered function with its argument array (main thread).
         /// False if no function has that name. An exception from the function reaches the caller.</summary>
-        public bool InvokeRegistered(string name, JSONNode args)
+        private bool InvokeRegistered(string name, JSONNode args)
         {
             if (!functions.TryGetValue(name, out JSCallback callback))
             {
@@ -196,12 +168,6 @@ namespace ZenFulcrum.EmbeddedBrowser
             }
             callback(args ?? JSONNode.Array(new JSONNode[0]));
             return true;
-        }
-
-        /// <summary>As InvokeRegistered, with the argument array given as JSON text, e.g. [{"id":"1","data":"x"}].</summary>
-        public bool InvokeRegisteredJSON(string name, string argsJson)
-        {
-            return InvokeRegistered(name, JSONNode.Parse(argsJson));
         }
 
         /// <summary>The page's bridge call fn({id: id, data: data}): id is a string; dataJson is JSON text, or null for no data.</summary>
@@ -223,15 +189,14 @@ namespace ZenFulcrum.EmbeddedBrowser
             ThreadPool.QueueUserWorkItem(_ =>
             {
                 string finalUrl = target;
-                string body = null;
                 int status = 200;
-                string error = Fetch(target, ref finalUrl, ref body, ref status);
-                EngineLoop.Post(() => Finish(nav, historySlot, finalUrl, body, status, error));
+                string error = Fetch(target, ref finalUrl, ref status);
+                EngineLoop.Post(() => Finish(nav, historySlot, finalUrl, status, error));
             });
         }
 
         /// <summary>Gets the page on a worker thread; null on success, else a Chromium error name.</summary>
-        private string Fetch(string target, ref string finalUrl, ref string body, ref int status)
+        private string Fetch(string target, ref string finalUrl, ref int status)
         {
             const string local = "localgame://";
             try
@@ -240,12 +205,7 @@ namespace ZenFulcrum.EmbeddedBrowser
                 {
                     string rel = Uri.UnescapeDataString(target.Substring(local.Length).Split('?', '#')[0]);
                     string path = Path.Combine(LocalGameRoot, rel.Replace('/', Path.DirectorySeparatorChar));
-                    if (!File.Exists(path))
-                    {
-                        return "ERR_FILE_NOT_FOUND";
-                    }
-                    body = File.ReadAllText(path);
-                    return null;
+                    return File.Exists(path) ? null : "ERR_FILE_NOT_FOUND";
                 }
                 if (!Uri.TryCreate(target, UriKind.Absolute, out Uri uri))
                 {
@@ -261,9 +221,7 @@ namespace ZenFulcrum.EmbeddedBrowser
                 request.Timeout = FetchTimeoutSeconds * 1000;
                 request.ReadWriteTimeout = FetchTimeoutSeconds * 1000;
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-                using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                 {
-                    body = reader.ReadToEnd();
                     finalUrl = response.ResponseUri.ToString();
                     status = (int)response.StatusCode;
                 }
@@ -289,7 +247,7 @@ namespace ZenFulcrum.EmbeddedBrowser
         }
 
         /// <summary>Main thread: raises the events of a finished load, unless a newer one started or the browser is gone.</summary>
-        private void Finish(int nav, int historySlot, string finalUrl, string body, int status, string error)
+        private void Finish(int nav, int historySlot, string finalUrl, int status, string error)
         {
             if (this == null || nav != navigation)
             {
@@ -299,7 +257,6 @@ namespace ZenFulcrum.EmbeddedBrowser
             {
                 JSONNode fail = JSONNode.Object("error", error, "url", finalUrl);
                 Raise(() => onFetchError?.Invoke(fail));
-                Raise(() => AnyFetchError?.Invoke(this, fail));
                 // The best replacer queued for this load: highest priority, the later call on a tie.
                 // A page that a replacer loaded and that fails runs none, lest it loop for ever.
                 Action best = null;
@@ -323,7 +280,6 @@ namespace ZenFulcrum.EmbeddedBrowser
             }
             replacers.Clear();
             url = finalUrl;
-            PageSource = body ?? "";
             IsLoaded = true;
             if (historySlot < 0)
             {

@@ -1,5 +1,5 @@
 // Stand-in for ZenFulcrum Embedded Browser's UI input components and its "Browser (GUI)" prefab.
-// No input reaches a page here; PointerUIGUI only keeps the state that the code sets.
+// No input reaches a page here; PointerUIGUI only takes the calls that the code makes.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -13,17 +13,8 @@ namespace ZenFulcrum.EmbeddedBrowser
 
     public class PointerUIGUI : PointerUIBase
     {
-        /// <summary>True while the browser's UI element has the input focus.</summary>
-        public bool HasFocus { get; private set; }
-
-        public void OnSelect(BaseEventData eventData)
-        {
-            HasFocus = true;
-        }
-
         public void OnDeselect(BaseEventData eventData)
         {
-            HasFocus = false;
         }
     }
 

@@ -39,13 +39,6 @@ namespace ZenFulcrum.EmbeddedBrowser
 
         public bool IsValid => Type != NodeType.Invalid;
 
-        public bool IsNull => Type == NodeType.Null;
-
-        /// <summary>Number of items of an array or keys of an object; 0 otherwise.</summary>
-        public int Count => (value as List<JSONNode>)?.Count ?? (value as Dictionary<string, JSONNode>)?.Count ?? 0;
-
-        public IEnumerable<string> Keys => (value as Dictionary<string, JSONNode>)?.Keys ?? (IEnumerable<string>)new string[0];
-
         public JSONNode this[int index]
         {
             get
