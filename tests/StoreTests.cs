@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using LitJson;
 using ltbasesdk;
 using ltbasesdk_statistics;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>The SDK's own stores: envelope, ini, user database, statistics queue.</summary>
+    /// <summary>The SDK's own stores: envelope, ini and cfg files, user database, statistics queue; the text rules they rest on.</summary>
     public class StoreTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "ltstore-" + Guid.NewGuid().ToString("N"));
@@ -51,6 +54,35 @@ namespace Tests
             Assert.Equal("x", ConfigIni.ReadIniData("B", "added", "", ini));
             Assert.Equal("2", ConfigIni.ReadIniData("A", "key", "", ini));
             Assert.Contains("; note", File.ReadAllText(ini));
+        }
+
+        [Fact]
+        public void CfgKeepsValuesWithEqualsSignsAndTakesARepeatedKeyOnce()
+        {
+            string cfg = Path.Combine(dir, "t.cfg");
+            File.WriteAllText(cfg, "[A]\nurl=http://h/p?x=1&y=2\nkey=a\n[B]\nkey=b\n");
+            Configcfg read = new Configcfg(cfg);
+            Assert.Equal("http://h/p?x=1&y=2", read.keyVal["url"]);
+            Assert.Equal("b", read.keyVal["key"]);
+        }
+
+        [Fact]
+        public void UrlEncodingLocalesAndJsonMapsKeepEveryCharacterAndValue()
+        {
+            Assert.Equal("a\tb\né", Uri.UnescapeDataString(OBRARAUtils.UrlEncode("a\tb\né")));
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+                Assert.Equal("", OBRARAUtils.getLocale());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Dictionary<string, object> map = OBRARAUtils.JsonObjectToHashMap(JsonMapper.ToObject("{\"a\":null,\"b\":1}"));
+            Assert.Null(map["a"]);
+            Assert.Equal("1", map["b"]);
         }
 
         [Fact]

@@ -33,12 +33,6 @@ namespace Game
         /// <summary>Arguments: the persistent data folder (default "gamedata"), then the StreamingAssets folder.</summary>
         public static void Main(string[] args)
         {
-            // A PC's culture always names a region ("en-US"), as the SDK's locale code expects.
-            if (!CultureInfo.CurrentCulture.Name.Contains("-"))
-            {
-                CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
-                Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture;
-            }
             Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "gamedata");
             Application.streamingAssetsPath = Path.GetFullPath(args.Length > 1 ? args[1]
                 : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets"));

@@ -29,19 +29,19 @@ namespace ltbasesdk
             this.path = path;
             // The file must already exist, or the constructor throws, so IsIniPath cannot guard
             // construction.
-            StreamReader r = new StreamReader(path, Encoding.Default);
+            using StreamReader r = new StreamReader(path, Encoding.Default);
             string line;
             while ((line = r.ReadLine()) != null)
             {
                 // Lines without '=' are skipped, including "[section]" headers and blank lines.
                 if (line.Contains("="))
                 {
-                    // Only the first two parts are kept: "a=b=c" stores key "a" with value "b".
-                    string[] arr = line.Split('=');
+                    // The value is all after the first '=': "a=b=c" stores key "a" with value "b=c".
+                    string[] arr = line.Split(new[] { '=' }, 2);
                     string key = arr[0].Trim();
                     string val = arr[1].Trim();
-                    // Dictionary.Add throws ArgumentException on a repeated key.
-                    keyVal.Add(key, val);
+                    // A key repeated later in the file, as in another section, takes the later value.
+                    keyVal[key] = val;
                 }
             }
             r.Close();

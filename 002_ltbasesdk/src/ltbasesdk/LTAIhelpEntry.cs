@@ -50,13 +50,13 @@ public class LTAIhelpEntry
         if (initUrl.StartsWith("http://"))
         {
             temp = initUrl.Substring("http://".Length);
-            // IndexOf returns -1 when the host has no following "/", and Substring then throws.
-            tempInitUrl = "http://" + temp.Substring(0, temp.IndexOf("/"));
+            // The host part: all of temp when no "/" follows the host.
+            tempInitUrl = "http://" + temp.Split('/')[0];
         }
         else if (initUrl.StartsWith("https://"))
         {
             temp = initUrl.Substring("https://".Length);
-            tempInitUrl = "https://" + temp.Substring(0, temp.IndexOf("/"));
+            tempInitUrl = "https://" + temp.Split('/')[0];
         }
         LTBaseSdkLog.Log("service tempInitUrl =" + tempInitUrl);
 

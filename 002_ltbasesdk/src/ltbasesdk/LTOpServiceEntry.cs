@@ -51,7 +51,7 @@ namespace ltbasesdk
 			{
 				tempInitUrl = gscFrontUrl.Substring("https://".Length);
 			}
-			string ServiceURL = tempInitUrl.Substring(0, tempInitUrl.IndexOf("/"));
+			string ServiceURL = tempInitUrl.Split('/')[0];
 			LTBaseSdkLog.Log("service tempInitUrl =" + ServiceURL);
 
             initUrl = LTBaseDataCollector.GetInstance().InitDataInfo.AccountQuestionUrl;

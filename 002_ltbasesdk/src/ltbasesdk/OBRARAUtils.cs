@@ -594,8 +594,8 @@ namespace ltbasesdk
 
 
         /// <summary>
-        /// Every value is flattened to its ToString() text. Only JsonException is caught, and it
-        /// returns whatever was added before the failure.
+        /// Every value is flattened to its ToString() text, and a JSON null stays null. Only
+        /// JsonException is caught, and it returns whatever was added before the failure.
         /// </summary>
         public static Dictionary<string, object> JsonObjectToHashMap(JsonData jsonObj)
         {
@@ -606,7 +606,7 @@ namespace ltbasesdk
                 IDictionary jsonObject = (IDictionary) jsonObj;
                 foreach (string key in jsonObject.Keys)
                 {
-                    dic.Add(key, jsonObject[key].ToString());
+                    dic.Add(key, jsonObject[key]?.ToString());
                 }
             }
             catch (JsonException e)
@@ -651,10 +651,11 @@ namespace ltbasesdk
             string beforelanguage = CultureInfo.CurrentCulture.Name;
             LTBaseSdkLog.Log("beforelanguage = " + beforelanguage);
             // Chinese culture names are kept whole, e.g. "zh-CN". Other names are cut to the
-            // language part, so "en-US" gives "en". That cut expects a "-" in the name.
+            // language part, so "en-US" gives "en"; a name without a region ("en", or "" for the
+            // invariant culture) stays as it is.
             if (!beforelanguage.StartsWith("zh"))
             {
-                beforelanguage = beforelanguage.Substring(0, beforelanguage.IndexOf("-"));
+                beforelanguage = beforelanguage.Split('-')[0];
             }
 
             return beforelanguage;
@@ -669,7 +670,7 @@ namespace ltbasesdk
             LTBaseSdkLog.Log("getLocale language = " + beforelanguage);
             if (!beforelanguage.StartsWith("zh"))
             {
-                beforelanguage = beforelanguage.Substring(0, beforelanguage.IndexOf("-"));
+                beforelanguage = beforelanguage.Split('-')[0];
             }
 
             return beforelanguage;
@@ -687,7 +688,7 @@ namespace ltbasesdk
             byte[] byStr = System.Text.Encoding.UTF8.GetBytes(str);
             for (int i = 0; i < byStr.Length; i++)
             {
-                sb.Append(@"%" + Convert.ToString(byStr[i], 16));
+                sb.Append(@"%" + byStr[i].ToString("x2"));
             }
 
             return (sb.ToString());
