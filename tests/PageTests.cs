@@ -55,6 +55,59 @@ namespace Tests
             });
         }
 
+        /// <summary>The game's agreement listener: keeps the details it is given.</summary>
+        private class AgreementListener : LTBaseUserAgreementListener
+        {
+            public static LitJson.JsonData Details;
+
+            public void UserAgreementOpen()
+            {
+            }
+
+            public void UserAgreementResult(bool isAgree, LitJson.JsonData agreeDetails) => Details = agreeDetails;
+        }
+
+        [Fact]
+        public void AnAcceptedAgreementIsReplayedAsItsObjectAfterInitAndAfterAFailedInit()
+        {
+            Server.State.With(s => s.Settings.Agreement = "1");
+            Action replay = () =>
+            {
+                LTBaseDataCollector.GetInstance().isRepeatAgreementCallBack = true;
+                LTBaseDataCollector.GetInstance().AgreementListener = new AgreementListener();
+                OBRARAUtils.SetString("sp_agreement_version_Key", "1");
+                OBRARAUtils.SetString("sp_agreement_data_Key", "{\"marketingPurposes\":\"1\"}");
+                Sdk.LTBase_Start();
+                Sdk.LTBase_init("1.0.0", "1", "");
+                Assert.True(Current.Until(() => AgreementListener.Details != null), "no agreement replayed");
+                Output = (string)AgreementListener.Details["marketingPurposes"];
+            };
+            Assert.Equal("1", Game(replay));
+            Server.State.With(s => s.Settings.InitRefused = true);
+            Assert.Equal("1", Game(replay));
+        }
+
+        [Fact]
+        public void UpdatePromptShowsTheUpdateAndAVersionDeclinedThereIsNotOfferedAgain()
+        {
+            Server.State.With(s => { s.Settings.LatestVersion = "2.0.0"; s.Settings.UpdateDescription = "New maps."; s.Settings.UpdateFileSize = null; });
+            Game(() =>
+            {
+                Sdk.LTBase_Start();
+                Sdk.LTBase_init("1.0.0", "1", "");
+                Current.Page("/h5/login/login_prompt");
+                string update = Current.Answer(Current.CallPage("invokeSdkGameUpdateInfo", "{}"));
+                Assert.Contains("\"updateType\":2,\"version\":\"2.0.0\"", update);
+                Assert.Contains("\"description\":\"New maps.\"", update);
+                Current.CallPage("invokeSdkSetUpdatePrompt", "{\"version\":\"2.0.0\",\"prompt\":false}");
+            });
+            Game(() =>
+            {
+                Current.Init();
+                Assert.Equal(3, LTBaseDataCollector.GetInstance().getUpdateInfo().getUpdateType());
+            });
+        }
+
         [Fact]
         public void PageCallsAnswerThroughPcCallback()
         {
@@ -86,6 +139,15 @@ namespace Tests
                 Current.Page("/h5/ucenter/privacy");
                 Current.Click("CloseButton");
                 Assert.False(Open("/h5/ucenter/privacy"));
+                // A page of another site opens in the system browser, not in a webview with the SDK's functions.
+                Current.CallPage("invokeSdkOpenWebview", other.Replace(Uri.EscapeDataString(Input), "https%3A%2F%2Fexample.org"));
+                Assert.Equal("https://example.org/h5/ucenter/privacy", Current.OpenedUrls.Last());
+                Assert.False(Open("example.org"));
+                Current.CallPage("invokeSdkUbiPrivacySettingSet", "{\"personalizedDiscounts\":\"1\",\"marketingPurposes\":\"0\"}");
+                Assert.Equal("{\"personalizedDiscounts\":\"1\",\"marketingPurposes\":\"0\"}", Current.Answer(Current.CallPage("invokeSdkUbiPrivacySettingGet")));
+                string upgrade = "{\"userId\":\"" + uid + "\",\"userName\":\"upgraded\",\"bindChannelIds\":[\"0494\"]}";
+                Assert.Equal("true", Current.Answer(Current.CallPage("invokeSdkUserUpgradeNotify", upgrade)));
+                Assert.Equal("upgraded", LTUserInfoDatabase.getUserInfo_id(uid).UserName);
                 Current.CallPage("invokeSdkQuitApp");
                 Current.Take("onExitSuccess");
             }, Server.BaseUrl);

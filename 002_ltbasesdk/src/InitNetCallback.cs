@@ -38,7 +38,7 @@ public class InitNetCallback : IinitNetCallback
                     {
                         if (!OBRARAUtils.isEmpty(agreementData))
                         {
-                            jsonData = new LitJson.JsonData(agreementData);
+                            jsonData = LitJson.JsonMapper.ToObject(agreementData);
                         }
                         else
                         {

@@ -618,12 +618,30 @@ public class ObraRaWebview
 
     private void showSpecifyWebview(string url)
     {
+        if (!IsSdkPage(url))
+        {
+            OBRARAUtils.openBrower(url);
+            return;
+        }
+
         var mfloatingView = new ObraRaWebview {WebviewZoom = 3.0f};
         mfloatingView.adjustmentProportion(0.82f, 0.82f);
         mfloatingView.isShowNavigationBar = true;
         mfloatingView.showWebView(url);
         LTBaseDataCollector.GetInstance().OutsideWebview = instance;
         CloseOutsideWebviewObjClick(LTBaseDataCollector.GetInstance().OutsideWebview);
+    }
+
+    /// <summary>
+    /// Whether url is one of the SDK's own pages (the scheme and host of the init's sdkPageUrl).
+    /// Only those open in an inner webview, which hands the page the SDK's functions; a page asking
+    /// for any other address gets the system browser.
+    /// </summary>
+    private static bool IsSdkPage(string url)
+    {
+        return Uri.TryCreate(url, UriKind.Absolute, out var page)
+               && Uri.TryCreate(LTBaseDataCollector.GetInstance().InitDataInfo.SdkPageUrl, UriKind.Absolute, out var sdk)
+               && page.Scheme == sdk.Scheme && page.Authority == sdk.Authority;
     }
 
     private string mUrl = "";
@@ -1348,12 +1366,19 @@ public class ObraRaWebview
                                 ", tabflag=" + tabflag
                             );
 
-                            var mfloatingView = new ObraRaWebview {WebviewZoom = 3.0f};
-                            mfloatingView.adjustmentProportion(0.82f, 0.82f);
-                            mfloatingView.isShowNavigationBar = true;
-                            mfloatingView.showWebView(webUrl);
-                            LTBaseDataCollector.GetInstance().OutsideWebview = instance;
-                            CloseOutsideWebviewObjClick(LTBaseDataCollector.GetInstance().OutsideWebview);
+                            if (!IsSdkPage(webUrl))
+                            {
+                                OBRARAUtils.openBrower(webUrl);
+                            }
+                            else
+                            {
+                                var mfloatingView = new ObraRaWebview {WebviewZoom = 3.0f};
+                                mfloatingView.adjustmentProportion(0.82f, 0.82f);
+                                mfloatingView.isShowNavigationBar = true;
+                                mfloatingView.showWebView(webUrl);
+                                LTBaseDataCollector.GetInstance().OutsideWebview = instance;
+                                CloseOutsideWebviewObjClick(LTBaseDataCollector.GetInstance().OutsideWebview);
+                            }
                         }
 
                 if (closeWebView.Equals("1")) CloseWebview();
@@ -1667,7 +1692,7 @@ public class ObraRaWebview
                             LTBaseDataCollector.GetInstance().UserInfo.UserEmail = (string) jsonUserData["email"];
                         if (jsonUserData.Keys.Contains("bindChannelIds"))
                         {
-                            if (!string.IsNullOrEmpty((string) jsonUserData["bindChannelIds"]))
+                            if (!string.IsNullOrEmpty(jsonUserData["bindChannelIds"]?.ToString()))
                             {
                                 var UserBindPlatformID =
                                     jsonUserData["bindChannelIds"]; //已绑定的渠道
@@ -1711,7 +1736,7 @@ public class ObraRaWebview
                                     info.UserEmail = (string) jsonUserData["email"];
                                 if (jsonUserData.Keys.Contains("bindChannelIds"))
                                 {
-                                    if (!string.IsNullOrEmpty((string) jsonUserData["bindChannelIds"]))
+                                    if (!string.IsNullOrEmpty(jsonUserData["bindChannelIds"]?.ToString()))
                                     {
                                         var UserBindPlatformID =
                                             jsonUserData["bindChannelIds"]; //已绑定的渠道
@@ -2273,8 +2298,8 @@ public class ObraRaWebview
             {
                 var jsonData = JsonMapper.ToObject(data);
                 if (jsonData.Keys.Contains("personalizedDiscounts"))
-                    personalizedDiscounts = (string) jsonData["personalizedDiscounts"];
-                if (jsonData.Keys.Contains("marketingPurposes")) marketingPurposes = (string) jsonData["marketingPurposes"];
+                    personalizedDiscounts = jsonData["personalizedDiscounts"].ToString();
+                if (jsonData.Keys.Contains("marketingPurposes")) marketingPurposes = jsonData["marketingPurposes"].ToString();
 
                 OBRARAUtils.SetString("ltbase_sp_personalizedDiscounts_Key", personalizedDiscounts);
                 OBRARAUtils.SetString("ltbase_sp_marketingPurposes_Key", marketingPurposes);
@@ -2311,7 +2336,7 @@ public class ObraRaWebview
 
 
                 browser.CallFunction("pcCallback", callback,
-                    OBRARAUtils.WebViewDataEnCode("true")).Done();
+                    OBRARAUtils.WebViewDataEnCode(jsonObject.ToJson())).Done();
             }
             catch (JsonException e)
             {

@@ -507,8 +507,13 @@ namespace LTServer
             string code = St.ForcedVersion != "" && CompareVersions(St.ForcedVersion, game) > 0 ? "1"
                 : St.LatestVersion != "" && CompareVersions(St.LatestVersion, game) > 0 ? "2" : "3";
             string version = St.LatestVersion != "" ? St.LatestVersion : St.ForcedVersion;
-            return Ok(c, Obj("code", code, "url", code == "3" ? "" : BaseUrl + St.UpdatePage, "fileSize", St.UpdateFileSize,
-                "description", St.UpdateDescription, "version", version), "game " + game + " code " + code);
+            JsonData update = Obj("code", code, "url", code == "3" ? "" : BaseUrl + St.UpdatePage,
+                "description", St.UpdateDescription, "version", version);
+            if (St.UpdateFileSize != null)
+            {
+                update["fileSize"] = St.UpdateFileSize;
+            }
+            return Ok(c, update, "game " + game + " code " + code);
         }
 
         private JsonData Notify(JsonData r, Call c)

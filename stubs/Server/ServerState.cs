@@ -33,6 +33,7 @@ namespace LTServer
         public string ForcedVersion = "";
         public string UpdatePage = "/download";
         public string UpdateDescription = "";
+        /// <summary>The update reply's fileSize; null leaves the optional key out.</summary>
         public string UpdateFileSize = "";
         public bool InitRefused;
         public string InitErrorCode = "2001";

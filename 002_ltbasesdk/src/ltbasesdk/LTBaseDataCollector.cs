@@ -1191,7 +1191,7 @@ namespace ltbasesdk
                     {
                         if (!OBRARAUtils.isEmpty(agreementData))
                         {
-                            json = new JsonData(agreementData);
+                            json = JsonMapper.ToObject(agreementData);
                         }
                         else
                         {
@@ -1432,13 +1432,11 @@ namespace ltbasesdk
             if (OBRARAUtils.isEmpty(mHeaderCpuInfo))
             {
                 string cpuModel = SystemInfo.processorType;//CPU型号名称
-                // Memory is divided by 1000, not 1024, and in integer arithmetic, so the fraction
-                // is already lost before "#.##" formats it. For example, 3800 MB / 1000 = 3,
-                // giving "3GB". The "#" format prints nothing for zero, so a device reporting
-                // under 1000 MB gives "GB" with no number.
-                string memSize = string.Format("{0}GB", (SystemInfo.systemMemorySize / 1000).ToString("#.##"));//CPU内存大小 GB
+                // Memory is divided by 1000, not 1024, keeping up to two decimals: 3800 MB gives
+                // "3.8GB" and 512 MB gives "0.51GB".
+                string memSize = string.Format("{0}GB", (SystemInfo.systemMemorySize / 1000f).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));//CPU内存大小 GB
                 string kernelNum = SystemInfo.processorCount.ToString();//CPU内核个数
-                // The field order is memory|cores|0|cpu model, for example "3GB|8|0|ARM64".
+                // The field order is memory|cores|0|cpu model, for example "3.8GB|8|0|ARM64".
                 // getNetHeader sends this string as "cpuInfo" through p_info_cpuinfo. The value is
                 // computed once and then cached in mHeaderCpuInfo.
                 mHeaderCpuInfo = string.Format("{0}|{1}|{2}|{3}", memSize, kernelNum, "0", cpuModel);//CPU内存大小 GB
@@ -1564,18 +1562,18 @@ namespace ltbasesdk
             {
                 if (json.Keys.Contains("personalizedDiscounts"))
                 {
-                    personalizedDiscounts = (string)json["personalizedDiscounts"];
+                    personalizedDiscounts = json["personalizedDiscounts"].ToString();
                 }
                 if (json.Keys.Contains("marketingPurposes"))
                 {
-                    markStr = (string)json["marketingPurposes"];
+                    markStr = json["marketingPurposes"].ToString();
                 }
-                // The consent values are parsed as integers. A value that isn't a number throws
-                // FormatException, which the JsonException handler below does not catch. The
-                // result is mapped as follows: both 0 gives -1, both 1 gives 0, only personalized
-                // gives 1, only marketing gives 2. Any other combination stays at -1.
-                int pstr = int.Parse(personalizedDiscounts);
-                int mstr = int.Parse(markStr);
+                // The consent values, JSON strings or numbers, are read as integers; one that isn't
+                // a number counts as 0. The result is mapped as follows: both 0 gives -1, both 1
+                // gives 0, only personalized gives 1, only marketing gives 2. Any other combination
+                // stays at -1.
+                int pstr = OBRARAUtils.parseInt(personalizedDiscounts);
+                int mstr = OBRARAUtils.parseInt(markStr);
                 int gdpr = -1;
                 if (pstr == 0 && mstr == 0)
                 {

@@ -82,7 +82,7 @@ public class LTGameUpdateInfo
 			// means no update.
 			gameUpdateInfo.setUpdateType(int.Parse((string)jObject["code"]));
 			gameUpdateInfo.setUpdateUrl((string)jObject["url"]);
-			gameUpdateInfo.setFileSize(jObject["fileSize"] == null ? "" : (string)jObject["fileSize"]);
+			gameUpdateInfo.setFileSize(OBRARAUtils.getJsonString(jObject, "fileSize"));
 			gameUpdateInfo.setHtmlData((string)jObject["description"]);
 			gameUpdateInfo.setNewVersionName((string)jObject["version"]);
 			string notToastVersion = UpdateManager.getNotToastVersion();
