@@ -147,6 +147,19 @@ namespace Tests
             Assert.Equal(4, Server.State.With(s => s.Orders.Count));
         }
 
+        [Fact]
+        public void QRCodeChargePageGetsTheOrderWithTheGamesExtendParamsAndDeliverUrl()
+        {
+            Game(() =>
+            {
+                LoginWithRole();
+                new LTChargeGetChargeInfo().start_PCQRcodeChargeInfo("p1", "Gems", "1", "6.00", "USD", "ext-qr", "http://game/deliver", "", "", null, "5", "0");
+                string init = Current.PageCall("pageInit", "/pcenter/scan_pay");
+                Assert.Contains("ext-qr", init);
+                Assert.Contains("http://game/deliver", init);
+            });
+        }
+
         private class GiftListener : LTBaseGiftCodeListener
         {
             public static readonly List<string> Results = new List<string>();

@@ -154,14 +154,16 @@ namespace Tests
             Server.State.With(s => s.Settings.InitRefused = true);
             Action refusedInit = () =>
             {
+                Sdk.LTBaseSDKgetUpdateCDNPath(new Listener());
                 Sdk.LTBase_init("");
                 Current.Frames(1);
                 Sdk.LTBaseSDKgetUpdateCDNPath(new Listener());
-                Output = Listener.Heard.Single();
+                Output = string.Join(" | ", Listener.Heard);
             };
-            Assert.Equal("getPathSuccess [\"http://127.0.0.1:" + Port + "/cdn/res\"]", Game(refusedInit));
+            string stored = "getPathSuccess [\"http://127.0.0.1:" + Port + "/cdn/res\"]";
+            Assert.Equal(stored + " | " + stored, Game(refusedInit));
             System.IO.Directory.Delete(System.IO.Path.Combine(Dir, "data"), true);
-            Assert.Equal("getPathSuccess {\"sourceDomain\":\"127.0.0.1:" + Port + "\",\"domainList\":\"127.0.0.1:" + Port + "/cdn\"}", Game(refusedInit));
+            Assert.Equal("getPathFail 501 | getPathSuccess {\"sourceDomain\":\"127.0.0.1:" + Port + "\",\"domainList\":\"127.0.0.1:" + Port + "/cdn\"}", Game(refusedInit));
         }
 
         [Fact]

@@ -123,9 +123,10 @@ namespace ltbasesdk
 
                 if (OBRARAUtils.isEmpty(tempMsg))
                     return;
-                JsonData returnJson = JsonMapper.ToObject(tempMsg);
+                JsonData returnJson = null;
                 try
                 {
+                    returnJson = JsonMapper.ToObject(tempMsg);
                     JsonData dataParam = returnJson["data"];
                     if (dataParam.Keys.Contains("limit"))
                     {
@@ -232,7 +233,7 @@ namespace ltbasesdk
                 if (status.Equals("2"))
                 {
                     if (LTBaseDataCollector.GetInstance().InitDataInfo != null &&
-                        !OBRARAUtils.isEmpty(LTBaseDataCollector.GetInstance().InitDataInfo.AccountUpgradeUrl))
+                        !OBRARAUtils.isEmpty(LTBaseDataCollector.GetInstance().InitDataInfo.ExperienceOverUrl))
                     {
                         ObraRaWebview show = new ObraRaWebview(null, null);
                         show.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.ExperienceOverUrl, null, null);

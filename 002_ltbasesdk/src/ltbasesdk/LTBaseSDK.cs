@@ -567,9 +567,7 @@ namespace ltbasesdk
                     LTBaseSdkLog.Log(e.Message);
                 }
 
-                // The sendType placed in dataSet is not included; the debug record goes out with
-                // empty params.
-                sendCheckLog("LTBaseSDKRoleInfo", "");
+                sendCheckLog("LTBaseSDKRoleInfo", dataSet.ToJson());
             }
 
 
@@ -877,7 +875,7 @@ namespace ltbasesdk
 
         private void getUpdateCDNPath(LTBaseUpdatePCDNPathListener listener)
         {
-            string CdnPathList = LTBaseDataCollector.GetInstance().InitDataInfo.CdnPathList;
+            string CdnPathList = LTBaseDataCollector.GetInstance().InitDataInfo?.CdnPathList;
             // Source order is server init data, then the saved copy, then the local default. A
             // value of three characters or fewer counts as empty, so a bare "[]" or "{}" moves on
             // to the next source.
@@ -886,7 +884,7 @@ namespace ltbasesdk
                 CdnPathList = OBRARAUtils.GetString("sp_cdnPathlList_Key", "");
                 if (OBRARAUtils.isEmpty(CdnPathList) || CdnPathList.Length <= 3)
                 {
-                    CdnPathList = LTBaseDataCollector.GetInstance().DataLocalInfo.CdnPathList;
+                    CdnPathList = LTBaseDataCollector.GetInstance().DataLocalInfo?.CdnPathList;
                 }
             }
 

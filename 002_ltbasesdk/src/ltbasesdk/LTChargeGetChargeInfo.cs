@@ -50,7 +50,7 @@ namespace ltbasesdk
                 string message = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_payurlerror");
                 LTBaseSdkLog.Log("message = = = " + message);
 				LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 计费中心地址错误");
-				mListener.GetChargeInfo_Res(-1, -2, "", null);
+				mListener?.GetChargeInfo_Res(-1, -2, "", null);
                 return;
             }
 			startTask(GetBilling_Url, ReqData_getChargeInfo_new(net_flag_getcharge, propid, propname, propcount, chargeCash, currencyType, virtualCoinUnit, virtualCoin, rolelv, roleviplv));
@@ -59,6 +59,8 @@ namespace ltbasesdk
 		public void start_PCQRcodeChargeInfo(string propid, string propname, string propcount, string chargeCash, string currencyType, string Params, string gameurl, string virtualCoinUnit, string virtualCoin, IGetChargeInfo_Listener listener, string rolelv, string roleviplv)
 		{
 			LTBaseSdkLog.Log("start_PCQRcodeChargeInfo start ");
+			ExtendParams = Params;
+			Gameurl = gameurl;
 			mListener = listener;
 			if (mListener != null)
 			{
@@ -191,7 +193,7 @@ namespace ltbasesdk
 			if (OBRARAUtils.isEmpty(GetBilling_Url))
 			{
 				string message = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_payurlerror");
-				mListener.GetChargeInfo_Res(-1, -2, "", null);
+				mListener?.GetChargeInfo_Res(-1, -2, "", null);
 				return;
 			}
 			startTask(GetBilling_Url, ReqData_GiftExchange(net_flag_GiftExchange, GiftCode, url, extendParams));
@@ -231,7 +233,7 @@ namespace ltbasesdk
 			if (req == null || req == "")
 			{
 				LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 服务端返回数据为null");
-				mListener.GetChargeInfo_Res(-1, -1, "", null);
+				mListener?.GetChargeInfo_Res(-1, -1, "", null);
 				return false;
 			}
 			JsonData ks = null;
@@ -255,10 +257,10 @@ namespace ltbasesdk
 					return true;
 				}
 			}
-			catch (JsonException){ }
+			catch (Exception){ }
 			if (mListener != null)
 			{
-				mListener.GetChargeInfo_Res(int.Parse(status), int.Parse(reset), desc, res);
+				mListener.GetChargeInfo_Res(OBRARAUtils.parseInt(status), OBRARAUtils.parseInt(reset), desc, res);
 			}
 			return true;
 		}
