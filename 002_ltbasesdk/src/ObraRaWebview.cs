@@ -633,14 +633,14 @@ public class ObraRaWebview
     }
 
     /// <summary>
-    /// Whether url is one of the SDK's own pages (the scheme and host of the init's sdkPageUrl).
+    /// Whether url is one of the SDK's own pages (the scheme and host of the init's sdkPageUrl; none before init).
     /// Only those open in an inner webview, which hands the page the SDK's functions; a page asking
     /// for any other address gets the system browser.
     /// </summary>
     private static bool IsSdkPage(string url)
     {
         return Uri.TryCreate(url, UriKind.Absolute, out var page)
-               && Uri.TryCreate(LTBaseDataCollector.GetInstance().InitDataInfo.SdkPageUrl, UriKind.Absolute, out var sdk)
+               && Uri.TryCreate(LTBaseDataCollector.GetInstance().InitDataInfo?.SdkPageUrl, UriKind.Absolute, out var sdk)
                && page.Scheme == sdk.Scheme && page.Authority == sdk.Authority;
     }
 
