@@ -99,12 +99,16 @@ namespace Tests
                 List<string> logged = new List<string>();
                 Application.logMessageReceived += (message, stack, type) => logged.Add(message);
                 Current.LogIn();
+                LTStatisticsEntry.GetInstance().saveGameInfoLog("2991", "saved-key", new Dictionary<string, object> { ["count"] = 3 });
+                LTStatisticsEntry.GetInstance().sendSdkEventLog("3003", "event-key", new Dictionary<string, object> { ["count"] = 2 });
                 Sdk.LTBaseSDKSendGameInfoLog("4010", "game-key", new Dictionary<string, object> { ["level"] = "7", ["gold"] = 100 });
                 Sdk.LTBaseSDKSendAnalyticsInfoLog("analytic-key", new Dictionary<string, object> { ["stage"] = "boss-3" });
                 Assert.Contains(logged, m => m.Contains("analytic-key") && m.Contains("boss-3"));
                 Assert.True(Current.Until(() => LTStatisticsDBOption.queryStatisticsInfo("0") == null && LTStatisticsDBOption.queryStatisticsInfo("1") == null));
             });
             Assert.True(ServerSees(s => s.StatLogs.Any(l => l.Id == "4010" && l.Key == "game-key" && l.Val.Contains("\"level\":\"7\"") && l.Val.Contains("\"gold\":100"))));
+            Assert.True(ServerSees(s => s.StatLogs.Any(l => l.Key == "saved-key" && l.Val.Contains("\"count\":3"))
+                && s.StatLogs.Any(l => l.Key == "event-key" && l.Val.Contains("\"count\":2"))));
         }
 
         [Fact]

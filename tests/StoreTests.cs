@@ -125,5 +125,16 @@ namespace Tests
             Assert.Null(LTStatisticsDBOption.queryStatisticsInfo("0"));
             Assert.Null(LTStatisticsDBOption.queryStatisticsInfo("1"));
         }
+
+        [Fact]
+        public void StatisticsServerReplySetsThePageSizeAndAnErrorReplyFails()
+        {
+            int pageSize = LTStatisticsData.mPageSize;
+            LTStatisticsData data = new LTStatisticsData();
+            Assert.False(data.saveServerLogInfo("{\"errorCode\":\"1001\"}"));
+            Assert.True(data.saveServerLogInfo("{\"pagesize\":5,\"url\":\"\",\"version\":\"1.0\"}"));
+            Assert.Equal(5, LTStatisticsData.mPageSize);
+            LTStatisticsData.mPageSize = pageSize;
+        }
     }
 }

@@ -126,7 +126,7 @@ namespace ltbasesdk_statistics
             try
             {
                 LTBaseSdkLog.Log("LTStatisticsLog LTStatisticsData saveServerLogInfo resInfo:" + resInfo);
-                var jsonInfo = new JsonData(resInfo);
+                var jsonInfo = JsonMapper.ToObject(resInfo);
 
                 // A reply with both validLogs and errorCode still counts as success.
                 if (!jsonInfo.Keys.Contains("validLogs") && jsonInfo.Keys.Contains("errorCode")) return false;

@@ -249,9 +249,8 @@ namespace ltbasesdk_statistics
             {
                 foreach (KeyValuePair<string, object> kv in logValue)
                 {
-                    // The cast throws InvalidCastException for any non-string value. Nothing here
-                    // catches it, so the entry is never stored.
-                    obj[kv.Key] = (string)kv.Value;
+                    // Written and read back by LitJson, so a number or boolean keeps its JSON type.
+                    obj[kv.Key] = JsonMapper.ToObject(JsonMapper.ToJson(new[] { kv.Value }))[0];
                 }
             }
 
@@ -280,8 +279,8 @@ namespace ltbasesdk_statistics
             {
                 foreach (KeyValuePair<string, object> kv in logValue)
                 {
-                    // Non-string values throw here, before anything is sent.
-                    obj[kv.Key] = (string)kv.Value;
+                    // Written and read back by LitJson, so a number or boolean keeps its JSON type.
+                    obj[kv.Key] = JsonMapper.ToObject(JsonMapper.ToJson(new[] { kv.Value }))[0];
                 }
             }
             sendStrategyLog(logID, logKey, obj.ToJson());
@@ -308,9 +307,9 @@ namespace ltbasesdk_statistics
                 {
                     foreach (KeyValuePair<string, object> kv in logValue)
                     {
-                        // Numbers stay numbers, so that the server can count them. A value of another
-                        // type (not string, int, long, double or bool) throws, and the event is dropped.
-                        obj[kv.Key] = kv.Value == null ? null : new JsonData(kv.Value);
+                        // Numbers stay numbers, so that the server can count them: LitJson writes any value
+                        // (a float too) as JSON and reads it back.
+                        obj[kv.Key] = JsonMapper.ToObject(JsonMapper.ToJson(new[] { kv.Value }))[0];
                     }
                 }
                 obj["time"] = OBRARAUtils.getTimeDate();
