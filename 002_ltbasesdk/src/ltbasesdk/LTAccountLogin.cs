@@ -351,7 +351,7 @@ namespace ltbasesdk
                     return;
                 }
 
-                LTBaseDataCollector.GetInstance().UserInfo.UserPwd = LTAccountLogin.mPwd;
+                LTBaseDataCollector.GetInstance().UserInfo.UserPwd = "";
                 LTBaseDataCollector.GetInstance().UserInfo.UserLoginFlag = 0;
                 LTBaseDataCollector.GetInstance().UserInfo.UserType = 1;
                 // The page logs a stored tourist in again with its own device id.
@@ -376,7 +376,7 @@ namespace ltbasesdk
                 show.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.AccountUpgradeUrl, null, null);
                 return;
             }
-            LTBaseUnionCallBack.LoginSuccess(LTBaseDataCollector.GetInstance().InitDataInfo.SessionId, data.ToJson());
+            LTBaseUnionCallBack.LoginSuccess(LTBaseDataCollector.GetInstance().InitDataInfo.SessionId, data == null ? "{}" : data.ToJson());
         }
     }
 

@@ -919,13 +919,13 @@ namespace ltbasesdk
 
                 // Without a device id, a new one is requested first, and the quick login is
                 // retried from Success with the id the server returns.
-                new LTBaseAccountNetCreateRandomDeviceId(new LTBaseAccountNetCreateRandomDeviceId_callback(null)).CreateRandomDeviceId();
+                new LTBaseAccountNetCreateRandomDeviceId(new LTBaseAccountNetCreateRandomDeviceId_callback(mCallback)).CreateRandomDeviceId();
             }
         }
 
         /// <summary>
         /// This callback is itself a quick-login client, so Login_Quick_net runs on this object,
-        /// with this object's null mCallback, not the original caller's.
+        /// which holds the original caller's callback.
         /// </summary>
         public class LTBaseAccountNetCreateRandomDeviceId_callback : LTBaseAccountNetLoginQuick, IAccount_Net_callback
         {
