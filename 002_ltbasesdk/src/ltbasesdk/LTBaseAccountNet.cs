@@ -507,7 +507,7 @@ namespace ltbasesdk
 
                 }
 
-            }catch (JsonException e)
+            }catch (Exception e) when (e is JsonException || e is FormatException || e is KeyNotFoundException)
 			{
 				LTBaseSdkLog.Log("LTBaseSDKLogLTBaseAccountNetBindAccount, e == " + e.StackTrace);
                 

@@ -182,8 +182,7 @@ namespace ltbasesdk
 	            }
 				else
 				{
-                    // int.Parse throws FormatException on a non-numeric errorCode, which the
-                    // JsonException handler below does not catch.
+                    // A missing or non-numeric errorCode is handled below as an unreadable reply.
                     if(isResponseAllData)
                         mOnCompleteListener.onComplete_Fail(int.Parse(reset),data);
                     else
@@ -191,7 +190,7 @@ namespace ltbasesdk
 	            }
 		
             }
-            catch(JsonException e)
+            catch(Exception e) when (e is JsonException || e is FormatException || e is KeyNotFoundException)
             {
                 LTBaseSdkLog.Log("LTBaseSDKLogLoginCheckResult, e == " + e.StackTrace);
                 if(isResponseAllData)
@@ -206,7 +205,9 @@ namespace ltbasesdk
         private string reset;
         private string _data;
         private void onClickConfirm(){
-            mOnCompleteListener.onComplete_Fail(int.Parse(reset),_data);
+            int code;
+            int.TryParse(reset, out code);
+            mOnCompleteListener.onComplete_Fail(code,_data);
         }
 
 		private string isStringNull(string arg)
