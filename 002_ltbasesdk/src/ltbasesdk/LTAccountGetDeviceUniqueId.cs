@@ -37,6 +37,7 @@ namespace ltbasesdk
             }
             else
             {
+                mRetryNum = 0;
                 if (mCallback != null) mCallback.getDeviceUniqueId(DeviceId);
             }
         }
@@ -78,6 +79,7 @@ namespace ltbasesdk
                 }
                 else
                 {
+                    mOwner.mRetryNum = 0;
                     if (mOwner.mCallback != null)
                         mOwner.mCallback.getDeviceUniqueIdFail();
                 }
@@ -88,6 +90,7 @@ namespace ltbasesdk
                 var DeviceId = ReadDeviceUniqueId();
                 LTBaseSdkLog.Log(LOG_TAG + "AccountNetSuccess  mRetryNum = " + mOwner.mRetryNum + " DeviceId = " + DeviceId + " token = " + token);
                 if (OBRARAUtils.isEmpty(DeviceId)) DeviceId = token;
+                mOwner.mRetryNum = 0;
                 if (mOwner.mCallback != null)
                     mOwner.mCallback.getDeviceUniqueId(DeviceId);
             }

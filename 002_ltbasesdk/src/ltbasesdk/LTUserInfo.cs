@@ -920,15 +920,17 @@ namespace ltbasesdk
                 }
             }
 
-            // When there is no saved record, this derives the types from the platform ID a second
-            // time. That can overwrite a thirdType that came from the reply.
+            // When there is no saved record, the other-login type is derived from the platform ID;
+            // the third-party type read above is kept.
             if (userDB != null)
             {
                 UserLoginOtherType = userDB.UserLoginOtherType;
             }
             else
             {
+                string thirdType = UserThirdType;
                 setUserOtherLoginType();
+                UserThirdType = thirdType;
             }
 
             if (userJson.Keys.Contains("bindChannelIds"))
