@@ -88,6 +88,45 @@ namespace Tests
         }
 
         [Fact]
+        public void ARefusedNoticeRequestIsNoNoticeLoginGoesOnAndTheNextRequestFetchesAgain()
+        {
+            Server.State.With(s => { s.Settings.LoginNotice = true; s.Settings.NoticeRefusedServers.AddRange(new[] { "", "s0" }); });
+            Game(() =>
+            {
+                Current.Init();
+                Sdk.LTBaseSetSDKNoticeListener(new Heard());
+                Sdk.LTBase_Login();
+                Current.Take("onLoginSuccess");
+                SeeNotice(() => Sdk.LTBaseOpenLoginNotice("s1"), "/h5/notice/login", "LoginNoticeStart", "LoginNoticeClose");
+                Sdk.LTBaseOpenLoginNotice("s0");
+                Heard.Take("NoLoginNotice");
+            });
+        }
+
+        [Fact]
+        public void ARefusedActivityNoticeRequestDoesNotStopTheNextOne()
+        {
+            Server.State.With(s => { s.Settings.ActivityNotice = true; s.Settings.NoticeRefusedServers.Add("s0"); });
+            Game(() =>
+            {
+                Current.LogIn();
+                Sdk.LTBaseSetSDKNoticeListener(new Heard());
+                Sdk.LTBaseSDKRoleInfo(new LTRoleInfo { Sendtype = "0", GameServerId = "s0" });
+                Sdk.LTBaseOpenActivityNotice();
+                Heard.Take("NoActivityNotice");
+                Sdk.LTBaseSDKRoleInfo(new LTRoleInfo { Sendtype = "0", GameServerId = "s1" });
+                SeeNotice(Sdk.LTBaseOpenActivityNotice, "/h5/notice/activity", "ActivityNoticeStart", "ActivityNoticeClose");
+            });
+        }
+
+        [Fact]
+        public void LoginGoesOnWhenTheLoginNoticeHasNoPage()
+        {
+            Server.State.With(s => { s.Settings.LoginNotice = true; s.Settings.LoginNoticePage = null; });
+            Game(() => Current.LogIn());
+        }
+
+        [Fact]
         public void GameNoticeListGivesTheServersNoticesOfThatTypeOrTheFailureCode()
         {
             Game(() =>

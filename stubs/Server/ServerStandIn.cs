@@ -735,9 +735,17 @@ namespace LTServer
             {
                 case "/api/sdk/notice/status.htm":
                     c.What = "notice status " + S(r, "noticeType");
+                    if (St.NoticeRefusedServers.Contains(S(r, "serverId")))
+                    {
+                        return GscReply(c, "1", "server refused", null);
+                    }
                     JsonData status = Obj("loginNoticePageUrl", St.LoginNotice ? b + St.LoginNoticePage : "",
                         "activityNoticePageUrl", St.ActivityNotice ? b + St.ActivityNoticePage : "",
                         "loginNoticePopupType", "0", "loginNoticePopupVersion", "1");
+                    if (St.LoginNoticePage == null)
+                    {
+                        status["loginNoticePageUrl"] = null;
+                    }
                     status["loginNoticeStatus"] = St.LoginNotice;
                     status["activityNoticeStatus"] = St.ActivityNotice;
                     c.Note = "login " + (St.LoginNotice ? "on" : "off") + ", activity " + (St.ActivityNotice ? "on" : "off");

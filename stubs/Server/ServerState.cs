@@ -22,6 +22,8 @@ namespace LTServer
         public string LoginNoticePage = "/h5/notice/login";
         public bool ActivityNotice;
         public string ActivityNoticePage = "/h5/notice/activity";
+        /// <summary>Game server ids ("" for none) whose notice status is refused.</summary>
+        public List<string> NoticeRefusedServers = new List<string>();
         /// <summary>Game notice lists per noticeType ("login", "activity"); every value a string.</summary>
         public Dictionary<string, List<Dictionary<string, string>>> GameNotices = new Dictionary<string, List<Dictionary<string, string>>>();
         /// <summary>Activity id -> {activityName, activityContent}.</summary>

@@ -67,7 +67,7 @@ namespace ltbasesdk
 
         public void showGameNotice()
         {
-            if (this.activityNoticeStatus != LTBaseNativeNoticeManage.Notice_Status_Exist)
+            if (this.activityNoticeStatus == LTBaseNativeNoticeManage.Notice_Status_Non_Exist)
             {
                 if(LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener!=null){
                     LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener.LTBaseSDKNoActivityNotice();
@@ -87,19 +87,21 @@ namespace ltbasesdk
 
         public void showNotice()
         {
-            if (this.loginNoticeStatus != LTBaseNativeNoticeManage.Notice_Status_Exist)
+            if (this.loginNoticeStatus == LTBaseNativeNoticeManage.Notice_Status_Non_Exist)
             {
                 if(LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener!=null){
                     LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener.LTBaseSDKNoLoginNotice();
                 }
                 return;
             }
+            this.loginNoticeStatus = LTBaseNativeNoticeManage.Notice_Status_Unknown;
             this.startServiceConnection(1);
         }
 
         public void showAutomaticNotice()
         {
             ISPromptstart = true;
+            this.loginNoticeStatus = LTBaseNativeNoticeManage.Notice_Status_Unknown;
             this.startServiceConnection(0);
         }
 
@@ -282,7 +284,7 @@ namespace ltbasesdk
                         loginNoticePopupVersion = (string)data["loginNoticePopupVersion"];
                     }
                 }
-                catch (LitJson.JsonException e) { LTBaseSdkLog.Log("exception e = " + e.Message); }
+                catch (Exception e) { LTBaseSdkLog.Log("exception e = " + e.Message); }
 
                 if (tAs)
                 {
