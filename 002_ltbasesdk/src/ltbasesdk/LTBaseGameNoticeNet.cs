@@ -85,12 +85,12 @@ namespace ltbasesdk
 			if (gscFrontUrl.StartsWith("http://"))
 			{
 				tempInitUrl = gscFrontUrl.Substring("http://".Length);
-				ServiceURL = "http://" + tempInitUrl.Substring(0, tempInitUrl.IndexOf("/"));
+				ServiceURL = "http://" + tempInitUrl.Split('/')[0];
 			}
 			else if (gscFrontUrl.StartsWith("https://"))
 			{
 				tempInitUrl = gscFrontUrl.Substring("https://".Length);
-				ServiceURL = "https://" + tempInitUrl.Substring(0, tempInitUrl.IndexOf("/"));
+				ServiceURL = "https://" + tempInitUrl.Split('/')[0];
 			}
 			LTBaseSdkLog.Log("LTBaseSDKLogservice tempInitUrl =" + ServiceURL);
 			return ServiceURL + "/api/sdk/notice/list.htm";
@@ -125,7 +125,7 @@ namespace ltbasesdk
 					return false;
 				}
 			}
-			catch (JsonException)
+			catch (Exception)
 			{
 				mCallback.Fail(-1);
 			}

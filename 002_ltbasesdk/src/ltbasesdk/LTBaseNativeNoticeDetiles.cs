@@ -10,7 +10,7 @@ namespace ltbasesdk
         private static string mActivityName;
         private static string mActivtyUrl;
         private static string mActivityContent;
-        public LTBaseNativeNoticeDetiles()
+        public LTBaseNativeNoticeDetiles() : this(null)
         {
 
         }
@@ -50,7 +50,7 @@ namespace ltbasesdk
                     LTBaseNativeNoticeDetiles.mActivityContent = (string)data["activityContent"];
 
                 }
-                catch (LitJson.JsonException e) { }
+                catch (System.Exception) { LTBaseNativeNoticeDetiles.mActivtyUrl = null; Fail(-1); }
                 if (!OBRARAUtils.isEmpty(LTBaseNativeNoticeDetiles.mActivtyUrl))
                 {
                     if (ltBaseSDKActivityDetilsListener != null)
