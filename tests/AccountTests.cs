@@ -89,6 +89,15 @@ namespace Tests
                 ProviderPage();
                 Current.Click("CloseButton");
                 Current.Take("onLoginCancel");
+                // A redirect that carries no token (the user denied consent) fails the login.
+                foreach (string[] denied in new[] { new[] { "GoogleLogin", "/oauth/google#error=access_denied&state=s1" },
+                    new[] { "FBLogin", "/oauth/facebook?#error=access_denied" },
+                    new[] { "appleLogin", "/oauth/apple?param=" + System.Uri.EscapeDataString("{\"state\":\"123\",\"error\":\"user_cancelled_authorize\"}") } })
+                {
+                    Current.CallPage("invokeSdkThirdLogin", "\"" + denied[0] + "\"");
+                    ProviderPage().Url = "http://127.0.0.1:" + Port + denied[1];
+                    Current.Take("onLoginFailed");
+                }
             });
         }
 

@@ -155,6 +155,15 @@ public class LTBaseAppleLoginWebview
         try
         {
             JsonData jsonData = LitJson.JsonMapper.ToObject(dataJson);
+            // A result without state, code or id_token (e.g. the user cancelled) is a fail.
+            if (!jsonData.ContainsKey("state") || !jsonData.ContainsKey("code") || !jsonData.ContainsKey("id_token"))
+            {
+                if (mLTBaseAppleLoginListener != null)
+                {
+                    mLTBaseAppleLoginListener.AppleSignInFail();
+                }
+                return;
+            }
             state = (string)jsonData["state"];
             code = (string)jsonData["code"];
             id_token = (string)jsonData["id_token"];

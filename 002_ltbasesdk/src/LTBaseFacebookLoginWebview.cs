@@ -175,10 +175,14 @@ public class LTBaseFacebookLoginWebview  {
 		LTBaseSdkLog.Log (" LTBaseFacebookLoginWebview LoginSuccess");
         Dictionary<string, string> dataMap = OBRARAUtils.GetParseQuerFormData(dataJson);
        
-        // The indexer throws KeyNotFoundException if the fragment lacks access_token or state;
-        // this happens after the window is already destroyed, so no listener call follows.
-        string access_token = dataMap["access_token"];
-        string state = dataMap["state"];
+        // A fragment without access_token or state (an error response) is reported as a fail.
+        string access_token, state;
+        if (!dataMap.TryGetValue("access_token", out access_token) || !dataMap.TryGetValue("state", out state)) {
+			if(mLTBaseLoginListener!=null){
+				mLTBaseLoginListener.FacebookLoginFail ();
+			}
+			return;
+        }
         LTBaseSdkLog.Log (" LoginSuccess 登录结束");
 		if(mLTBaseLoginListener!=null){
 			mLTBaseLoginListener.FacebookLoginSuccess(state, access_token);

@@ -170,9 +170,14 @@ public class LTBaseGoogleLoginWebview  {
 		string dataJson = System.Uri.UnescapeDataString(data);
 		LTBaseSdkLog.Log (" LTBaseGoogleLoginWebview LoginSuccess  dataJson parsed");
         Dictionary<string, string> dataMap = OBRARAUtils.GetParseQuerFormData(dataJson);
-        // Throws KeyNotFoundException when id_token is absent; the window is already gone by then
-        // and no listener call is made.
-        string token = dataMap["id_token"];
+        // A fragment without id_token (an error such as access_denied) is reported as a fail.
+        string token;
+        if (!dataMap.TryGetValue("id_token", out token)) {
+			if(mLTBaseLoginListener!=null){
+				mLTBaseLoginListener.GoogleLoginFail ();
+			}
+			return;
+        }
         
         LTBaseSdkLog.Log (" LoginSuccess 登录结束");
 		if(mLTBaseLoginListener!=null){
