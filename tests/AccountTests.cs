@@ -119,6 +119,12 @@ namespace Tests
                 Browser center = Current.Page("/ucenter/menu");
                 Assert.Equal("GameCanvas", center.transform.parent.gameObject.name);
                 Assert.Contains("DNA-1", Current.Answer(Current.CallPage("invokeSdkUbiDnaId")));
+                // A bind that the user cancels is answered to the page, and is no login cancel.
+                string cancelled = Current.CallPage("invokeSdkBindThirdUser", "{\"userId\":\"\",\"type\":\"GoogleLogin\"}");
+                ProviderPage();
+                Current.Click("CloseButton");
+                Assert.Contains("\"reset\":\"1\"", Current.Answer(cancelled));
+                Assert.False(Current.Has("onLoginCancel"));
                 Sdk.LTBaseSetHoustonDevices_id("HOUSTON-1");
                 Current.CallPage("invokeSdkBindThirdUser", "{\"userId\":\"" + LTBaseDataCollector.GetInstance().UserInfo.UserID + "\",\"type\":\"GoogleLogin\"}");
                 ProviderPage().Url = "http://127.0.0.1:" + Port + "/oauth/google#id_token=BIND-TOKEN";

@@ -460,11 +460,13 @@ namespace ltbasesdk
                 else if ("Fail".Equals(id))
                 {
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global AppleLoginListener Fail:");
-                    // Fail and cancel in login or bind mode both report through the login-fail
-                    // path, so bind errors also reach LoginFail or LoginCancel.
-                    if (loginType == LOGIN_TYPE_LOGIN || loginType == LOGIN_TYPE_BINDACCOUNT)
+                    if (loginType == LOGIN_TYPE_LOGIN)
                     {
                         mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                    }
+                    else if (loginType == LOGIN_TYPE_BINDACCOUNT)
+                    {
+                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
                     }
                     else
                     {
@@ -474,9 +476,13 @@ namespace ltbasesdk
                 else if ("Cance".Equals(id))
                 {
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global AppleLoginListener Cance:");
-                    if (loginType == LOGIN_TYPE_LOGIN || loginType == LOGIN_TYPE_BINDACCOUNT)
+                    if (loginType == LOGIN_TYPE_LOGIN)
                     {
                         mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                    }
+                    else if (loginType == LOGIN_TYPE_BINDACCOUNT)
+                    {
+                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
                     }
                     else
                     {
@@ -514,12 +520,26 @@ namespace ltbasesdk
                 else if ("Fail".Equals(id))
                 {
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global TwitterLoginListener Fail:");
-                    mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                    if (isLogin)
+                    {
+                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                    }
+                    else
+                    {
+                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
+                    }
                 }
                 else if ("Cance".Equals(id))
                 {
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global TwitterLoginListener Cance:");
-                    mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                    if (isLogin)
+                    {
+                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                    }
+                    else
+                    {
+                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
+                    }
                 }
             }
         }
@@ -549,12 +569,26 @@ namespace ltbasesdk
                 else if ("Fail".Equals(id))
                 {
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global FacebookLoginListener Fail:");
-                    mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                    if (isLogin)
+                    {
+                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                    }
+                    else
+                    {
+                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
+                    }
                 }
                 else if ("Cance".Equals(id))
                 {
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global FacebookLoginListener Cance:");
-                    mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                    if (isLogin)
+                    {
+                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                    }
+                    else
+                    {
+                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
+                    }
                 }
             }
         }
@@ -583,12 +617,26 @@ namespace ltbasesdk
                 else if ("Fail".Equals(id))
                 {
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global GoogleLoginListener Fail:");
-                    mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                    if (isLogin)
+                    {
+                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                    }
+                    else
+                    {
+                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
+                    }
                 }
                 else if ("Cance".Equals(id))
                 {
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global GoogleLoginListener Cance:");
-                    mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                    if (isLogin)
+                    {
+                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                    }
+                    else
+                    {
+                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
+                    }
                 }
             }
         }
@@ -972,8 +1020,8 @@ namespace ltbasesdk
                 {
                     jbind = new JsonData();
                 }
-                // The login type and bound list follow the user's current platform id, not the
-                // platform just bound. An empty or unknown id changes neither.
+                // LTBaseAccountNetBindAccount has just set the user's platform id to the platform
+                // bound, so the login type and bound list follow it. An unknown id changes neither.
                 if (!OBRARAUtils.isEmpty(LTBaseDataCollector.GetInstance().UserInfo.UserPlatformID))
                 {
                     if (LTBaseDataCollector.GetInstance().UserInfo.UserPlatformID.Equals(userPlatformIdFacebook))
