@@ -98,9 +98,12 @@ public class LTBaseAppleLoginWebview
 
         this.browser = this.instance.GetComponent<Browser>();
 
-        // The loading component is added to the shared canvas, not to the browser, so destroying
-        // the browser leaves it in place.
-        mRalroRoLoading = canvasObj.AddComponent<RalroRoLoading>();
+        // The canvas's loading component, added by the first window; closing a window hides it.
+        mRalroRoLoading = canvasObj.GetComponent<RalroRoLoading>();
+        if (mRalroRoLoading == null)
+        {
+            mRalroRoLoading = canvasObj.AddComponent<RalroRoLoading>();
+        }
 
         browser.onLoad += Browser_onLoad;
         browser.onFetchError += Browser_FetchError;
@@ -315,7 +318,8 @@ public class LTBaseAppleLoginWebview
     }
 
     /// <summary>
-    /// Closing by the user reports a cancel; CloseWebviewDialog closes without any callback.
+    /// Closing by the user reports a cancel and calls the close callback; CloseWebviewDialog closes
+    /// without either.
     /// </summary>
     public void CloseWebview()
     {
@@ -325,6 +329,11 @@ public class LTBaseAppleLoginWebview
         {
             mLTBaseAppleLoginListener.AppleSignInCance();
         }
+        if (mClose_callback != null)
+        {
+            mClose_callback.Close_Webview();
+        }
+        this.hideloading();
         Object.Destroy(this.instance);
         
     }
@@ -333,6 +342,7 @@ public class LTBaseAppleLoginWebview
     {
         LTBaseSdkLog.Log("LTBaseSDKLog CloseWebviewDialog ");
         OpenPreviousObjClick();
+        this.hideloading();
         Object.Destroy(this.instance);
     }
 

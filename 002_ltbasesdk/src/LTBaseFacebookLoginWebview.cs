@@ -120,9 +120,11 @@ public class LTBaseFacebookLoginWebview  {
 
 		browser = instance.GetComponent<Browser> ();
 
-		// The loading component is added to the shared canvas, not to the browser instance, so
-		// destroying instance leaves it in place and each new window adds another one.
-		mRalroRoLoading = mCanvas.AddComponent<RalroRoLoading> ();
+		// The canvas's loading component, added by the first window; closing a window hides it.
+		mRalroRoLoading = mCanvas.GetComponent<RalroRoLoading> ();
+		if (mRalroRoLoading == null) {
+			mRalroRoLoading = mCanvas.AddComponent<RalroRoLoading> ();
+		}
 
 		//page load events
 		browser.onLoad+= Browser_onLoad;
@@ -336,7 +338,10 @@ public class LTBaseFacebookLoginWebview  {
         {
             mLTBaseLoginListener.FacebookLoginCance();
         }
-      
+		if (mClose_callback != null) {
+			mClose_callback.Close_Webview ();
+		}
+		hideloading ();
 		GameObject.Destroy (instance);
 	}
 
@@ -344,7 +349,7 @@ public class LTBaseFacebookLoginWebview  {
 	{
         LTBaseSdkLog.Log ("LTBaseSDKLog CloseWebviewDialog ");
 		OpenPreviousObjClick ();
-
+		hideloading ();
 		GameObject.Destroy (instance);
 	}
 

@@ -117,9 +117,11 @@ public class LTBaseGoogleLoginWebview  {
 
 		browser = instance.GetComponent<Browser> ();
 
-		// Added to the canvas, which outlives the browser instance; each window created adds a
-		// further loading component.
-		mRalroRoLoading = mCanvas.AddComponent<RalroRoLoading> ();
+		// The canvas's loading component, added by the first window; closing a window hides it.
+		mRalroRoLoading = mCanvas.GetComponent<RalroRoLoading> ();
+		if (mRalroRoLoading == null) {
+			mRalroRoLoading = mCanvas.AddComponent<RalroRoLoading> ();
+		}
 
 		//page load events
 		browser.onLoad+= Browser_onLoad;
@@ -326,7 +328,10 @@ public class LTBaseGoogleLoginWebview  {
 		if (mLTBaseLoginListener != null) {
 			mLTBaseLoginListener.GoogleLoginCance ();
 		}
-
+		if (mClose_callback != null) {
+			mClose_callback.Close_Webview ();
+		}
+		hideloading ();
 		GameObject.Destroy (instance);
 	}
 
@@ -334,6 +339,7 @@ public class LTBaseGoogleLoginWebview  {
 	{
 		LTBaseSdkLog.Log ("LTBaseSDKLog CloseWebviewDialog ");
 		OpenPreviousObjClick ();
+		hideloading ();
 		GameObject.Destroy (instance);
 	}
 

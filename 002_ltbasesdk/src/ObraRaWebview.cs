@@ -659,7 +659,8 @@ public class ObraRaWebview
         if (closebtn)
             closebtn.onClick.AddListener(() => { CloseWebview(); });
 
-        mRalroRoLoading = go.AddComponent<RalroRoLoading>() ?? go.GetComponent<RalroRoLoading>();
+        mRalroRoLoading = go.GetComponent<RalroRoLoading>();
+        if (mRalroRoLoading == null) mRalroRoLoading = go.AddComponent<RalroRoLoading>();
         InitData();
 
         IsCharging = false;
@@ -2716,6 +2717,7 @@ public class ObraRaWebview
         }
 
         OpenOutsideWebviewObjClick(LTBaseDataCollector.GetInstance().OutsideWebview);
+        hideloading();
         UnityEngine.Object.Destroy(instance);
     }
 
