@@ -119,17 +119,18 @@ namespace Tests
                 Browser center = Current.Page("/ucenter/menu");
                 Assert.Equal("GameCanvas", center.transform.parent.gameObject.name);
                 Assert.Contains("DNA-1", Current.Answer(Current.CallPage("invokeSdkUbiDnaId")));
-                // A bind that the user cancels is answered to the page, and is no login cancel.
+                // A bind that the user cancels is answered to the page and the bind listener, and is no login cancel.
                 string cancelled = Current.CallPage("invokeSdkBindThirdUser", "{\"userId\":\"\",\"type\":\"GoogleLogin\"}");
                 ProviderPage();
                 Current.Click("CloseButton");
                 Assert.Contains("\"reset\":\"1\"", Current.Answer(cancelled));
+                Assert.Equal("Fail " + LTLogin.LOGIN_CANCEL + " ", BindListener.Heard.Single());
                 Assert.False(Current.Has("onLoginCancel"));
                 Sdk.LTBaseSetHoustonDevices_id("HOUSTON-1");
                 Current.CallPage("invokeSdkBindThirdUser", "{\"userId\":\"" + LTBaseDataCollector.GetInstance().UserInfo.UserID + "\",\"type\":\"GoogleLogin\"}");
                 ProviderPage().Url = "http://127.0.0.1:" + Port + "/oauth/google#id_token=BIND-TOKEN";
-                Assert.True(Current.Until(() => BindListener.Heard.Count > 0));
-                Assert.StartsWith("Success 0", BindListener.Heard[0]);
+                Assert.True(Current.Until(() => BindListener.Heard.Count > 1));
+                Assert.StartsWith("Success 0", BindListener.Heard[1]);
                 Sdk.LTBaseSDKRoleInfo(new ltbasesdk.LTRoleInfo { Sendtype = "1", RoleId = "r1" });
                 Current.Frames(0.5);
             });

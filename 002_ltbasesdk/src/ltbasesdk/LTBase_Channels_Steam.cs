@@ -789,6 +789,8 @@ namespace ltbasesdk
                 outvalue.Add("LoginValue", jsondata.ToJson());
                 mLTBaseExtendListener.extendListener("", outvalue);
             }
+
+            LTBaseUnionCallBack.AccountBindListener(false, code, message);
         }
 
         public void UnionCallBackAuthorsize(string status, string type, JsonData jparams)
