@@ -111,7 +111,7 @@ namespace ltbasesdk
                 mCallback.Fail(-1,jsondata.ToJson());
                 return false;
             }
-            catch (LitJson.JsonException e)
+            catch (Exception e)
             {
                 mCallback.Fail(-1,"");
             }
