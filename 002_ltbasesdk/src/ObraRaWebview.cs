@@ -1367,19 +1367,7 @@ public class ObraRaWebview
                                 ", tabflag=" + tabflag
                             );
 
-                            if (!IsSdkPage(webUrl))
-                            {
-                                OBRARAUtils.openBrower(webUrl);
-                            }
-                            else
-                            {
-                                var mfloatingView = new ObraRaWebview {WebviewZoom = 3.0f};
-                                mfloatingView.adjustmentProportion(0.82f, 0.82f);
-                                mfloatingView.isShowNavigationBar = true;
-                                mfloatingView.showWebView(webUrl);
-                                LTBaseDataCollector.GetInstance().OutsideWebview = instance;
-                                CloseOutsideWebviewObjClick(LTBaseDataCollector.GetInstance().OutsideWebview);
-                            }
+                            showSpecifyWebview(webUrl);
                         }
 
                 if (closeWebView.Equals("1")) CloseWebview();
