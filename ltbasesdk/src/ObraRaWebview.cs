@@ -355,7 +355,7 @@ public class ObraRaWebview
     protected LTBaseLoginByAccessToken mLTBaseLoginByAccessToken = null;
     private int NoticestartType;
     private SDKNoticeListener mSDKNoticeListener;
-    private void fr(JSONNode jk)
+    private void invokeSdkUserUnBindNotify(JSONNode jk)
     {
         LTBaseSdkLog.Log("invokeSdkUserUnBindNotify");
         var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
@@ -386,7 +386,7 @@ public class ObraRaWebview
         }
     }
 
-    private void fu(JSONNode jk)
+    private void invokeSdkThirdLogin(JSONNode jk)
     {
         LTBaseSdkLog.Log("invokeSdkThirdLogin");
         var data = (string) jk[0]["data"];
@@ -428,7 +428,7 @@ public class ObraRaWebview
         browser.CallFunction("pcCallback", callback2, OBRARAUtils.WebViewDataEnCode("false")).Done();
     }
 
-    private void fv(JSONNode jk)
+    private void invokeSdkBindThirdUser(JSONNode jk)
     {
         LTBaseSdkLog.Log("invokeSdkBindThirdUser");
         var data = jk[0]["data"].AsJSON;
@@ -471,7 +471,7 @@ public class ObraRaWebview
         browser.CallFunction("pcCallback", callback2, OBRARAUtils.WebViewDataEnCode("false")).Done();
     }
 
-    private void gu(JSONNode jk)
+    private void invokeSdkCallOtherLoginAuthorize(JSONNode jk)
     {
         LTBaseSdkLog.Log("invokeSdkCallOtherLoginAuthorize");
         var callback = jk[0]["id"].AsJSON;
@@ -490,7 +490,7 @@ public class ObraRaWebview
         browser.CallFunction("pcCallback", callback, OBRARAUtils.WebViewDataEnCode("true")).Done();
     }
 
-    private void gw(JSONNode jk)
+    private void invokeSdkGetConfigMessage(JSONNode jk)
     {
         LTBaseSdkLog.Log(" invokeSdkGetConfigMessage...");
         var callback = jk[0]["id"].AsJSON;
@@ -1905,7 +1905,7 @@ public class ObraRaWebview
             }
         });
 
-        browser.RegisterFunction("invokeSdkUserUnBindNotify", fr);
+        browser.RegisterFunction("invokeSdkUserUnBindNotify", invokeSdkUserUnBindNotify);
 
         browser.RegisterFunction("invokeSdkRegisterNotify", jk =>
         {
@@ -1969,9 +1969,9 @@ public class ObraRaWebview
             LTBaseSdkLog.Log("invokeSdkUnreadMessageStatus");
         });
 
-        browser.RegisterFunction("invokeSdkThirdLogin", fu);
+        browser.RegisterFunction("invokeSdkThirdLogin", invokeSdkThirdLogin);
 
-        browser.RegisterFunction("invokeSdkBindThirdUser", fv);
+        browser.RegisterFunction("invokeSdkBindThirdUser", invokeSdkBindThirdUser);
 
         browser.RegisterFunction("invokeSdkCloseWebiew", jk =>
         {
@@ -2592,7 +2592,7 @@ public class ObraRaWebview
             }
         });
 
-        browser.RegisterFunction("invokeSdkCallOtherLoginAuthorize", gu);
+        browser.RegisterFunction("invokeSdkCallOtherLoginAuthorize", invokeSdkCallOtherLoginAuthorize);
 
         browser.RegisterFunction("invokeSdkReportEvent", jk =>
         {
@@ -2622,7 +2622,7 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkGetConfigMessage", gw);
+        browser.RegisterFunction("invokeSdkGetConfigMessage", invokeSdkGetConfigMessage);
     }
 
     public void Fail(int code, string msg)
