@@ -355,10 +355,10 @@ public class ObraRaWebview
     protected LTBaseLoginByAccessToken mLTBaseLoginByAccessToken = null;
     private int NoticestartType;
     private SDKNoticeListener mSDKNoticeListener;
-    private void invokeSdkUserUnBindNotify(JSONNode jk)
+    private void invokeSdkUserUnBindNotify(JSONNode args)
     {
         LTBaseSdkLog.Log("invokeSdkUserUnBindNotify");
-        var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+        var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
         try
         {
             var jsonData = JsonMapper.ToObject(data);
@@ -377,7 +377,7 @@ public class ObraRaWebview
                 LTUserInfoDatabase.save(LTBaseDataCollector.GetInstance().UserInfo);
             }
 
-            var callback2 = jk[0]["id"].AsJSON;
+            var callback2 = args[0]["id"].AsJSON;
 
             browser.CallFunction("pcCallback", callback2, OBRARAUtils.WebViewDataEnCode("true")).Done();
         }
@@ -386,11 +386,11 @@ public class ObraRaWebview
         }
     }
 
-    private void invokeSdkThirdLogin(JSONNode jk)
+    private void invokeSdkThirdLogin(JSONNode args)
     {
         LTBaseSdkLog.Log("invokeSdkThirdLogin");
-        var data = (string) jk[0]["data"];
-        var callback2 = jk[0]["id"].AsJSON;
+        var data = (string) args[0]["data"];
+        var callback2 = args[0]["id"].AsJSON;
         var msg = OBRARAUtils.WebViewDataDeCode(data);
 
 
@@ -428,11 +428,11 @@ public class ObraRaWebview
         browser.CallFunction("pcCallback", callback2, OBRARAUtils.WebViewDataEnCode("false")).Done();
     }
 
-    private void invokeSdkBindThirdUser(JSONNode jk)
+    private void invokeSdkBindThirdUser(JSONNode args)
     {
         LTBaseSdkLog.Log("invokeSdkBindThirdUser");
-        var data = jk[0]["data"].AsJSON;
-        var callback2 = jk[0]["id"].AsJSON;
+        var data = args[0]["data"].AsJSON;
+        var callback2 = args[0]["id"].AsJSON;
         var msg = OBRARAUtils.WebViewDataDeCode(data);
         LTBaseSdkLog.Log("invokeSdkBindThirdUser data:" + msg);
 
@@ -471,11 +471,11 @@ public class ObraRaWebview
         browser.CallFunction("pcCallback", callback2, OBRARAUtils.WebViewDataEnCode("false")).Done();
     }
 
-    private void invokeSdkCallOtherLoginAuthorize(JSONNode jk)
+    private void invokeSdkCallOtherLoginAuthorize(JSONNode args)
     {
         LTBaseSdkLog.Log("invokeSdkCallOtherLoginAuthorize");
-        var callback = jk[0]["id"].AsJSON;
-        var data = jk[0]["data"].AsJSON;
+        var callback = args[0]["id"].AsJSON;
+        var data = args[0]["data"].AsJSON;
         var msg = OBRARAUtils.WebViewDataDeCode(data);
 
         LTBaseSdkLog.Log($"invokeSdkCallOtherLoginAuthorize  data = {msg}");
@@ -490,12 +490,12 @@ public class ObraRaWebview
         browser.CallFunction("pcCallback", callback, OBRARAUtils.WebViewDataEnCode("true")).Done();
     }
 
-    private void invokeSdkGetConfigMessage(JSONNode jk)
+    private void invokeSdkGetConfigMessage(JSONNode args)
     {
         LTBaseSdkLog.Log(" invokeSdkGetConfigMessage...");
-        var callback = jk[0]["id"].AsJSON;
+        var callback = args[0]["id"].AsJSON;
 
-        var data = jk[0]["data"].AsJSON;
+        var data = args[0]["data"].AsJSON;
         var msg = OBRARAUtils.WebViewDataDeCode(data);
         LTBaseSdkLog.Log($"invokeSdkGetConfigMessage  data = {msg}");
 
@@ -1267,10 +1267,10 @@ public class ObraRaWebview
         LTBaseSdkLog.Log("browserShowDevTools == " + brower_showdev);
         if (brower_showdev != null && "YES".Equals(brower_showdev)) browser.ShowDevTools();
 
-        browser.RegisterFunction("invokeSdkGetOrderInfo", (jk) =>
+        browser.RegisterFunction("invokeSdkGetOrderInfo", (args) =>
         {
-            LTBaseSdkLog.Log("invokeSdkGetOrderInfo jk[0]" + jk[0].AsJSON);
-            var callback1 = jk[0]["id"].AsJSON;
+            LTBaseSdkLog.Log("invokeSdkGetOrderInfo jk[0]" + args[0].AsJSON);
+            var callback1 = args[0]["id"].AsJSON;
             LTBaseSdkLog.LogWarning("id  ====  " + callback1);
 
             var jsonObject = new JsonData();
@@ -1298,11 +1298,11 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode(jsonObject.ToJson())).Done();
         });
 
-        browser.RegisterFunction("invokeSdkOpenNativePay", jk =>
+        browser.RegisterFunction("invokeSdkOpenNativePay", args =>
         {
-            var callback1 = jk[0]["id"].AsJSON;
+            var callback1 = args[0]["id"].AsJSON;
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON).Trim('"');
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON).Trim('"');
 
             LTBaseSdkLog.Log("invokeSdkOpenNativePay  data = " + data);
             Pay(data);
@@ -1310,11 +1310,11 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkPayResult", jk =>
+        browser.RegisterFunction("invokeSdkPayResult", args =>
         {
-            var callback1 = jk[0]["id"].AsJSON;
+            var callback1 = args[0]["id"].AsJSON;
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
             LTBaseSdkLog.Log("invokeSdkPayResult  data = " + data);
 
@@ -1324,25 +1324,25 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("pageBack", jk =>
+        browser.RegisterFunction("pageBack", args =>
         {
             browser.CallFunction("pageBack").Then(
                     ret => { CloseWebview(); })
                 .Done();
         });
 
-        browser.RegisterFunction("invokeSdkLoginResult", jk =>
+        browser.RegisterFunction("invokeSdkLoginResult", args =>
         {
-            var call = jk[0]["id"].AsJSON;
-            var data = jk[0]["data"].AsJSON;
+            var call = args[0]["id"].AsJSON;
+            var data = args[0]["data"].AsJSON;
             LTBaseSdkLog.LogWarning("JS Call Unity");
             browser.CallFunction("pcCallback", call, data).Done();
         });
 
-        browser.RegisterFunction("invokeSdkOpenWebview", jk =>
+        browser.RegisterFunction("invokeSdkOpenWebview", args =>
         {
-            var callback1 = jk[0]["id"].AsJSON;
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var callback1 = args[0]["id"].AsJSON;
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
             LTBaseSdkLog.Log("invokeSdkOpenWebview  data = " + data);
 
             try
@@ -1383,25 +1383,25 @@ public class ObraRaWebview
             }
         });
 
-        browser.RegisterFunction("invokeSdkQuitApp", jk =>
+        browser.RegisterFunction("invokeSdkQuitApp", args =>
         {
             LTBaseSdkLog.Log("invokeSdkQuitApp");
             LTBaseDataCollector.GetInstance().exitGame();
         });
 
-        browser.RegisterFunction("invokeSdkLoginSuccess", jk =>
+        browser.RegisterFunction("invokeSdkLoginSuccess", args =>
         {
-            var callback = jk[0]["id"].AsJSON;
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var callback = args[0]["id"].AsJSON;
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
             LTBaseSdkLog.Log($"invokeSdkLoginSuccess  arg0 = {data}");
             browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkLoginFinished", jk =>
+        browser.RegisterFunction("invokeSdkLoginFinished", args =>
         {
-            var callback = jk[0]["id"].AsJSON;
-            var data = jk[0]["data"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
+            var data = args[0]["data"].AsJSON;
             LTBaseSdkLog.Log($"invokeSdkLoginFinished");
             var msg = OBRARAUtils.WebViewDataDeCode(data);
             LTBaseDataCollector.GetInstance().isOpenloginWebView = false;
@@ -1483,11 +1483,11 @@ public class ObraRaWebview
             Success(UserToken, TempLoginData);
         });
 
-        browser.RegisterFunction("invokeSdkGetFastLoginDeviceId", jk =>
+        browser.RegisterFunction("invokeSdkGetFastLoginDeviceId", args =>
         {
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log("invokeSdkGetFastLoginDeviceId");
-            var callback1 = jk[0]["id"].AsJSON;
+            var callback1 = args[0]["id"].AsJSON;
             var deviceId = LTBaseAccountNetLoginQuick.GetUserRandomDeviceId();
             LTBaseSdkLog.Log("invokeSdkGetFastLoginDeviceId DeviceId : " + deviceId);
             if (OBRARAUtils.isEmpty(deviceId))
@@ -1512,9 +1512,9 @@ public class ObraRaWebview
             }
         });
 
-        browser.RegisterFunction("invokeSdkGetLoginedUsers", jk =>
+        browser.RegisterFunction("invokeSdkGetLoginedUsers", args =>
         {
-            var callback1 = jk[0]["id"].AsJSON;
+            var callback1 = args[0]["id"].AsJSON;
             LTBaseSdkLog.LogWarning("invokeSdkGetLoginedUsers");
             LTBaseSdkLog.LogWarning("invokeSdkGetLoginedUsers id == " + callback1);
             var listinfo = LTUserInfoDatabase.getUserInfoList(false, false);
@@ -1524,19 +1524,19 @@ public class ObraRaWebview
             foreach (var userinfo in listinfo) jsons.Add(JSpraseToBaseInfo(userinfo));
             LTBaseSdkLog.Log("invokeSdkGetLoginedUsers = " + jsons.ToJson());
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode(jsons.ToJson())
             ).Done();
         });
 
 
-        browser.RegisterFunction("invokeSdkDelUser", jk =>
+        browser.RegisterFunction("invokeSdkDelUser", args =>
         {
             LTBaseSdkLog.Log("invokeSdkDelUser");
 
-            var callback = jk[0]["id"].AsJSON;
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var callback = args[0]["id"].AsJSON;
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
             LTBaseSdkLog.Log(" invokeSdkDelUser  arg0=   " + data);
 
             if (OBRARAUtils.isEmpty(data))
@@ -1563,11 +1563,11 @@ public class ObraRaWebview
         });
 
         browser.RegisterFunction("invokeSdkUserModifyNickNameNotify",
-            jk =>
+            args =>
             {
                 LTBaseSdkLog.Log("invokeSdkUserModifyNickNameNotify");
 
-                var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+                var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
                 try
                 {
@@ -1586,17 +1586,17 @@ public class ObraRaWebview
 
                 LTBaseSdkLog.Log(" invokeSdkUserModifyNickNameNotify end  onCallBack");
 
-                var callback = jk[0]["id"].AsJSON;
+                var callback = args[0]["id"].AsJSON;
                 browser.CallFunction("pcCallback", callback,
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
             }
         );
 
         browser.RegisterFunction("invokeSdkUserModifyPasswordNotify",
-            jk =>
+            args =>
             {
                 LTBaseSdkLog.Log("invokeSdkUserModifyPasswordNotify");
-                var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+                var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
                 try
                 {
@@ -1613,17 +1613,17 @@ public class ObraRaWebview
                     LTBaseSdkLog.Log(e.Message);
                 }
 
-                var callback = jk[0]["id"].AsJSON;
+                var callback = args[0]["id"].AsJSON;
                 browser.CallFunction("pcCallback", callback,
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
             }
         );
 
         browser.RegisterFunction("invokeSdkUserBindNotify",
-            jk =>
+            args =>
             {
                 LTBaseSdkLog.Log("invokeSdkUserBindNotify");
-                var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+                var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
                 LTBaseSdkLog.Log(" invokeSdkUserBindNotify  start ");
                 try
                 {
@@ -1643,17 +1643,17 @@ public class ObraRaWebview
                     LTBaseSdkLog.Log(e.Message);
                 }
 
-                var callback = jk[0]["id"].AsJSON;
+                var callback = args[0]["id"].AsJSON;
                 browser.CallFunction("pcCallback", callback,
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
             }
         );
 
         browser.RegisterFunction("invokeSdkUserUpgradeNotify",
-            jk =>
+            args =>
             {
                 LTBaseSdkLog.Log("invokeSdkUserUpgradeNotify");
-                var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+                var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
                 LTBaseSdkLog.Log(" invokeSdkUserUpgradeNotify  start ,uid = " +
                                  LTBaseDataCollector.GetInstance().UserInfo.UserID);
                 try
@@ -1755,19 +1755,19 @@ public class ObraRaWebview
                     LTBaseSdkLog.Log(e.Message);
                 }
 
-                var callback0 = jk[0]["id"].AsJSON;
+                var callback0 = args[0]["id"].AsJSON;
                 browser.CallFunction("pcCallback", callback0,
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
             }
         );
 
-        browser.RegisterFunction("invokeSdkUserLogin", jk =>
+        browser.RegisterFunction("invokeSdkUserLogin", args =>
         {
             LTBaseSdkLog.Log("invokeSdkUserLogin");
-            var data = jk[0]["data"].AsJSON;
+            var data = args[0]["data"].AsJSON;
             var data_tmp = OBRARAUtils.WebViewDataDeCode(data);
             string userId = null;
-            var callBack = jk[0]["id"].AsJSON;
+            var callBack = args[0]["id"].AsJSON;
 
             LTBaseSdkLog.Log($" invokeSdkUserLogin  arg0 =   {data_tmp}");
 
@@ -1907,11 +1907,11 @@ public class ObraRaWebview
 
         browser.RegisterFunction("invokeSdkUserUnBindNotify", invokeSdkUserUnBindNotify);
 
-        browser.RegisterFunction("invokeSdkRegisterNotify", jk =>
+        browser.RegisterFunction("invokeSdkRegisterNotify", args =>
         {
             LTBaseSdkLog.Log("invokeSdkRegisterNotify");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
             LTBaseSdkLog.Log(" invokeSdkRegisterNotify  arg0");
             try
             {
@@ -1959,12 +1959,12 @@ public class ObraRaWebview
             {
             }
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkUnreadMessageStatus", jk =>
+        browser.RegisterFunction("invokeSdkUnreadMessageStatus", args =>
         {
             LTBaseSdkLog.Log("invokeSdkUnreadMessageStatus");
         });
@@ -1973,18 +1973,18 @@ public class ObraRaWebview
 
         browser.RegisterFunction("invokeSdkBindThirdUser", invokeSdkBindThirdUser);
 
-        browser.RegisterFunction("invokeSdkCloseWebiew", jk =>
+        browser.RegisterFunction("invokeSdkCloseWebiew", args =>
         {
             LTBaseSdkLog.Log("invokeSdkCloseWebiew");
             LTBaseDataCollector.GetInstance().hideloading();
             CloseWebview();
         });
 
-        browser.RegisterFunction("invokeSdkEncryptData", jk =>
+        browser.RegisterFunction("invokeSdkEncryptData", args =>
         {
             LTBaseSdkLog.Log("invokeSdkEncryptData");
-            var callback = jk[0]["id"].AsJSON;
-            var data = jk[0]["data"].AsJSON.Trim('"');
+            var callback = args[0]["id"].AsJSON;
+            var data = args[0]["data"].AsJSON.Trim('"');
             LTBaseSdkLog.LogWarning("id  ====  " + callback);
             if (OBRARAUtils.isEmpty(data))
             {
@@ -1999,12 +1999,12 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode(key)).Done();
         });
 
-        browser.RegisterFunction("invokeSdkDecodeData", jk =>
+        browser.RegisterFunction("invokeSdkDecodeData", args =>
         {
             LTBaseSdkLog.Log("invokeSdkDecodeData");
 
-            var callback = jk[0]["id"].AsJSON;
-            var data = jk[0]["data"].AsJSON.Trim('"');
+            var callback = args[0]["id"].AsJSON;
+            var data = args[0]["data"].AsJSON.Trim('"');
 
             var key = "";
 
@@ -2015,24 +2015,24 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode(key)).Done();
         });
 
-        browser.RegisterFunction("invokeSdkNativeToast", jk =>
+        browser.RegisterFunction("invokeSdkNativeToast", args =>
         {
             LTBaseSdkLog.Log("invokeSdkNativeToast");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.LogWarning(data);
             browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkOpenBrowser", jk =>
+        browser.RegisterFunction("invokeSdkOpenBrowser", args =>
         {
             LTBaseSdkLog.Log("invokeSdkOpenBrowser");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON).Trim('"');
-            var callback = jk[0]["id"].AsJSON;
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON).Trim('"');
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log("invokeSdkOpenBrowser url = " + data);
 
 
@@ -2042,12 +2042,12 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkClipboardCopy", jk =>
+        browser.RegisterFunction("invokeSdkClipboardCopy", args =>
         {
             LTBaseSdkLog.Log("invokeSdkClipboardCopy");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON).Trim('"');
-            var callback = jk[0]["id"].AsJSON;
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON).Trim('"');
+            var callback = args[0]["id"].AsJSON;
             if (!OBRARAUtils.isEmpty(data))
             {
                 GUIUtility.systemCopyBuffer = data;
@@ -2061,13 +2061,13 @@ public class ObraRaWebview
             }
         });
 
-        browser.RegisterFunction("invokeSdkGameUpdateInfo", jk =>
+        browser.RegisterFunction("invokeSdkGameUpdateInfo", args =>
         {
             LTBaseSdkLog.Log("invokeSdkGameUpdateInfo");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
             JsonData jsonData = null;
             try
@@ -2090,13 +2090,13 @@ public class ObraRaWebview
             ).Done();
         });
 
-        browser.RegisterFunction("invokeSdkSetUpdatePrompt", jk =>
+        browser.RegisterFunction("invokeSdkSetUpdatePrompt", args =>
         {
             LTBaseSdkLog.Log("invokeSdkSetUpdatePrompt");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
             LTBaseSdkLog.Log(" LTJsWebviewBase invokeSdkSetUpdatePrompt arg0 = " + data);
             try
@@ -2115,13 +2115,13 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkClearAppcache", jk => { LTBaseSdkLog.Log("invokeSdkClearAppcache"); });
+        browser.RegisterFunction("invokeSdkClearAppcache", args => { LTBaseSdkLog.Log("invokeSdkClearAppcache"); });
 
-        browser.RegisterFunction("invokeSdkGetActivateInfo", jk =>
+        browser.RegisterFunction("invokeSdkGetActivateInfo", args =>
         {
             LTBaseSdkLog.Log("invokeSdkGetActivateInfo");
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
             var json = new JsonData();
             try
@@ -2137,10 +2137,10 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode(json.ToJson())).Done();
         });
 
-        browser.RegisterFunction("invokeSdkGetCurrentUser", jk =>
+        browser.RegisterFunction("invokeSdkGetCurrentUser", args =>
         {
             LTBaseSdkLog.Log("invokeSdkGetCurrentUser");
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
             var userinfo = JSpraseToBaseInfo(LTBaseDataCollector.GetInstance().UserInfo);
             var data = userinfo.ToJson();
@@ -2148,12 +2148,12 @@ public class ObraRaWebview
             browser.CallFunction("pcCallback", callback, OBRARAUtils.WebViewDataEnCode(data)).Done();
         });
 
-        browser.RegisterFunction("invokeSdkIdentityAuthBindNotify", jk =>
+        browser.RegisterFunction("invokeSdkIdentityAuthBindNotify", args =>
         {
             LTBaseSdkLog.Log("invokeSdkIdentityAuthBindNotify");
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
             try
             {
@@ -2175,31 +2175,31 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkReloadSessionId", jk =>
+        browser.RegisterFunction("invokeSdkReloadSessionId", args =>
         {
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log("invokeSdkReloadSessionId");
             var mInitNet = new LTInitNetWork(new mInit_NetCallBack(browser, callback));
             mInitNet.StartInit(LTInitNetWork.INIT_NET_INIT);
         });
 
-        browser.RegisterFunction("invokeSdkDelUserByUserName", jk =>
+        browser.RegisterFunction("invokeSdkDelUserByUserName", args =>
         {
             LTBaseSdkLog.Log("invokeSdkDelUserByUserName");
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
             browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkPageLoadNotify", jk =>
+        browser.RegisterFunction("invokeSdkPageLoadNotify", args =>
         {
             LTBaseSdkLog.Log("invokeSdkPageLoadNotify");
-            var data = jk.AsJSON;
+            var data = args.AsJSON;
 
-            var callback = jk[0]["id"].AsJSON;
-            var jsonData = jk[0]["data"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
+            var jsonData = args[0]["data"].AsJSON;
 
             try
             {
@@ -2228,22 +2228,22 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkLogOut", jk =>
+        browser.RegisterFunction("invokeSdkLogOut", args =>
         {
             LTAccountEntry.GetInstance().LTAccountLogout();
             LTBaseSdkLog.Log("invokeSdkLogOut");
         });
 
-        browser.RegisterFunction("invokeSdkSwitchAccount", jk =>
+        browser.RegisterFunction("invokeSdkSwitchAccount", args =>
         {
             LTAccountEntry.GetInstance().LTAccountSwitchAccount();
             LTBaseSdkLog.Log("invokeSdkSwitchAccount");
         });
 
-        browser.RegisterFunction("invokeSdkPrivacySettingGet", jk =>
+        browser.RegisterFunction("invokeSdkPrivacySettingGet", args =>
         {
             LTBaseSdkLog.Log("invokeSdkPrivacySettingGet");
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             var json = new JsonData();
             try
             {
@@ -2273,13 +2273,13 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode(json.ToJson())).Done();
         });
 
-        browser.RegisterFunction("invokeSdkUbiPrivacySettingSet", jk =>
+        browser.RegisterFunction("invokeSdkUbiPrivacySettingSet", args =>
         {
             LTBaseSdkLog.Log("invokeSdkUbiPrivacySettingSet");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log($" invokeSdkUbiPrivacySettingSet  start arg0 ：{data}");
             var personalizedDiscounts = "0";
             var marketingPurposes = "0";
@@ -2308,11 +2308,11 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkUbiPrivacySettingGet", jk =>
+        browser.RegisterFunction("invokeSdkUbiPrivacySettingGet", args =>
         {
             LTBaseSdkLog.Log(" invokeSdkUbiPrivacySettingGet  start ");
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             try
             {
                 var personalizedDiscounts = "0";
@@ -2341,11 +2341,11 @@ public class ObraRaWebview
             }
         });
 
-        browser.RegisterFunction("invokeSdkGetPromptInfo", jk =>
+        browser.RegisterFunction("invokeSdkGetPromptInfo", args =>
         {
             LTBaseSdkLog.Log(" invokeSdkGetPromptInfo  start ");
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             try
             {
                 var jsonObject = new JsonData();
@@ -2401,13 +2401,13 @@ public class ObraRaWebview
             }
         });
 
-        browser.RegisterFunction("invokeSdkPrivacySettingSet", jk =>
+        browser.RegisterFunction("invokeSdkPrivacySettingSet", args =>
         {
             LTBaseSdkLog.Log("invokeSdkPrivacySettingSet");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log("invokeSdkPrivacySettingSet data = " + data);
             var version = "";
             var status = "";
@@ -2460,11 +2460,11 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkPrivacySetNotify", jk =>
+        browser.RegisterFunction("invokeSdkPrivacySetNotify", args =>
         {
             LTBaseSdkLog.Log("invokeSdkPrivacySetNotify");
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
-            var callback = jk[0]["id"].AsJSON;
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log("invokeSdkPrivacySetNotify data = " + data);
             string status = null;
             try
@@ -2489,11 +2489,11 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkUserBillingStatus", jk =>
+        browser.RegisterFunction("invokeSdkUserBillingStatus", args =>
         {
             LTBaseSdkLog.Log("invokeSdkUserBillingStatus");
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             var jsonObject = new JsonData();
             try
             {
@@ -2511,11 +2511,11 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode(jsonObject.ToJson())).Done();
         });
 
-        browser.RegisterFunction("invokeSdkUbiDnaId", jk =>
+        browser.RegisterFunction("invokeSdkUbiDnaId", args =>
         {
             LTBaseSdkLog.Log("invokeSdkUbiDnaId");
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             var jsonObject = new JsonData();
             try
             {
@@ -2530,13 +2530,13 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode(jsonObject.ToJson())).Done();
         });
 
-        browser.RegisterFunction("invokeSdkActivateNotify", jk =>
+        browser.RegisterFunction("invokeSdkActivateNotify", args =>
         {
             LTBaseSdkLog.Log("invokeSdkActivateNotify");
 
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
-            var callback = jk[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log(" invokeSdkActivateNotify data = " + data);
             try
             {
@@ -2569,15 +2569,15 @@ public class ObraRaWebview
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
-        browser.RegisterFunction("invokeSdkPCPayStatus", jk =>
+        browser.RegisterFunction("invokeSdkPCPayStatus", args =>
         {
             LTBaseSdkLog.Log("invokeSdkPCPayStatus");
 //            {
 //                "id": "155234321",
 //                "data": "0"  0未支付，1支付失败，其他表示支付成功， else 支付成功
 //            }
-            var callbackId = jk[0]["id"].AsJSON;
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON).Trim('"');
+            var callbackId = args[0]["id"].AsJSON;
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON).Trim('"');
             LTBaseSdkLog.Log($"invokeSdkPCPayStatus  data = {data}");
 
             if ("1".Equals(data))
@@ -2594,11 +2594,11 @@ public class ObraRaWebview
 
         browser.RegisterFunction("invokeSdkCallOtherLoginAuthorize", invokeSdkCallOtherLoginAuthorize);
 
-        browser.RegisterFunction("invokeSdkReportEvent", jk =>
+        browser.RegisterFunction("invokeSdkReportEvent", args =>
         {
             LTBaseSdkLog.Log("invokeSdkReportEvent");
-            var callback = jk[0]["id"].AsJSON;
-            var data = OBRARAUtils.WebViewDataDeCode(jk[0]["data"].AsJSON);
+            var callback = args[0]["id"].AsJSON;
+            var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
             LTBaseSdkLog.Log($"invokeSdkReportEvent  data = {data}");
             try
             {
