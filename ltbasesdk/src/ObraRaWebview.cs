@@ -377,9 +377,9 @@ public class ObraRaWebview
                 LTUserInfoDatabase.save(LTBaseDataCollector.GetInstance().UserInfo);
             }
 
-            var callback2 = args[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
-            browser.CallFunction("pcCallback", callback2, OBRARAUtils.WebViewDataEnCode("true")).Done();
+            browser.CallFunction("pcCallback", callback, OBRARAUtils.WebViewDataEnCode("true")).Done();
         }
         catch (JsonException e)
         {
@@ -390,7 +390,7 @@ public class ObraRaWebview
     {
         LTBaseSdkLog.Log("invokeSdkThirdLogin");
         var data = (string) args[0]["data"];
-        var callback2 = args[0]["id"].AsJSON;
+        var callback = args[0]["id"].AsJSON;
         var msg = OBRARAUtils.WebViewDataDeCode(data);
 
 
@@ -398,7 +398,7 @@ public class ObraRaWebview
         if ("GoogleLogin".Equals(msg))
         {
             LTChannelsManage.GetInstance().Channel_Extend("GoogleLogin", null,
-                new LTBaseExtendListenerOtherLogin(browser, callback2));
+                new LTBaseExtendListenerOtherLogin(browser, callback));
             return;
         }
 
@@ -406,33 +406,33 @@ public class ObraRaWebview
         {
             LTBaseSdkLog.Log(" invokeSdkThirdLogin fb arg0=   " + msg);
             LTChannelsManage.GetInstance().Channel_Extend("FBLogin", null,
-                new LTBaseExtendListenerOtherLogin(browser, callback2));
+                new LTBaseExtendListenerOtherLogin(browser, callback));
             return;
         }
 
         if ("appleLogin".Equals(msg))
         {
             LTChannelsManage.GetInstance().Channel_Extend("appleLogin", null,
-                new LTBaseExtendListenerOtherLogin(browser, callback2));
+                new LTBaseExtendListenerOtherLogin(browser, callback));
             return;
         }
 
         if ("TwitterLogin".Equals(msg))
         {
             LTChannelsManage.GetInstance().Channel_Extend("TwitterLogin", null,
-                new LTBaseExtendListenerOtherLogin(browser, callback2));
+                new LTBaseExtendListenerOtherLogin(browser, callback));
             return;
         }
 
         LTBaseSdkLog.Log(" invokeSdkThirdLogin  else false   ");
-        browser.CallFunction("pcCallback", callback2, OBRARAUtils.WebViewDataEnCode("false")).Done();
+        browser.CallFunction("pcCallback", callback, OBRARAUtils.WebViewDataEnCode("false")).Done();
     }
 
     private void invokeSdkBindThirdUser(JSONNode args)
     {
         LTBaseSdkLog.Log("invokeSdkBindThirdUser");
         var data = args[0]["data"].AsJSON;
-        var callback2 = args[0]["id"].AsJSON;
+        var callback = args[0]["id"].AsJSON;
         var msg = OBRARAUtils.WebViewDataDeCode(data);
         LTBaseSdkLog.Log("invokeSdkBindThirdUser data:" + msg);
 
@@ -443,32 +443,32 @@ public class ObraRaWebview
         if ("GoogleLogin".Equals(Type))
         {
             LTChannelsManage.GetInstance().Channel_Extend("GoogleBind", null,
-                new LTBaseExtendListenerOtherLogin(browser, callback2));
+                new LTBaseExtendListenerOtherLogin(browser, callback));
             return;
         }
 
         if ("FBLogin".Equals(Type))
         {
             LTChannelsManage.GetInstance().Channel_Extend("FBBind", null,
-                new LTBaseExtendListenerOtherLogin(browser, callback2));
+                new LTBaseExtendListenerOtherLogin(browser, callback));
             return;
         }
 
         if ("appleLogin".Equals(Type))
         {
             LTChannelsManage.GetInstance().Channel_Extend("appleBind", null,
-                new LTBaseExtendListenerOtherLogin(browser, callback2));
+                new LTBaseExtendListenerOtherLogin(browser, callback));
             return;
         }
 
         if ("TwitterLogin".Equals(Type))
         {
             LTChannelsManage.GetInstance().Channel_Extend("TwitterBind", null,
-                new LTBaseExtendListenerOtherLogin(browser, callback2));
+                new LTBaseExtendListenerOtherLogin(browser, callback));
             return;
         }
 
-        browser.CallFunction("pcCallback", callback2, OBRARAUtils.WebViewDataEnCode("false")).Done();
+        browser.CallFunction("pcCallback", callback, OBRARAUtils.WebViewDataEnCode("false")).Done();
     }
 
     private void invokeSdkCallOtherLoginAuthorize(JSONNode args)
@@ -1270,8 +1270,8 @@ public class ObraRaWebview
         browser.RegisterFunction("invokeSdkGetOrderInfo", (args) =>
         {
             LTBaseSdkLog.Log("invokeSdkGetOrderInfo jk[0]" + args[0].AsJSON);
-            var callback1 = args[0]["id"].AsJSON;
-            LTBaseSdkLog.LogWarning("id  ====  " + callback1);
+            var callback = args[0]["id"].AsJSON;
+            LTBaseSdkLog.LogWarning("id  ====  " + callback);
 
             var jsonObject = new JsonData();
             try
@@ -1294,25 +1294,25 @@ public class ObraRaWebview
             }
 
 
-            browser.CallFunction("pcCallback", callback1,
+            browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode(jsonObject.ToJson())).Done();
         });
 
         browser.RegisterFunction("invokeSdkOpenNativePay", args =>
         {
-            var callback1 = args[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
             var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON).Trim('"');
 
             LTBaseSdkLog.Log("invokeSdkOpenNativePay  data = " + data);
             Pay(data);
-            browser.CallFunction("pcCallback", callback1,
+            browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
         browser.RegisterFunction("invokeSdkPayResult", args =>
         {
-            var callback1 = args[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
 
             var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
 
@@ -1320,7 +1320,7 @@ public class ObraRaWebview
 
             SendResult(data);
             
-            browser.CallFunction("pcCallback", callback1,
+            browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode("true")).Done();
         });
 
@@ -1341,7 +1341,7 @@ public class ObraRaWebview
 
         browser.RegisterFunction("invokeSdkOpenWebview", args =>
         {
-            var callback1 = args[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             var data = OBRARAUtils.WebViewDataDeCode(args[0]["data"].AsJSON);
             LTBaseSdkLog.Log("invokeSdkOpenWebview  data = " + data);
 
@@ -1372,13 +1372,13 @@ public class ObraRaWebview
 
                 if (closeWebView.Equals("1")) CloseWebview();
 
-                browser.CallFunction("pcCallback", callback1,
+                browser.CallFunction("pcCallback", callback,
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
             }
             catch (Exception e)
             {
                 LTBaseSdkLog.Log("invokeSdkOpenWebview  e = " + e);
-                browser.CallFunction("pcCallback", callback1,
+                browser.CallFunction("pcCallback", callback,
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
             }
         });
@@ -1487,13 +1487,12 @@ public class ObraRaWebview
         {
             var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log("invokeSdkGetFastLoginDeviceId");
-            var callback1 = args[0]["id"].AsJSON;
             var deviceId = LTBaseAccountNetLoginQuick.GetUserRandomDeviceId();
             LTBaseSdkLog.Log("invokeSdkGetFastLoginDeviceId DeviceId : " + deviceId);
             if (OBRARAUtils.isEmpty(deviceId))
             {
                 new LTBaseAccountNetCreateRandomDeviceId(
-                    new CreateRandomDeviceIdCallBack(browser, callback1)
+                    new CreateRandomDeviceIdCallBack(browser, callback)
                 ).CreateRandomDeviceId();
             }
             else
@@ -1508,15 +1507,15 @@ public class ObraRaWebview
                     LTBaseSdkLog.Log(e.Message);
                 }
 
-                browser.CallFunction("pcCallback", callback1, json.ToJson()).Done();
+                browser.CallFunction("pcCallback", callback, json.ToJson()).Done();
             }
         });
 
         browser.RegisterFunction("invokeSdkGetLoginedUsers", args =>
         {
-            var callback1 = args[0]["id"].AsJSON;
+            var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.LogWarning("invokeSdkGetLoginedUsers");
-            LTBaseSdkLog.LogWarning("invokeSdkGetLoginedUsers id == " + callback1);
+            LTBaseSdkLog.LogWarning("invokeSdkGetLoginedUsers id == " + callback);
             var listinfo = LTUserInfoDatabase.getUserInfoList(false, false);
 
             var jsons = new JsonData();
@@ -1524,7 +1523,6 @@ public class ObraRaWebview
             foreach (var userinfo in listinfo) jsons.Add(JSpraseToBaseInfo(userinfo));
             LTBaseSdkLog.Log("invokeSdkGetLoginedUsers = " + jsons.ToJson());
 
-            var callback = args[0]["id"].AsJSON;
             browser.CallFunction("pcCallback", callback,
                 OBRARAUtils.WebViewDataEnCode(jsons.ToJson())
             ).Done();
@@ -1755,8 +1753,8 @@ public class ObraRaWebview
                     LTBaseSdkLog.Log(e.Message);
                 }
 
-                var callback0 = args[0]["id"].AsJSON;
-                browser.CallFunction("pcCallback", callback0,
+                var callback = args[0]["id"].AsJSON;
+                browser.CallFunction("pcCallback", callback,
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
             }
         );
