@@ -728,8 +728,8 @@ public class ObraRaWebview
         {
             LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("Browser_FetchError", "公告异常404", "Browser_FetchError",
                 "公告异常404", "reason: " + obj.AsJSON);
-            var ff = new Dictionary<string, object>();
-            LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("4012", "sdkclient_LOGIN_NOTICE_CLOSE", ff);
+            var gameinfo = new Dictionary<string, object>();
+            LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("4012", "sdkclient_LOGIN_NOTICE_CLOSE", gameinfo);
             if (NoticestartType == 1)
             {
                 LTBaseSdkLog.Log("游戏登录公告展示类型 用户主动触发 关闭");
@@ -1771,13 +1771,13 @@ public class ObraRaWebview
 
             if (OBRARAUtils.isEmpty(data))
             {
-                var json3 = new JsonData();
+                var json = new JsonData();
                 try
                 {
-                    json3["status"] = "1";
-                    json3["data"] = "";
+                    json["status"] = "1";
+                    json["data"] = "";
                     browser.CallFunction("pcCallback", callBack,
-                        OBRARAUtils.WebViewDataEnCode(json3.ToJson())).Done();
+                        OBRARAUtils.WebViewDataEnCode(json.ToJson())).Done();
                 }
                 catch (JsonException e)
                 {
@@ -1805,13 +1805,13 @@ public class ObraRaWebview
 
             if (OBRARAUtils.isEmpty(userId))
             {
-                var json3 = new JsonData();
+                var json = new JsonData();
                 try
                 {
-                    json3["status"] = "1";
-                    json3["data"] = "";
+                    json["status"] = "1";
+                    json["data"] = "";
                     browser.CallFunction("pcCallback", callBack,
-                        OBRARAUtils.WebViewDataEnCode(json3.ToJson())).Done();
+                        OBRARAUtils.WebViewDataEnCode(json.ToJson())).Done();
                 }
                 catch (JsonException e)
                 {
@@ -1846,13 +1846,13 @@ public class ObraRaWebview
             LTBaseSdkLog.Log(" invokeSdkUserLogin mUserInfo  =  " + mUserInfo);
             if (mUserInfo == null)
             {
-                var json2 = new JsonData();
+                var json = new JsonData();
                 try
                 {
-                    json2["status"] = "1";
-                    json2["data"] = "";
+                    json["status"] = "1";
+                    json["data"] = "";
                     browser.CallFunction("pcCallback", callBack,
-                        OBRARAUtils.WebViewDataEnCode(json2.ToJson())).Done();
+                        OBRARAUtils.WebViewDataEnCode(json.ToJson())).Done();
                 }
                 catch (JsonException e)
                 {
@@ -2605,11 +2605,11 @@ public class ObraRaWebview
             if (jsonData.Keys.Contains("eventKey"))
                 eventName = (string) jsonData["eventKey"];
             
-            var event1 = (string) jsonData["event"];
+            var eventId = (string) jsonData["event"];
                 
             var dicEventInfo = OBRARAUtils.JsonObjectToHashMap(jsonData["data"]);
 
-            LTStatisticsEntry.GetInstance().sendGameInfoLog(event1,  eventName,dicEventInfo);
+            LTStatisticsEntry.GetInstance().sendGameInfoLog(eventId,  eventName,dicEventInfo);
             }
             catch (JsonException e)
             {
