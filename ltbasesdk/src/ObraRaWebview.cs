@@ -133,12 +133,12 @@ public class ObraRaWebview
         }
     }
 
-    public class mInit_NetCallBack : IinitNetCallback
+    public class ReloadSessionIdCallBack : IinitNetCallback
     {
         string m_callback;
         Browser m_browser;
 
-        public mInit_NetCallBack(Browser browser, String callback)
+        public ReloadSessionIdCallBack(Browser browser, String callback)
         {
             m_browser = browser;
             m_callback = callback;
@@ -2177,7 +2177,7 @@ public class ObraRaWebview
         {
             var callback = args[0]["id"].AsJSON;
             LTBaseSdkLog.Log("invokeSdkReloadSessionId");
-            var mInitNet = new LTInitNetWork(new mInit_NetCallBack(browser, callback));
+            var mInitNet = new LTInitNetWork(new ReloadSessionIdCallBack(browser, callback));
             mInitNet.StartInit(LTInitNetWork.INIT_NET_INIT);
         });
 
