@@ -436,7 +436,7 @@ public class ObraRaWebview
         var msg = OBRARAUtils.WebViewDataDeCode(data);
         LTBaseSdkLog.Log("invokeSdkBindThirdUser data:" + msg);
 
-        var jsondata = (JsonData) JsonMapper.ToObject(msg);
+        var jsondata = JsonMapper.ToObject(msg);
         var Userid = (string) jsondata["userId"];
         var Type = (string) jsondata["type"];
 
@@ -502,7 +502,7 @@ public class ObraRaWebview
         string configValue = null;
         try
         {
-            var jsondata = (JsonData) JsonMapper.ToObject(msg);
+            var jsondata = JsonMapper.ToObject(msg);
             string filename = null;
             string key = null;
             if (jsondata.Keys.Contains("fileName"))
@@ -1409,7 +1409,7 @@ public class ObraRaWebview
             JsonData JsonLoginResult = null;
             try
             {
-                JsonLoginResult = (JsonData) JsonMapper.ToObject(msg);
+                JsonLoginResult = JsonMapper.ToObject(msg);
                 TempLoginData = JsonMapper.ToObject(msg);
                 Logintype = (string) JsonLoginResult["loginType"];
                 UserToken = (string) JsonLoginResult["userId"];
@@ -1546,7 +1546,7 @@ public class ObraRaWebview
 
             try
             {
-                var json = (JsonData) JsonMapper.ToObject(data);
+                var json = JsonMapper.ToObject(data);
                 LTBaseSdkLog.Log(" userData =   " + json["userId"]);
 
                 LTUserInfoDatabase.deleteforid((string) json["userId"]);
@@ -1569,7 +1569,7 @@ public class ObraRaWebview
 
                 try
                 {
-                    var jsonUserData = (JsonData) JsonMapper.ToObject(data);
+                    var jsonUserData = JsonMapper.ToObject(data);
                     if (LTBaseDataCollector.GetInstance().UserInfo.UserID != null &&
                         LTBaseDataCollector.GetInstance().UserInfo.UserID.Equals((string) jsonUserData["userId"]))
                     {
@@ -1598,7 +1598,7 @@ public class ObraRaWebview
 
                 try
                 {
-                    var jsonUserData = (JsonData) JsonMapper.ToObject(data);
+                    var jsonUserData = JsonMapper.ToObject(data);
                     if (LTBaseDataCollector.GetInstance().UserInfo.UserID != null &&
                         LTBaseDataCollector.GetInstance().UserInfo.UserID.Equals((string) jsonUserData["userId"]))
                     {
@@ -1625,7 +1625,7 @@ public class ObraRaWebview
                 LTBaseSdkLog.Log(" invokeSdkUserBindNotify  start ");
                 try
                 {
-                    var jsonUserData = (JsonData) JsonMapper.ToObject(data);
+                    var jsonUserData = JsonMapper.ToObject(data);
                     if (LTBaseDataCollector.GetInstance().UserInfo.UserID != null &&
                         LTBaseDataCollector.GetInstance().UserInfo.UserID.Equals((string) jsonUserData["userId"]))
                     {
@@ -1656,7 +1656,7 @@ public class ObraRaWebview
                                  LTBaseDataCollector.GetInstance().UserInfo.UserID);
                 try
                 {
-                    var jsonUserData = (JsonData) JsonMapper.ToObject(data);
+                    var jsonUserData = JsonMapper.ToObject(data);
                     LTBaseSdkLog.Log(" invokeSdkUserUpgradeNotify  ,uid = " + jsonUserData["userId"]);
                     if (LTBaseDataCollector.GetInstance().UserInfo.UserID != null &&
                         LTBaseDataCollector.GetInstance().UserInfo.UserID.Equals((string) jsonUserData["userId"]))
@@ -1913,7 +1913,7 @@ public class ObraRaWebview
             LTBaseSdkLog.Log(" invokeSdkRegisterNotify  arg0");
             try
             {
-                var JsonLoginResult = (JsonData) JsonMapper.ToObject(data);
+                var JsonLoginResult = JsonMapper.ToObject(data);
                 var Logintype = (string) JsonLoginResult["loginType"];
                 LTBaseDataCollector.GetInstance().UserInfo.praseToBaseInfo_Web(JsonLoginResult);
 
@@ -2099,7 +2099,7 @@ public class ObraRaWebview
             LTBaseSdkLog.Log(" LTJsWebviewBase invokeSdkSetUpdatePrompt arg0 = " + data);
             try
             {
-                var jsondata = (JsonData) JsonMapper.ToObject(data);
+                var jsondata = JsonMapper.ToObject(data);
                 var version = (string) jsondata["version"];
                 var prompt = (bool) jsondata["prompt"];
                 LTBaseSdkLog.Log(" LTJsWebviewBase invokeSdkSetUpdatePrompt prompt = " + prompt);
