@@ -798,7 +798,7 @@ public class ObraRaWebview
             LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("Browser_FetchError", "首登页面异常404错误", "Browser_FetchError",
                 "首登页面异常404错误", obj.AsJSON);
             isSwittch = false;
-            Fail(-5, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
+            Fail(LTBaseErrorCode.NetWorkError, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
             hideloading();
             UnityEngine.Object.Destroy(instance);
         }
@@ -807,7 +807,7 @@ public class ObraRaWebview
             LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("Browser_FetchError", "首登页面异常404错误", "Browser_FetchError",
                 "首登页面异常404错误", obj.AsJSON);
             isSwittch = true;
-            Fail(-5, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
+            Fail(LTBaseErrorCode.NetWorkError, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
             hideloading();
             UnityEngine.Object.Destroy(instance);
         }
@@ -1424,7 +1424,7 @@ public class ObraRaWebview
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
                 CloseWebview();
 
-                this.Fail(-6,
+                this.Fail(LTBaseErrorCode.ACCOUNT_DataError,
                     OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
 
 
@@ -1438,7 +1438,7 @@ public class ObraRaWebview
                     OBRARAUtils.WebViewDataEnCode("true")).Done();
                 CloseWebview();
 
-                Fail(-6,
+                Fail(LTBaseErrorCode.ACCOUNT_DataError,
                     OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
 
                 return;
