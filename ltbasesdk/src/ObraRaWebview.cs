@@ -1446,20 +1446,20 @@ public class ObraRaWebview
 
             LTBaseSdkLog.Log("LTAccountLoginWebview  closeDialog");
             if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("speedy"))
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 1;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Tourist;
             else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals(
                          "common"))
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
             else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals(
                          "phone"))
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
             else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals(
                          "email"))
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
             else
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 2;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_OtherUser;
 
-            if (LTBaseDataCollector.GetInstance().UserInfo.UserType == 1 &&
+            if (LTBaseDataCollector.GetInstance().UserInfo.UserType == LTUserInfo.USER_TYPE_Tourist &&
                 !JsonLoginResult.Keys.Contains("deviceId"))
             {
                 var preinfo =
@@ -1695,7 +1695,7 @@ public class ObraRaWebview
                             LTBaseDataCollector.GetInstance().UserInfo.UserBindPlatformId = new JsonData();
                         }
 
-                        LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                        LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
                         LTUserInfoDatabase.save(LTBaseDataCollector.GetInstance().UserInfo);
                     }
                     else
@@ -1742,7 +1742,7 @@ public class ObraRaWebview
                                 }
 
                                 info.setUserOtherLoginType();
-                                info.UserType = 0;
+                                info.UserType = LTUserInfo.USER_TYPE_Member;
                                 LTUserInfoDatabase.save(info);
                             }
                         }
@@ -1861,12 +1861,12 @@ public class ObraRaWebview
                 return;
             }
 
-            if (mUserInfo.UserType == 1)
+            if (mUserInfo.UserType == LTUserInfo.USER_TYPE_Tourist)
             {
                 //快速登录
                 mAccount_Net_Quick.Login_Quick(mUserInfo.UserRandomDeviceId);
             }
-            else if (mUserInfo.UserType == 0)
+            else if (mUserInfo.UserType == LTUserInfo.USER_TYPE_Member)
             {
                 LTBaseSdkLog.Log("  mUserInfo = " + mUserInfo);
                 LTBaseSdkLog.Log("  mUserInfo.getCurrentUserType() = " + mUserInfo.CurrentUserType + " logintype = " +
@@ -1918,18 +1918,18 @@ public class ObraRaWebview
                 LTBaseDataCollector.GetInstance().UserInfo.praseToBaseInfo_Web(JsonLoginResult);
 
                 if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("speedy"))
-                    LTBaseDataCollector.GetInstance().UserInfo.UserType = 1;
+                    LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Tourist;
                 else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals(
                              "common"))
-                    LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                    LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
                 else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals(
                              "phone"))
-                    LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                    LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
                 else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals(
                              "email"))
-                    LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                    LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
                 else
-                    LTBaseDataCollector.GetInstance().UserInfo.UserType = 2;
+                    LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_OtherUser;
 
                 var channelID = LTBaseDataCollector.GetInstance().getSDKChannelsID();
                 if (!OBRARAUtils.isEmpty(channelID))
