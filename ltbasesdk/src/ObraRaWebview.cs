@@ -2765,19 +2765,19 @@ public class ObraRaWebview
 
             if (OBRARAUtils.isEmpty(info.UserThirdType))
             {
-                if (info.UserLoginOtherType == 3)
+                if (info.UserLoginOtherType == LTUserInfo.USER_OTHERLOGIN_TYPE_GOOGLE)
                     jsonObject["thirdType"] = "GoogleLogin";
-                else if (info.UserLoginOtherType == 4)
+                else if (info.UserLoginOtherType == LTUserInfo.USER_OTHERLOGIN_TYPE_FACEBOOK)
                     jsonObject["thirdType"] = "FBLogin";
-                else if (info.UserLoginOtherType == 5)
+                else if (info.UserLoginOtherType == LTUserInfo.USER_OTHERLOGIN_TYPE_AppleSign)
                     jsonObject["thirdType"] = "appleLogin";
-                else if (info.UserLoginOtherType == 6)
+                else if (info.UserLoginOtherType == LTUserInfo.USER_OTHERLOGIN_TYPE_TwitterSign)
                     jsonObject["thirdType"] = "TwitterLogin";
-                else if (info.UserLoginOtherType == 1)
+                else if (info.UserLoginOtherType == LTUserInfo.USER_OTHERLOGIN_TYPE_QQ)
                     jsonObject["thirdType"] = "QQ";
-                else if (info.UserLoginOtherType == 2)
+                else if (info.UserLoginOtherType == LTUserInfo.USER_OTHERLOGIN_TYPE_WECHAT)
                     jsonObject["thirdType"] = "Wechat";
-                else if (info.UserLoginOtherType == 7)
+                else if (info.UserLoginOtherType == LTUserInfo.USER_OTHERLOGIN_TYPE_WEIBO)
                     jsonObject["thirdType"] = "Weibo";
                 else
                     jsonObject["thirdType"] = "";
