@@ -730,13 +730,13 @@ public class ObraRaWebview
                 "公告异常404", "reason: " + obj.AsJSON);
             var gameinfo = new Dictionary<string, object>();
             LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("4012", "sdkclient_LOGIN_NOTICE_CLOSE", gameinfo);
-            if (NoticestartType == 1)
+            if (NoticestartType == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_USER)
             {
                 LTBaseSdkLog.Log("游戏登录公告展示类型 用户主动触发 关闭");
                 if (LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener != null)
                     LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener.LTBaseSDKLoginNoticeClose();
             }
-            else if (NoticestartType == 0)
+            else if (NoticestartType == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_SDK)
             {
                 LTBaseSdkLog.Log("游戏登录公告展示类型 SDK弹出 关闭 ActivateCodeSwitch = " +
                                  LTBaseDataCollector.GetInstance().InitDataInfo.ActivateCodeSwitch);
@@ -781,7 +781,7 @@ public class ObraRaWebview
 
 
             }
-            else if (NoticestartType == 2)
+            else if (NoticestartType == LTBaseParam.LTBASESDK_GAME_NOTICE_TYPE_SDK)
             {
                 LTBaseSdkLog.Log("游戏公告展示类型. data = ");
                 if (LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener != null)
