@@ -66,7 +66,7 @@ public class InitNetCallback : IinitNetCallback
             // Clearing isExecuteLogin lets a later login attempt start again.
             LTBaseDataCollector.isExecuteLogin = false;
             LTBaseSdkLog.Log(" 初始化失败了。。。。。。。");
-            LTBaseUnionCallBack.LoginFail(9, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_LoginFail_Login_Error"));
+            LTBaseUnionCallBack.LoginFail(LTBaseErrorCode.Login_InitFail, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_LoginFail_Login_Error"));
         }
     }
 

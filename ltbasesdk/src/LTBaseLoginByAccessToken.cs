@@ -147,7 +147,7 @@ public class LTBaseLoginByAccessToken : LTBaseAccountNet
             LTBaseSdkLog.Log("LoginCheckResult, e == " + ex.Message);
             LTBaseSdkLog.Log("LoginCheckResult, e == " + ex);
             // A reply that cannot be read reports code 13 with the default check-failed text.
-            mCallback.Fail(13, message);
+            mCallback.Fail(LTBaseErrorCode.Login_Verify, message);
         }
         return true;
     }

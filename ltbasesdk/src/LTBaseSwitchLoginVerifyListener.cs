@@ -14,7 +14,7 @@ public class LTBaseSwitchLoginVerifyListener : LTBaseLoginVerify.OnCompleteListe
         LTBaseDataCollector.GetInstance().mLTBaseLoginVerify = null;
         // Every failure is reported as code 10 with an empty message; the server code and text are
         // only logged.
-        LTBaseUnionCallBack.SwitchingLoginFail(10, "");
+        LTBaseUnionCallBack.SwitchingLoginFail(LTLogin.LOGIN_FAIL, "");
     }
 
     
