@@ -1028,32 +1028,32 @@ namespace ltbasesdk
                 {
                     if (LTBaseDataCollector.GetInstance().UserInfo.UserPlatformID.Equals(userPlatformIdFacebook))
                     {
-                        LTBaseDataCollector.GetInstance().UserInfo.UserLoginOtherType = 4;
+                        LTBaseDataCollector.GetInstance().UserInfo.UserLoginOtherType = LTUserInfo.USER_OTHERLOGIN_TYPE_FACEBOOK;
                         jbind.Add(userPlatformIdFacebook);
                         LTBaseDataCollector.GetInstance().UserInfo.UserBindPlatformId = jbind;
                     }
                     else if (LTBaseDataCollector.GetInstance().UserInfo.UserPlatformID.Equals(userPlatformIdGoogle))
                     {
-                        LTBaseDataCollector.GetInstance().UserInfo.UserLoginOtherType = 3;
+                        LTBaseDataCollector.GetInstance().UserInfo.UserLoginOtherType = LTUserInfo.USER_OTHERLOGIN_TYPE_GOOGLE;
                         jbind.Add(userPlatformIdGoogle);
                         LTBaseDataCollector.GetInstance().UserInfo.UserBindPlatformId = jbind;
                     }
                     else if (LTBaseDataCollector.GetInstance().UserInfo.UserPlatformID.Equals(userPlatformIdAppleSign))
                     {
-                        LTBaseDataCollector.GetInstance().UserInfo.UserLoginOtherType = 5;
+                        LTBaseDataCollector.GetInstance().UserInfo.UserLoginOtherType = LTUserInfo.USER_OTHERLOGIN_TYPE_AppleSign;
                         jbind.Add(userPlatformIdAppleSign);
                         LTBaseDataCollector.GetInstance().UserInfo.UserBindPlatformId = jbind;
                     }
                     else if (LTBaseDataCollector.GetInstance().UserInfo.UserPlatformID.Equals(userPlatformIdTwitter))
                     {
-                        LTBaseDataCollector.GetInstance().UserInfo.UserLoginOtherType = 6;
+                        LTBaseDataCollector.GetInstance().UserInfo.UserLoginOtherType = LTUserInfo.USER_OTHERLOGIN_TYPE_TwitterSign;
                         jbind.Add(userPlatformIdTwitter);
                         LTBaseDataCollector.GetInstance().UserInfo.UserBindPlatformId = jbind;
                     }
                 }
                 // The user type is set to 0 and saved locally, even when no platform branch
                 // matched.
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
 
                 // 绑定后保存本地
                 LTUserInfoDatabase.save(LTBaseDataCollector.GetInstance().UserInfo);
