@@ -305,7 +305,7 @@ namespace ltbasesdk
                 // 埋点点位
                 LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_chanelpay_cancel", "渠道支付取消", "支付", "支付", "渠道支付取消:用户未授权此交易");
                 LTBaseSdkLog.Log("LTBaseSDKLog" + "用户未授权此交易");
-                LTBaseUnionCallBack.PaymentFail(-4);
+                LTBaseUnionCallBack.PaymentFail(LTBaseErrorCode.Charging_Error);
             }
             else if (pCallback.m_bAuthorized.ToString().Equals("1"))
             {
