@@ -170,12 +170,11 @@ namespace ltbasesdk
         /// </summary>
         public override JsonData channelsPayJson()
         {
-            JsonData d = new JsonData
+            return new JsonData
             {
                 ["steamid"] = SteamUser.GetSteamID().ToString(),//登录的id
                 ["language"] = SteamApps.GetCurrentGameLanguage()//游戏语言
             };
-            return d;
         }
 
         /// <summary>
