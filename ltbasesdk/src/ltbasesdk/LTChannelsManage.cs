@@ -89,19 +89,19 @@ namespace ltbasesdk
             String className = null;
             String mChannelsVer = null;
             step = 1;
-            System.Type cl = System.Type.GetType("ltbasesdk.LTBase_Channels_Info");
+            System.Type infoClass = System.Type.GetType("ltbasesdk.LTBase_Channels_Info");
             try
             {
 
-				MethodInfo result = cl.GetMethod("getPackageName");
+				MethodInfo method = infoClass.GetMethod("getPackageName");
 				object[] obArr=new object[]{};
-				PackageName = result.Invoke(null, obArr).ToString();
+				PackageName = method.Invoke(null, obArr).ToString();
 				
-				result = cl.GetMethod("getClassName");
-				className =result.Invoke(null, obArr).ToString();
+				method = infoClass.GetMethod("getClassName");
+				className =method.Invoke(null, obArr).ToString();
 				
-				result = cl.GetMethod("getCHANNELS_VER");
-				mChannelsVer = result.Invoke(null, obArr).ToString();
+				method = infoClass.GetMethod("getCHANNELS_VER");
+				mChannelsVer = method.Invoke(null, obArr).ToString();
 
 				
                 step = 2;
@@ -113,8 +113,8 @@ namespace ltbasesdk
 
                 if (!OBRARAUtils.isEmpty(PackageName) && !OBRARAUtils.isEmpty(className))
                 {
-                    System.Type cls2 = System.Type.GetType(PackageName + "." + className);
-                    mCharging_Base = (LTBaseInterfaceClass)Activator.CreateInstance(cls2);
+                    System.Type channelClass = System.Type.GetType(PackageName + "." + className);
+                    mCharging_Base = (LTBaseInterfaceClass)Activator.CreateInstance(channelClass);
                     step = 3;
                 }
             }
