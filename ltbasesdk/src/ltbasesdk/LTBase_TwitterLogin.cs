@@ -147,8 +147,8 @@ namespace ltbasesdk
                 Dictionary<string, string> query = new Dictionary<string, string>();
                 int start = url.IndexOf('?');
                 int end = url.IndexOf('#');
-                string text = start < 0 ? "" : (end > start ? url.Substring(start + 1, end - start - 1) : url.Substring(start + 1));
-                foreach (string pair in text.Split('&'))
+                string queryString = start < 0 ? "" : (end > start ? url.Substring(start + 1, end - start - 1) : url.Substring(start + 1));
+                foreach (string pair in queryString.Split('&'))
                 {
                     int eq = pair.IndexOf('=');
                     if (eq > 0)
