@@ -395,11 +395,11 @@ public class LTBaseFacebookLoginWebview  {
 	/// </summary>
 	private void ClosePreviousObjClick() {
 		if (LTBaseDataCollector.GetInstance ().PreviousObj != null) {
-			PointerUIGUI closeWebViewEvent = LTBaseDataCollector.GetInstance ().PreviousObj.GetComponent<PointerUIGUI> ();
+			PointerUIGUI pointerUIGUI = LTBaseDataCollector.GetInstance ().PreviousObj.GetComponent<PointerUIGUI> ();
 			// Assumes PreviousObj has a PointerUIGUI component; GetComponent returns null
 			// otherwise and the assignment throws.
-			closeWebViewEvent.enableMouseInput = false;
-			closeWebViewEvent.OnDeselect (null);
+			pointerUIGUI.enableMouseInput = false;
+			pointerUIGUI.OnDeselect (null);
 
 		}
 
@@ -409,9 +409,9 @@ public class LTBaseFacebookLoginWebview  {
 	/// </summary>
 	private void OpenPreviousObjClick() {
 		if (LTBaseDataCollector.GetInstance ().PreviousObj != null) {
-			PointerUIGUI closeWebViewEvent = LTBaseDataCollector.GetInstance ().PreviousObj.GetComponent<PointerUIGUI> ();
-			closeWebViewEvent.enableMouseInput = true;
-			closeWebViewEvent.OnDeselect (null);
+			PointerUIGUI pointerUIGUI = LTBaseDataCollector.GetInstance ().PreviousObj.GetComponent<PointerUIGUI> ();
+			pointerUIGUI.enableMouseInput = true;
+			pointerUIGUI.OnDeselect (null);
 
 		}
 	}

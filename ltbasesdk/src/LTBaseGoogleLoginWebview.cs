@@ -385,10 +385,10 @@ public class LTBaseGoogleLoginWebview  {
 	/// </summary>
 	private void ClosePreviousObjClick() {
 		if (LTBaseDataCollector.GetInstance ().PreviousObj != null) {
-			PointerUIGUI closeWebViewEvent = LTBaseDataCollector.GetInstance ().PreviousObj.GetComponent<PointerUIGUI> ();
+			PointerUIGUI pointerUIGUI = LTBaseDataCollector.GetInstance ().PreviousObj.GetComponent<PointerUIGUI> ();
 			// Assumes PreviousObj carries a PointerUIGUI; without one this line throws.
-			closeWebViewEvent.enableMouseInput = false;
-			closeWebViewEvent.OnDeselect (null);
+			pointerUIGUI.enableMouseInput = false;
+			pointerUIGUI.OnDeselect (null);
 
 		}
 
@@ -398,9 +398,9 @@ public class LTBaseGoogleLoginWebview  {
 	/// </summary>
 	private void OpenPreviousObjClick() {
 		if (LTBaseDataCollector.GetInstance ().PreviousObj != null) {
-			PointerUIGUI closeWebViewEvent = LTBaseDataCollector.GetInstance ().PreviousObj.GetComponent<PointerUIGUI> ();
-			closeWebViewEvent.enableMouseInput = true;
-			closeWebViewEvent.OnDeselect (null);
+			PointerUIGUI pointerUIGUI = LTBaseDataCollector.GetInstance ().PreviousObj.GetComponent<PointerUIGUI> ();
+			pointerUIGUI.enableMouseInput = true;
+			pointerUIGUI.OnDeselect (null);
 
 		}
 	}
