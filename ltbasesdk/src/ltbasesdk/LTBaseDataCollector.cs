@@ -1149,7 +1149,7 @@ namespace ltbasesdk
             // agreement check decide.
             if (InitDataInfo.NoticeSwitch != 1 && !initDataInfo.isTipExitGame())
             {
-                if (getUpdateInfo() == null || getUpdateInfo().getUpdateType() == 3)
+                if (getUpdateInfo() == null || getUpdateInfo().getUpdateType() == LTGameUpdateInfo.LT_UpdateInfo_TYPE_Not)
                 {
                     return GetInstance().isOpenAgreement();
                 }
