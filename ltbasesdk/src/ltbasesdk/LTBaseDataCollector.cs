@@ -43,10 +43,10 @@ namespace ltbasesdk
                 switch (ObraRaWebview.ISPromptPostFlow)
                 {
                     //自动登录
-                    case 1:
+                    case ObraRaWebview.PromptPostFlow_Login:
                         LTAccountEntry.GetInstance().LTAccountLogin();
                         break;
-                    case 2:
+                    case ObraRaWebview.PromptPostFlow_SwitchLogin:
                         //发送顶号通知
                         LTAccountEntry.GetInstance().LTAccountSwitchAccount();
                         break;
@@ -1533,13 +1533,13 @@ namespace ltbasesdk
                     switch (ObraRaWebview.ISPromptPostFlow)
                     {
                         //自动登录
-                        case 1:
+                        case ObraRaWebview.PromptPostFlow_Login:
 
                             ObraRaWebview.ISPromptOver = true;
                             LTAccountEntry.GetInstance().LTAccountLogin();
 
                             break;
-                        case 2:
+                        case ObraRaWebview.PromptPostFlow_SwitchLogin:
                             ObraRaWebview.ISPromptOver = true;
                             //发送顶号通知
                             LTAccountEntry.GetInstance().LTAccountSwitchAccount();
