@@ -1390,10 +1390,10 @@ namespace ltbasesdk
             // is ignored.
             switch (events)
             {
-                case 3:
+                case LTBaseParam.GAME_PROCESS_EVENT_TYPE_IN_SELECT_SERVERLIST:
                     LTBaseSDK.GetInstance().LTBaseSDKFloatViewFunction();
                     break;
-                case 4:
+                case LTBaseParam.GAME_PROCESS_EVENT_TYPE_OUT_SELECT_SERVERLIST:
                     LTBaseSDK.GetInstance().LTBaseSDKCloseFloatViewFunction();
                     break;
             }
