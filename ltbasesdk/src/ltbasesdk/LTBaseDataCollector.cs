@@ -285,7 +285,7 @@ namespace ltbasesdk
             if (File.Exists(configFilePath))
             {
                 Configcfg configCfg = new Configcfg(configFilePath);
-                string data = configCfg.keyVal["initUrl"];
+                string initUrl = configCfg.keyVal["initUrl"];
                 string serviceId = configCfg.keyVal["serviceId"];
                 string channelId = configCfg.keyVal["channelId"];
                 string channelName = configCfg.keyVal["channelName"];
@@ -309,7 +309,7 @@ namespace ltbasesdk
                 {
                     LTBaseSdkLog.Log("sdkH5Url is null !!!");
                 }
-                DataLocalInfo.InitUrl = data;
+                DataLocalInfo.InitUrl = initUrl;
                 DataLocalInfo.ServiceID = serviceId;
                 DataLocalInfo.ChannelID = channelId;
                 DataLocalInfo.LocaleID = localeId;
