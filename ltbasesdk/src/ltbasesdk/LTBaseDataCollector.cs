@@ -399,8 +399,7 @@ namespace ltbasesdk
             string[] cndValue = cdnDomain.Split('|');
             for (int i = 0; i < cndValue.Length; i++)
             {
-                string index = cndValue[i];
-                sb.Append(index);
+                sb.Append(cndValue[i]);
                 if (i < cndValue.Length - 1)
                 {
                     sb.Append(",");
