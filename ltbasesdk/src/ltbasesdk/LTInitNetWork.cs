@@ -42,9 +42,9 @@ namespace ltbasesdk
 				{
 					["service"] = "palm.platform.ucenter.init",
 				};
-				string text = LTBaseDataCollector.GetInstance().DataLocalInfo.ServiceID + LTBaseDataCollector.GetInstance().DataLocalInfo.ChannelID + LTBaseDataCollector.GetInstance().DataLocalInfo.DeviceGroupID + LTBaseDataCollector.GetInstance().DataLocalInfo.LocaleID;
-				LTBaseSdkLog.Log("pCode" + text);
-				jsonData["pCode"] = text;
+				string pCode = LTBaseDataCollector.GetInstance().DataLocalInfo.ServiceID + LTBaseDataCollector.GetInstance().DataLocalInfo.ChannelID + LTBaseDataCollector.GetInstance().DataLocalInfo.DeviceGroupID + LTBaseDataCollector.GetInstance().DataLocalInfo.LocaleID;
+				LTBaseSdkLog.Log("pCode" + pCode);
+				jsonData["pCode"] = pCode;
 				jsonData["netSourceInfo"] = LTBaseDataCollector.GetInstance().getNetSourceInfo();
 				jsonData["netSource"] = "1";
 				jsonData["userType"] = "";
