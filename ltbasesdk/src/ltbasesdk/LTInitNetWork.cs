@@ -51,8 +51,7 @@ namespace ltbasesdk
 				jsonData["signKey"] = "";
 				jsonData["apkMd5"] = "";
 				jsonData["extra_csharp"] = "";
-				string val = jsonData.ToJson();
-				startTask(initUrl, val);
+				startTask(initUrl, jsonData.ToJson());
 			}
 			catch (JsonException ex)
 			{
