@@ -179,7 +179,7 @@ namespace ltbasesdk
 
     public class LTBaseAccountNet : LTBaseNetWork
     {
-        protected String gz;
+        protected String failMsg;
         protected String RandomDeviceId;
 
         public IAccount_Net_callback mCallback;
@@ -248,7 +248,7 @@ namespace ltbasesdk
             try
             {
                 jsonRecev = JsonMapper.ToObject(data);
-                gz = (String)jsonRecev["errorDesc"];
+                failMsg = (String)jsonRecev["errorDesc"];
                 status = (String)jsonRecev["status"];
                 errorCode = (String)jsonRecev["errorCode"];
 
@@ -299,7 +299,7 @@ namespace ltbasesdk
                     {  
 						// int.Parse throws on a missing or non-numeric errorCode; the general
 						// catch below turns that into Fail(-6).
-						mCallback.Fail(int.Parse(errorCode),gz);
+						mCallback.Fail(int.Parse(errorCode),failMsg);
 					
 					}
 
@@ -680,7 +680,7 @@ namespace ltbasesdk
 
                 if (mCallback != null)
                 {
-                    mCallback.Fail(-6, gz);
+                    mCallback.Fail(-6, failMsg);
 
                 }
 
@@ -702,7 +702,7 @@ namespace ltbasesdk
                 return;
             }
 
-            gz = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_paramserror");
+            failMsg = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_paramserror");
             string cjson_userPlatForm = new JsonData
             {
                 ["service"] = LOGINFLAG_Service_CreateRandomDeviceId,
@@ -822,7 +822,7 @@ namespace ltbasesdk
 			{
 				LTBaseSdkLog.Log("LTBaseAccountNetLogin Response e = " + ex.Message);
 
-				mCallback.Fail(-6, gz);
+				mCallback.Fail(-6, failMsg);
 
 			}
 			return true;
@@ -851,7 +851,7 @@ namespace ltbasesdk
                     return;
                 }
 
-                gz = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_dialog_login_login_fail");
+                failMsg = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_dialog_login_login_fail");
 
                 String sessionId = LTBaseDataCollector.GetInstance().InitDataInfo.SessionId;
                 string cjson_params = new JsonData
@@ -1018,7 +1018,7 @@ namespace ltbasesdk
             catch (JsonException ex)
             {
                 LTBaseSdkLog.Log(" Account_Net Response e = " + ex.Message);
-                mCallback.Fail(-6, gz);
+                mCallback.Fail(-6, failMsg);
 
             }
             return true;
@@ -1037,7 +1037,7 @@ namespace ltbasesdk
             }
             LTBaseSdkLog.Log("login url ===== " + Url);
             LTBaseSdkLog.Log("sessionid ===== " + sessionId);
-            gz = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_dialog_login_login_fail");
+            failMsg = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_dialog_login_login_fail");
             string cjson_userPlatForm = new JsonData
             {
                 ["service"] = LOGINFLAG_Service_Login_Quick,
