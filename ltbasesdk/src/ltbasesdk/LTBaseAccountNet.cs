@@ -369,10 +369,10 @@ namespace ltbasesdk
                     {
                         openType = OpenMessageType.Middle,
                         warnInfo = LimitDes,
-                        onMiddle = onClickConfirm1
+                        onMiddle = onClickLoginLimitConfirm
                     });
                     // Returning true tells Response to stop. The Fail(10) to the caller is sent
-                    // later from onClickConfirm1 when the player closes the dialog.
+                    // later from onClickLoginLimitConfirm when the player closes the dialog.
                     return true;
                 }
 
@@ -385,7 +385,7 @@ namespace ltbasesdk
                     {
                         openType = OpenMessageType.Middle,
                         warnInfo = LimitDes,
-                        onMiddle = onClickConfirm2
+                        onMiddle = onClickJuvenileTipConfirm
                     });
                     // The juvenile notice does not block login, so false lets Response go on and
                     // return true.
@@ -402,7 +402,7 @@ namespace ltbasesdk
             return false;
         }
 
-        public void onClickConfirm1()
+        public void onClickLoginLimitConfirm()
         {
             try
             {
@@ -420,7 +420,7 @@ namespace ltbasesdk
             }
         }
 
-        public void onClickConfirm2()
+        public void onClickJuvenileTipConfirm()
         {
             Dictionary<string, object> dict = new Dictionary<string, object>();
             LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("5007", "sdkclient_JUVENILE_TIP_CLOSE", dict);
