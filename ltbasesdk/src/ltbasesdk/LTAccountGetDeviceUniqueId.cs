@@ -53,8 +53,7 @@ namespace ltbasesdk
 
         public static string ReadDeviceUniqueId()
         {
-            var RandomDeviceId = "";
-            RandomDeviceId = LTBaseAccountNetLoginQuick.GetUserRandomDeviceId();
+            var RandomDeviceId = LTBaseAccountNetLoginQuick.GetUserRandomDeviceId();
             if (!OBRARAUtils.isEmpty(RandomDeviceId))
                 return RandomDeviceId;
             else

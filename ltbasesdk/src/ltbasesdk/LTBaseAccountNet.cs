@@ -365,7 +365,7 @@ namespace ltbasesdk
                     // Kept in a field because the dialog callback has no access to the limit text
                     // passed to this method.
                     _mLimitDes = LimitDes;
-                    LTMessageBoxUI limitUI = new LTMessageBoxUI(new DialogInfo()
+                    new LTMessageBoxUI(new DialogInfo()
                     {
                         openType = OpenMessageType.Middle,
                         warnInfo = LimitDes,
@@ -381,7 +381,7 @@ namespace ltbasesdk
                     Dictionary<string, object> dict = new Dictionary<string, object>();
                     LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("5006", "sdkclient_JUVENILE_TIP", dict);
                     _mLimitDes = LimitDes;
-                    LTMessageBoxUI limitUI2 = new LTMessageBoxUI(new DialogInfo()
+                    new LTMessageBoxUI(new DialogInfo()
                     {
                         openType = OpenMessageType.Middle,
                         warnInfo = LimitDes,

@@ -26,7 +26,6 @@ namespace ltbasesdk
 		public void Register(string username, string userpwd)
 		{
 			string url = LTBaseDataCollector.GetInstance().InitDataInfo.UserCentreUrl;
-			string sessionId = LTBaseDataCollector.GetInstance().InitDataInfo.SessionId;
 		
 			LTBaseSdkLog.Log("Register url ===== " + url);
 			// With no user centre URL or an empty name or password the call returns silently, so

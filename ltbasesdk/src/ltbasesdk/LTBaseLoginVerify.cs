@@ -124,7 +124,7 @@ namespace ltbasesdk
 						// reports the failure only when the user confirms.
 						if ("1".Equals(subisLimit))
 						{
-                            LTMessageBoxUI LTBaseErrorInterceptUI = new LTMessageBoxUI(new DialogInfo { openType = OpenMessageType.Middle, warnInfo = subLimitDesc, onMiddle = onClickConfirm});
+                            new LTMessageBoxUI(new DialogInfo { openType = OpenMessageType.Middle, warnInfo = subLimitDesc, onMiddle = onClickConfirm});
                             return false;
 						}
 						else

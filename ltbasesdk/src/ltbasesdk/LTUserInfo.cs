@@ -511,8 +511,7 @@ namespace ltbasesdk
             {
                 // When the reply has no login time, the local clock is used in the same
                 // "yyyy-MM-dd HH:mm:ss" form the server sends.
-                string loginTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                UserLoginTime = loginTime;
+                UserLoginTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             }
 
             if (userJson.Keys.Contains("returnJson"))
@@ -848,8 +847,7 @@ namespace ltbasesdk
             }
             else
             {
-                string loginTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                UserLoginTime = loginTime;
+                UserLoginTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             }
 
             // A password present in the reply is always taken, even when it is empty. Only an

@@ -114,9 +114,7 @@ namespace ltbasesdk
                     {
                         while (reader.Read())
                         {
-                            LTUserInfo card = null;
-                            card = build(reader);
-                            banners.Add(card);
+                            banners.Add(build(reader));
                         }
                     }
                     reader.Close();
