@@ -35,7 +35,7 @@ namespace ltbasesdk
                 {
                     if (reader != null && reader.HasRows)
                     {
-                        String[] support = new String[] { Columns.USERID, Columns.USERPWD, Columns.USERTOKEN,
+                        String[] columns = new String[] { Columns.USERID, Columns.USERPWD, Columns.USERTOKEN,
                         Columns.USERID_OTHER,Columns.USERTOKEN_OTHER, Columns.USERNAME, Columns.USERNICK, Columns.USEREMAIL, Columns.USERPHONE, Columns.USERHEADURL,
                         Columns.USERETYPE,Columns.USERLOGINTYPE, Columns.USERLOGINFLAG, Columns.UPDATETIME,Columns.USERRANDMDEVICEID,
                         Columns.USERRETURNJSON, Columns.ORIGINALUSERTYPE, Columns.CURRENTUSERTYPE, Columns.USERLOGINOTHERTYPE,
@@ -49,11 +49,11 @@ namespace ltbasesdk
                             userinfo.UserLoginToken, userinfo.UserPlatformID, userinfo.UserDeviceType, userinfo.UserSnid,
                             userinfo.SdkExtParam, userinfo.ViewName, userinfo.ViewType};
 
-                        db.UpdateInto(TABLE_NAME, support, values, Columns.USERID, userinfo.UserID);
+                        db.UpdateInto(TABLE_NAME, columns, values, Columns.USERID, userinfo.UserID);
                     }
                     else
                     {
-                        String[] support = new String[] { Columns.USERID, Columns.USERPWD, Columns.USERTOKEN,
+                        String[] columns = new String[] { Columns.USERID, Columns.USERPWD, Columns.USERTOKEN,
                         Columns.USERID_OTHER,Columns.USERTOKEN_OTHER,Columns.USERNAME, Columns.USERNICK, Columns.USEREMAIL, Columns.USERPHONE, Columns.USERHEADURL,
                         Columns.USERETYPE,Columns.USERLOGINTYPE, Columns.USERLOGINFLAG, Columns.UPDATETIME,Columns.USERRANDMDEVICEID,
                         Columns.USERRETURNJSON, Columns.ORIGINALUSERTYPE, Columns.CURRENTUSERTYPE, Columns.USERLOGINOTHERTYPE,
@@ -67,7 +67,7 @@ namespace ltbasesdk
                             userinfo.UserLoginToken, userinfo.UserPlatformID, userinfo.UserDeviceType, userinfo.UserSnid,
                             userinfo.SdkExtParam, userinfo.ViewName, userinfo.ViewType};
 
-                        db.InsertIntoSpecific(TABLE_NAME, support, values);
+                        db.InsertIntoSpecific(TABLE_NAME, columns, values);
                     }
                     reader.Close();
                 }
@@ -85,7 +85,7 @@ namespace ltbasesdk
          */
         public static List<LTUserInfo> getUserInfoList(bool loginflag, bool logintype)
         {
-            List<LTUserInfo> banners = new List<LTUserInfo>();
+            List<LTUserInfo> userList = new List<LTUserInfo>();
             DbAccess db = new DbAccess();
             StringBuilder sbder = new StringBuilder();
             sbder.Append("select * from ").Append(TABLE_NAME);
@@ -114,7 +114,7 @@ namespace ltbasesdk
                     {
                         while (reader.Read())
                         {
-                            banners.Add(build(reader));
+                            userList.Add(build(reader));
                         }
                     }
                     reader.Close();
@@ -126,12 +126,12 @@ namespace ltbasesdk
                 LTBaseSdkLog.Log("error ==== " + e.Message);
                 db.CloseSqlConnection();
             }
-            return banners;
+            return userList;
         }
 
         public static LTUserInfo getUserInfo(String UserName)
         {
-            LTUserInfo card = null;
+            LTUserInfo userInfo = null;
             DbAccess db = new DbAccess();
             try
             {
@@ -143,7 +143,7 @@ namespace ltbasesdk
                 {
                     if (reader != null && reader.Read())
                     {
-                        card = build(reader);
+                        userInfo = build(reader);
                     }
                     reader.Close();
                 }
@@ -154,12 +154,12 @@ namespace ltbasesdk
                 LTBaseSdkLog.Log("error ==== " + e.Message);
                 db.CloseSqlConnection();
             }
-            return card;
+            return userInfo;
         }
 
         public static LTUserInfo getUserInfo_id(String userid)
         {
-            LTUserInfo card = null;
+            LTUserInfo userInfo = null;
             DbAccess db = new DbAccess();
             try
             {
@@ -172,7 +172,7 @@ namespace ltbasesdk
                 {
                     if (reader != null && reader.Read())
                     {
-                        card = build(reader);
+                        userInfo = build(reader);
                     }
                     reader.Close();
                 }
@@ -183,7 +183,7 @@ namespace ltbasesdk
                 LTBaseSdkLog.Log("error ==== " + e.Message);
                 db.CloseSqlConnection();
             }
-            return card;
+            return userInfo;
         }
 
         public static void deleteforid(String userid)
@@ -253,40 +253,40 @@ namespace ltbasesdk
             LTBaseSdkLog.Log(" build  idxuserLoginOtherType = " + idxuserLoginOtherType + "  idxuserLoginToken = " + idxuserLoginToken);
             LTBaseSdkLog.Log(" build  idxuserThirdType = " + idxuserThirdType + "  idxuserLoginToken = " + idxuserLoginToken);
 
-            LTUserInfo banner = new LTUserInfo();
-            banner.UserID = sqliteDataReader.GetString(idxuserId);
-            banner.UserPwd = OBRARAUtils.Base64Decode(sqliteDataReader.GetString(idxuserPwd));
-            banner.UserToken = sqliteDataReader.GetString(idxuserToken);
-            banner.UserOtherID = sqliteDataReader.GetString(idxotheruserId);
-            banner.UserOtherToken = sqliteDataReader.GetString(idxotheruserToken);
-            banner.UserName = sqliteDataReader.GetString(idxuserName);
-            banner.UserNick = sqliteDataReader.GetString(idxuserNick);
-            banner.UserEmail = sqliteDataReader.GetString(idxuserEmail);
-            banner.UserPhone = sqliteDataReader.GetString(idxuserPhone);
-            banner.UserHeadUrl = sqliteDataReader.GetString(idxuserHeadUrl);
-            banner.UserType = sqliteDataReader.GetInt32(idxuserType);
-            banner.UserLoginType = sqliteDataReader.GetString(idxuserLoginType);
-            banner.UserLoginFlag = sqliteDataReader.GetInt32(idxLoginFlag);
-            banner.UserLoginTime = sqliteDataReader.GetString(idxupdateTime);
-            banner.UserReturnJson = sqliteDataReader.GetString(idxuserReturnJson);
-            banner.UserRandomDeviceId = sqliteDataReader.GetString(idxuserRandomDeviceId);
+            LTUserInfo userInfo = new LTUserInfo();
+            userInfo.UserID = sqliteDataReader.GetString(idxuserId);
+            userInfo.UserPwd = OBRARAUtils.Base64Decode(sqliteDataReader.GetString(idxuserPwd));
+            userInfo.UserToken = sqliteDataReader.GetString(idxuserToken);
+            userInfo.UserOtherID = sqliteDataReader.GetString(idxotheruserId);
+            userInfo.UserOtherToken = sqliteDataReader.GetString(idxotheruserToken);
+            userInfo.UserName = sqliteDataReader.GetString(idxuserName);
+            userInfo.UserNick = sqliteDataReader.GetString(idxuserNick);
+            userInfo.UserEmail = sqliteDataReader.GetString(idxuserEmail);
+            userInfo.UserPhone = sqliteDataReader.GetString(idxuserPhone);
+            userInfo.UserHeadUrl = sqliteDataReader.GetString(idxuserHeadUrl);
+            userInfo.UserType = sqliteDataReader.GetInt32(idxuserType);
+            userInfo.UserLoginType = sqliteDataReader.GetString(idxuserLoginType);
+            userInfo.UserLoginFlag = sqliteDataReader.GetInt32(idxLoginFlag);
+            userInfo.UserLoginTime = sqliteDataReader.GetString(idxupdateTime);
+            userInfo.UserReturnJson = sqliteDataReader.GetString(idxuserReturnJson);
+            userInfo.UserRandomDeviceId = sqliteDataReader.GetString(idxuserRandomDeviceId);
 
-            banner.OriginalUserType = sqliteDataReader.GetString(idxoriginalUserType);
-            banner.CurrentUserType = sqliteDataReader.GetString(idxcurrentUserType);
-            banner.UserLoginOtherType = sqliteDataReader.GetInt32(idxuserLoginOtherType);
-            banner.UserThirdType = sqliteDataReader.GetString(idxuserThirdType);
-            banner.UserLoginToken = sqliteDataReader.GetString(idxuserLoginToken);
-            banner.UserPlatformID = sqliteDataReader.GetString(idxuserPlatformId);
-            banner.UserDeviceType = sqliteDataReader.GetString(idxuserDeviceType);
-            banner.UserSnid = sqliteDataReader.GetString(idxuserSnid);
-            banner.SdkExtParam = sqliteDataReader.GetString(idxsdkExtParam);
-            banner.ViewName = sqliteDataReader.GetString(idxviewName);
-            banner.ViewType = sqliteDataReader.GetString(idxviewType);
+            userInfo.OriginalUserType = sqliteDataReader.GetString(idxoriginalUserType);
+            userInfo.CurrentUserType = sqliteDataReader.GetString(idxcurrentUserType);
+            userInfo.UserLoginOtherType = sqliteDataReader.GetInt32(idxuserLoginOtherType);
+            userInfo.UserThirdType = sqliteDataReader.GetString(idxuserThirdType);
+            userInfo.UserLoginToken = sqliteDataReader.GetString(idxuserLoginToken);
+            userInfo.UserPlatformID = sqliteDataReader.GetString(idxuserPlatformId);
+            userInfo.UserDeviceType = sqliteDataReader.GetString(idxuserDeviceType);
+            userInfo.UserSnid = sqliteDataReader.GetString(idxuserSnid);
+            userInfo.SdkExtParam = sqliteDataReader.GetString(idxsdkExtParam);
+            userInfo.ViewName = sqliteDataReader.GetString(idxviewName);
+            userInfo.ViewType = sqliteDataReader.GetString(idxviewType);
 
 
-            LTBaseSdkLog.Log(" build  userinfo = " + banner.ToString());
+            LTBaseSdkLog.Log(" build  userinfo = " + userInfo.ToString());
 
-            return banner;
+            return userInfo;
         }
 
 
