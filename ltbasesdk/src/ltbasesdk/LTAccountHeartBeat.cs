@@ -88,9 +88,9 @@ namespace ltbasesdk
                 LTBaseSdkLog.Log("LTAccountHeartBeat 心跳明文数据 data =  " + data);
 
                 HTTPRequest Request = new HTTPRequest(new Uri(mUrl), HTTPMethods.Post, false, true, OnRequestFinished);
-                var key = LTBaseSdkDes.LTBASE_Encrypt(data);
-                LTBaseSdkLog.Log("key == " + key);
-                Request.RawData = Encoding.UTF8.GetBytes(key);
+                var encryptedData = LTBaseSdkDes.LTBASE_Encrypt(data);
+                LTBaseSdkLog.Log("key == " + encryptedData);
+                Request.RawData = Encoding.UTF8.GetBytes(encryptedData);
                 Request.SetHeaderList(LTBaseDataCollector.GetInstance().getNetHeader());
                 Request.Send();
                 LTBaseSdkLog.Log("LTAccountHeartBeat count = " + count);

@@ -703,23 +703,23 @@ namespace ltbasesdk
             }
 
             failMsg = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_paramserror");
-            string cjson_userPlatForm = new JsonData
+            string cjson_params = new JsonData
             {
                 ["service"] = LOGINFLAG_Service_CreateRandomDeviceId,
                 ["sessionId"] = sessionId
             }.ToJson();
 
-            startTask(Url, cjson_userPlatForm);
+            startTask(Url, cjson_params);
         }
 
-        private void SaveQuickUserToSDcar(String username)
+        private void SaveQuickUserToSDcar(String randomDeviceId)
         {
             JsonData json1 = new JsonData();
 
             try
             {
 
-                json1["RandomDeviceId"] = username;
+                json1["RandomDeviceId"] = randomDeviceId;
 
             }
             catch (JsonException ex)
@@ -1038,7 +1038,7 @@ namespace ltbasesdk
             LTBaseSdkLog.Log("login url ===== " + Url);
             LTBaseSdkLog.Log("sessionid ===== " + sessionId);
             failMsg = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_dialog_login_login_fail");
-            string cjson_userPlatForm = new JsonData
+            string cjson_params = new JsonData
             {
                 ["service"] = LOGINFLAG_Service_Login_Quick,
                 ["sessionId"] = sessionId,
@@ -1048,10 +1048,10 @@ namespace ltbasesdk
 
 
 
-            startTask(Url, cjson_userPlatForm);
+            startTask(Url, cjson_params);
         }
 
-        private void SaveQuickUserToSDcar(String logintype, String username)
+        private void SaveQuickUserToSDcar(String logintype, String randomDeviceId)
         {
 			if (logintype == null || !logintype.Equals("speedyRegister"))
 				return;
@@ -1059,7 +1059,7 @@ namespace ltbasesdk
 
 			try
 			{
-                json1["RandomDeviceId"] = username;
+                json1["RandomDeviceId"] = randomDeviceId;
             }
             catch (JsonException ex)
             {
