@@ -12,7 +12,7 @@ namespace ltbasesdk
         public LTAccountGetDeviceUniqueId()
         {
             LTBaseSdkLog.Log(LOG_TAG + "LTAccountGetDeviceUniqueId  init");
-            mLTBaseAccountNetCreateRandomDeviceId = new LTBaseAccountNetCreateRandomDeviceId(new mAccount_Net_callback(this));
+            mLTBaseAccountNetCreateRandomDeviceId = new LTBaseAccountNetCreateRandomDeviceId(new Account_Net_callback(this));
         }
 
         public interface getDeviceUniqueId_Callback
@@ -60,11 +60,11 @@ namespace ltbasesdk
                 return null;
         }
 
-        private class mAccount_Net_callback : LTBaseAccountNet.IAccount_Net_callback
+        private class Account_Net_callback : LTBaseAccountNet.IAccount_Net_callback
         {
             private readonly LTAccountGetDeviceUniqueId mOwner;
 
-            public mAccount_Net_callback(LTAccountGetDeviceUniqueId owner)
+            public Account_Net_callback(LTAccountGetDeviceUniqueId owner)
             {
                 mOwner = owner;
             }
