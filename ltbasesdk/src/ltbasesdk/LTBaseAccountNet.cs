@@ -26,16 +26,16 @@ namespace ltbasesdk
             sDKEvent.Add("detail", " code: " + code + " msg:" + msg);
             LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("31", "sdkclient_USERLOGIN_FAIL", sDKEvent);
 
-            JsonData json1 = null;
+            JsonData returnJsonData = null;
 
             try
             {
-                // Building the error object cannot normally throw. The catch leaves json1 null,
+                // Building the error object cannot normally throw. The catch leaves returnJsonData null,
                 // and Login_autom then gets null.
-                json1 = new JsonData();
-                json1["errorCode"] = code + "";
-                json1["errorDesc"] = msg;
-                json1["status"] = "0";
+                returnJsonData = new JsonData();
+                returnJsonData["errorCode"] = code + "";
+                returnJsonData["errorDesc"] = msg;
+                returnJsonData["status"] = "0";
 
 			}
 			catch (JsonException ex)
@@ -43,7 +43,7 @@ namespace ltbasesdk
 				LTBaseSdkLog.Log(ex.Message);
 			}
 
-            LTAccount.Login_autom(json1);
+            LTAccount.Login_autom(returnJsonData);
 
         }
 
@@ -52,14 +52,14 @@ namespace ltbasesdk
 			LTBaseSdkLog.Log("mLogin_Net_callback_login Success  token = " + token + " userinfo =  " + userinfo);
 
 			LTBaseDataCollector.GetInstance ().hideloading();
-            JsonData json1 = null;
+            JsonData replyJson = null;
 
 			try
 			{
 
-				// json1 is the same object as userinfo, so a null userinfo throws at the later
+				// replyJson is the same object as userinfo, so a null userinfo throws at the later
 				// Keys access, outside this catch.
-				json1 = userinfo;
+				replyJson = userinfo;
                 LTBaseDataCollector.GetInstance().UserInfo.praseToBaseInfo_Server(userinfo);
             }
 			catch (JsonException ex)
@@ -110,7 +110,7 @@ namespace ltbasesdk
 
 			// The cached returnJson is only used when the server reply has none. It is looked up
 			// by the user id that praseToBaseInfo_Server just stored.
-			if (!json1.Keys.Contains("returnJson"))
+			if (!replyJson.Keys.Contains("returnJson"))
             {
                 LTUserInfo userInfo_DB = LTUserInfoDatabase.getUserInfo_id(LTBaseDataCollector.GetInstance().UserInfo.UserID);
 
@@ -129,7 +129,7 @@ namespace ltbasesdk
             // those web pages still keeps the account locally.
             LTUserInfoDatabase.save(LTBaseDataCollector.GetInstance().UserInfo);
 
-            Returninfo = json1.ToJson();
+            Returninfo = replyJson.ToJson();
 
 
 
@@ -173,7 +173,7 @@ namespace ltbasesdk
 			}
 
 
-			LTBaseUnionCallBack.LoginSuccess(LTBaseDataCollector.GetInstance().InitDataInfo.SessionId, json1.ToJson());
+			LTBaseUnionCallBack.LoginSuccess(LTBaseDataCollector.GetInstance().InitDataInfo.SessionId, replyJson.ToJson());
         }
     }
 
@@ -663,8 +663,8 @@ namespace ltbasesdk
 
             try
             {
-                JsonData json1 = JsonMapper.ToObject(data)["data"];
-                RandomDeviceId = (String)json1["randomDeviceId"];
+                JsonData dataJson = JsonMapper.ToObject(data)["data"];
+                RandomDeviceId = (String)dataJson["randomDeviceId"];
 
                 SaveQuickUserToSDcar(RandomDeviceId);
 
@@ -714,12 +714,12 @@ namespace ltbasesdk
 
         private void SaveQuickUserToSDcar(String randomDeviceId)
         {
-            JsonData json1 = new JsonData();
+            JsonData deviceIdJson = new JsonData();
 
             try
             {
 
-                json1["RandomDeviceId"] = randomDeviceId;
+                deviceIdJson["RandomDeviceId"] = randomDeviceId;
 
             }
             catch (JsonException ex)
@@ -734,7 +734,7 @@ namespace ltbasesdk
 			// account.
 			if (OBRARAUtils.isEmpty(spuUserdata))
 			{
-				OBRARAUtils.SetString("ltbase_sp_ImplicitLogon", json1.ToJson());
+				OBRARAUtils.SetString("ltbase_sp_ImplicitLogon", deviceIdJson.ToJson());
 			}
 			else
 			{
@@ -783,9 +783,9 @@ namespace ltbasesdk
             try
             {
                 jsonRecev = JsonMapper.ToObject(data);
-                JsonData json1 = jsonRecev["data"];
-                String Logintype = (String)json1["loginType"];
-                uId = (String)json1["userId"];
+                JsonData dataJson = jsonRecev["data"];
+                String Logintype = (String)dataJson["loginType"];
+                uId = (String)dataJson["userId"];
                 // When a listener is registered, the parsed reply goes to it instead of the normal
                 // flow, so user info is not stored and no register or login statistics are sent.
                 if(mLogin_Net_callback != null)
@@ -974,9 +974,9 @@ namespace ltbasesdk
             try
             {
                 jsonRecev = JsonMapper.ToObject(data);
-                JsonData json1 = jsonRecev["data"];
-                uId = (String)json1["userId"];
-				String Logintype =(String) json1["loginType"];
+                JsonData dataJson = jsonRecev["data"];
+                uId = (String)dataJson["userId"];
+				String Logintype =(String) dataJson["loginType"];
 
 				// Stores RandomDeviceId only when the server reports "speedyRegister", and it
 				// overwrites any older value, unlike the save in
@@ -1055,18 +1055,18 @@ namespace ltbasesdk
         {
 			if (logintype == null || !logintype.Equals("speedyRegister"))
 				return;
-			JsonData json1 = new JsonData();
+			JsonData deviceIdJson = new JsonData();
 
 			try
 			{
-                json1["RandomDeviceId"] = randomDeviceId;
+                deviceIdJson["RandomDeviceId"] = randomDeviceId;
             }
             catch (JsonException ex)
             {
 				LTBaseSdkLog.Log(ex.Message);
 				
             }
-			OBRARAUtils.SetString("ltbase_sp_ImplicitLogon", json1.ToJson());
+			OBRARAUtils.SetString("ltbase_sp_ImplicitLogon", deviceIdJson.ToJson());
         }
 
 		public static String GetUserRandomDeviceId()
@@ -1089,8 +1089,8 @@ namespace ltbasesdk
 			{
 				try
 				{
-					JsonData json1 = JsonMapper.ToObject(spuUserdata);
-					String RandomDeviceId = (String)json1["RandomDeviceId"];
+					JsonData deviceIdJson = JsonMapper.ToObject(spuUserdata);
+					String RandomDeviceId = (String)deviceIdJson["RandomDeviceId"];
 
 					// Cached so later calls, including ones from other threads, avoid reading
 					// preferences again.
