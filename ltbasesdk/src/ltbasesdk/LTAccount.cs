@@ -29,7 +29,7 @@ namespace ltbasesdk
 					LTBaseDataCollector.GetInstance().CurrentUserLoginType = 0;
 					LTBaseSdkLog.Log(" mUserInfo.getUserType() = " + mUserInfo.UserType);
 					// UserType 1 logs in as a tourist by user ID, without name or password.
-					if (mUserInfo.UserType == 1)
+					if (mUserInfo.UserType == LTUserInfo.USER_TYPE_Tourist)
 					{
 						LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_autologin_start", "自动登录开始",
 							"自动登录", "自动登录", "UserType 游客登录");
@@ -118,12 +118,12 @@ namespace ltbasesdk
 		/// </summary>
 		public static void BindAccount()
 		{
-			if (LTBaseDataCollector.GetInstance().UserInfo.UserType == 1)
+			if (LTBaseDataCollector.GetInstance().UserInfo.UserType == LTUserInfo.USER_TYPE_Tourist)
 			{
 				ObraRaWebview mObraRaWebview = new ObraRaWebview(null, null);
 				mObraRaWebview.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.AccountUpgradeUrl);
 			}
-			else if (LTBaseDataCollector.GetInstance().UserInfo.UserType == 2)
+			else if (LTBaseDataCollector.GetInstance().UserInfo.UserType == LTUserInfo.USER_TYPE_OtherUser)
 			{
 				ObraRaWebview mObraRaWebview = new ObraRaWebview(null, null);
 				mObraRaWebview.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.AccountUpgradeUrl);
@@ -184,13 +184,13 @@ namespace ltbasesdk
 		/// </summary>
 		public static void BindAccount_PAY()
 		{
-			if (LTBaseDataCollector.GetInstance().UserInfo.UserType == 1)
+			if (LTBaseDataCollector.GetInstance().UserInfo.UserType == LTUserInfo.USER_TYPE_Tourist)
 			{
 				ObraRaWebview mObraRaWebview = new ObraRaWebview(null, null);
 				mObraRaWebview.showWebView(
 					LTBaseDataCollector.GetInstance().InitDataInfo.PayUpgradeUrl);
 			}
-			else if (LTBaseDataCollector.GetInstance().UserInfo.UserType == 2)
+			else if (LTBaseDataCollector.GetInstance().UserInfo.UserType == LTUserInfo.USER_TYPE_OtherUser)
 			{
 				ObraRaWebview mObraRaWebview = new ObraRaWebview(null, null);
 				mObraRaWebview.showWebView(
@@ -220,8 +220,8 @@ namespace ltbasesdk
 		/// </summary>
 		public static bool checkUserType()
 		{
-			if (LTBaseDataCollector.GetInstance().UserInfo.UserType != 0
-			    && LTBaseDataCollector.GetInstance().UserInfo.UserType != 2)
+			if (LTBaseDataCollector.GetInstance().UserInfo.UserType != LTUserInfo.USER_TYPE_Member
+			    && LTBaseDataCollector.GetInstance().UserInfo.UserType != LTUserInfo.USER_TYPE_OtherUser)
 			{
 				return false;
 			}

@@ -35,7 +35,7 @@ namespace ltbasesdk
             // 账号登录账号名显示
             mAccount = username;
             mPwd = pwd;
-            if (userinfo.UserType == 0)
+            if (userinfo.UserType == LTUserInfo.USER_TYPE_Member)
             {
                 if (userinfo.CurrentUserType.Equals("phone"))
                 {
@@ -52,10 +52,10 @@ namespace ltbasesdk
             }
             else
             {
-                if (userinfo.UserType == 2 && userinfo.UserLoginOtherType != 4
-                                           && userinfo.UserLoginOtherType != 3
-                                           && userinfo.UserLoginOtherType != 5
-                                           && userinfo.UserLoginOtherType != 6)
+                if (userinfo.UserType == LTUserInfo.USER_TYPE_OtherUser && userinfo.UserLoginOtherType != LTUserInfo.USER_OTHERLOGIN_TYPE_FACEBOOK
+                                           && userinfo.UserLoginOtherType != LTUserInfo.USER_OTHERLOGIN_TYPE_GOOGLE
+                                           && userinfo.UserLoginOtherType != LTUserInfo.USER_OTHERLOGIN_TYPE_AppleSign
+                                           && userinfo.UserLoginOtherType != LTUserInfo.USER_OTHERLOGIN_TYPE_TwitterSign)
                 {
                     showName = userinfo.UserNick;
                 }
@@ -76,7 +76,7 @@ namespace ltbasesdk
             // 账号登录账号名显示
             mAccount = username;
             mPwd = pwd;
-            if (userinfo.UserType == 0)
+            if (userinfo.UserType == LTUserInfo.USER_TYPE_Member)
             {
                 if (userinfo.CurrentUserType.Equals("phone"))
                 {
@@ -93,7 +93,7 @@ namespace ltbasesdk
             }
             else
             {
-                if (userinfo.UserType == 2)
+                if (userinfo.UserType == LTUserInfo.USER_TYPE_OtherUser)
                 {
                     JsonData json = userinfo.getUserReturnJson();
                     if (json != null)
@@ -225,23 +225,23 @@ namespace ltbasesdk
             LTBaseDataCollector.GetInstance().UserInfo.UserLoginFlag = 0;
             if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("speedy"))
             {
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 1;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Tourist;
             }
             else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("common"))
             {
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
             }
             else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("phone"))
             {
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
             }
             else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("email"))
             {
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
             }
             else
             {
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 2;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_OtherUser;
             }
 
             if (!data.Keys.Contains("returnJson"))
@@ -258,7 +258,7 @@ namespace ltbasesdk
             Returninfo = data.ToString();
 
             // 自动登录 是否校验
-            if (LTBaseDataCollector.GetInstance().UserInfo.UserType == 2)
+            if (LTBaseDataCollector.GetInstance().UserInfo.UserType == LTUserInfo.USER_TYPE_OtherUser)
             {
                 ObraRaWebview show = new ObraRaWebview(null, null);
                 show.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.AccountUpgradeUrl, null, null);
@@ -353,7 +353,7 @@ namespace ltbasesdk
 
                 LTBaseDataCollector.GetInstance().UserInfo.UserPwd = "";
                 LTBaseDataCollector.GetInstance().UserInfo.UserLoginFlag = 0;
-                LTBaseDataCollector.GetInstance().UserInfo.UserType = 1;
+                LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Tourist;
                 // The page logs a stored tourist in again with its own device id.
                 LTBaseDataCollector.GetInstance().UserInfo.UserRandomDeviceId = LTBaseAccountNetLoginQuick.GetUserRandomDeviceId();
                 LTUserInfoDatabase.save(LTBaseDataCollector.GetInstance().UserInfo);

@@ -89,23 +89,23 @@ namespace ltbasesdk
 			// and any other type gives 2.
 			if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("speedy"))
 			{
-				LTBaseDataCollector.GetInstance().UserInfo.UserType = 1;
+				LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Tourist;
 			}
 			else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("common"))
 			{
-				LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+				LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
 			}
 			else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("phone"))
 			{
-				LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+				LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
 			}
 			else if (LTBaseDataCollector.GetInstance().UserInfo.CurrentUserType.Equals("email"))
 			{
-				LTBaseDataCollector.GetInstance().UserInfo.UserType = 0;
+				LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_Member;
 			}
 			else
 			{
-				LTBaseDataCollector.GetInstance().UserInfo.UserType = 2;
+				LTBaseDataCollector.GetInstance().UserInfo.UserType = LTUserInfo.USER_TYPE_OtherUser;
 			}
 
 			// The cached returnJson is only used when the server reply has none. It is looked up
