@@ -213,7 +213,7 @@ namespace ltbasesdk
             {
                 LTBaseSdkLog.Log(e.Message);
                 LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_autologin_fail", "自动登录失败", "自动登录", "自动登录", " 账密登录 数据解析失败 data: " + userinfo);
-                LTBaseUnionCallBack.LoginFail(-6, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_LoginFail_Login_Error"));
+                LTBaseUnionCallBack.LoginFail(LTBaseErrorCode.ACCOUNT_DataError, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_LoginFail_Login_Error"));
                 return;
             }
 
@@ -347,7 +347,7 @@ namespace ltbasesdk
                     LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_autologin_fail", "自动登录失败",
                         "自动登录",
                         "自动登录", " 数据解析失败 data: " + userinfo);
-                    LTBaseUnionCallBack.LoginFail(-6, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_LoginFail_Login_Error"));
+                    LTBaseUnionCallBack.LoginFail(LTBaseErrorCode.ACCOUNT_DataError, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_LoginFail_Login_Error"));
                     return;
                 }
 

@@ -68,7 +68,7 @@ namespace ltbasesdk
 
 				LTBaseDataCollector.GetInstance ().SendSDKCustomPoint ("sdkclient_autologin_fail", "自动登录失败", "自动登录", "自动登录", " token登录 数据解析失败 data: " + userinfo);
 
-				LTBaseUnionCallBack.LoginFail(-6, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_LoginFail_Login_Error"));
+				LTBaseUnionCallBack.LoginFail(LTBaseErrorCode.ACCOUNT_DataError, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_LoginFail_Login_Error"));
 				return;
 			}
 
@@ -212,7 +212,7 @@ namespace ltbasesdk
            
                 if (mCallback != null)
                 {
-                    mCallback.Fail(-2, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_net_usercenterurl_error"));
+                    mCallback.Fail(LTBaseErrorCode.SDK_Error_Url, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_net_usercenterurl_error"));
                 }
                 return false;
             }
@@ -319,7 +319,7 @@ namespace ltbasesdk
 
                 if (mCallback != null)
                 {
-                    mCallback.Fail(-6, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
+                    mCallback.Fail(LTBaseErrorCode.ACCOUNT_DataError, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
                 }
 				return false;
 			}
@@ -331,7 +331,7 @@ namespace ltbasesdk
 
                 if (mCallback != null)
                 {
-                    mCallback.Fail(-6, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
+                    mCallback.Fail(LTBaseErrorCode.ACCOUNT_DataError, OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_http_error_nodata"));
                 }
 				return false;
 			}
@@ -680,7 +680,7 @@ namespace ltbasesdk
 
                 if (mCallback != null)
                 {
-                    mCallback.Fail(-6, failMsg);
+                    mCallback.Fail(LTBaseErrorCode.ACCOUNT_DataError, failMsg);
 
                 }
 
@@ -822,7 +822,7 @@ namespace ltbasesdk
 			{
 				LTBaseSdkLog.Log("LTBaseAccountNetLogin Response e = " + ex.Message);
 
-				mCallback.Fail(-6, failMsg);
+				mCallback.Fail(LTBaseErrorCode.ACCOUNT_DataError, failMsg);
 
 			}
 			return true;
@@ -1018,7 +1018,7 @@ namespace ltbasesdk
             catch (JsonException ex)
             {
                 LTBaseSdkLog.Log(" Account_Net Response e = " + ex.Message);
-                mCallback.Fail(-6, failMsg);
+                mCallback.Fail(LTBaseErrorCode.ACCOUNT_DataError, failMsg);
 
             }
             return true;

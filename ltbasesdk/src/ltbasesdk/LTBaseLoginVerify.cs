@@ -39,7 +39,7 @@ namespace ltbasesdk
 
 				LTBaseSdkLog.Log("tiperror ===== " + tiperrorU);
 				// Code -2 marks a missing user centre URL, before any request is made.
-				mOnCompleteListener.onComplete_Fail(-2,tiperrorU);
+				mOnCompleteListener.onComplete_Fail(LTBaseErrorCode.SDK_Error_Url,tiperrorU);
 				return;
 			}
 
@@ -52,7 +52,7 @@ namespace ltbasesdk
 				LTBaseSdkLog.Log("tiperror ===== " + tiperrorP);
 				// Code 14 marks a request body that could not be built, which LoginCheck signals
 				// by returning null.
-				mOnCompleteListener.onComplete_Fail(14,tiperrorP);
+				mOnCompleteListener.onComplete_Fail(LTBaseErrorCode.Login_Verify_Params_Error,tiperrorP);
 				return;
 			}
 
@@ -194,9 +194,9 @@ namespace ltbasesdk
             {
                 LTBaseSdkLog.Log("LTBaseSDKLogLoginCheckResult, e == " + e.StackTrace);
                 if(isResponseAllData)
-                    mOnCompleteListener.onComplete_Fail(13,data);
+                    mOnCompleteListener.onComplete_Fail(LTBaseErrorCode.Login_Verify,data);
                 else
-                    mOnCompleteListener.onComplete_Fail(13,message);
+                    mOnCompleteListener.onComplete_Fail(LTBaseErrorCode.Login_Verify,message);
             }
 	        return true;
 		}
