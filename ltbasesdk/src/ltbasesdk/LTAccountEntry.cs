@@ -84,13 +84,13 @@ namespace ltbasesdk
             LTBaseDataCollector.GetInstance().RoleInfo.RoleCreateTime = Roleinfo.RoleCreateTime;
             LTBaseDataCollector.GetInstance().RoleInfo.RoleLevelMTime = Roleinfo.RoleLevelMTime;
             
-            System.Collections.Generic.Dictionary<string, object> MyDictionary =
+            System.Collections.Generic.Dictionary<string, object> logValue =
                 new System.Collections.Generic.Dictionary<string, object>();
             try
             {
-                MyDictionary.Add("state", "2");
-                MyDictionary.Add("roleLevel", Roleinfo.RoleLv);
-                MyDictionary.Add("roleVipLevel", Roleinfo.RoleVipLv);
+                logValue.Add("state", "2");
+                logValue.Add("roleLevel", Roleinfo.RoleLv);
+                logValue.Add("roleVipLevel", Roleinfo.RoleVipLv);
             }
             catch (Exception e)
             {
@@ -101,11 +101,11 @@ namespace ltbasesdk
             // game. Any other type only updates the stored role info.
             if (type == 2)
             {
-                LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("6", "role-register", MyDictionary);
+                LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("6", "role-register", logValue);
             }
             else if (type == 1)
             {
-                LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("7", "role-login", MyDictionary);
+                LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("7", "role-login", logValue);
                 LTBaseAccountNetBindGame mLTBaseAccountNetBindGame = new LTBaseAccountNetBindGame(null);
                 mLTBaseAccountNetBindGame.bindGame();
             }

@@ -23,9 +23,9 @@ namespace ltbasesdk
 		{
 			this.isResponseAllData = isResponseAllData;
 		}
-		public LTBaseLoginVerify(string formId,OnCompleteListener callback)
+		public LTBaseLoginVerify(string platformId,OnCompleteListener callback)
 		{
-			userPlatformId = formId;
+			userPlatformId = platformId;
 			mOnCompleteListener = callback;
 		}
 		
