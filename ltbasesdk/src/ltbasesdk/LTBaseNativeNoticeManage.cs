@@ -266,12 +266,12 @@ namespace ltbasesdk
                 LTBaseSdkLog.Log("LTBaseSDKLog  GetData mLTBaseNativeNoticeNet_Net_callback  Success data = " + data.ToJson());
                 LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_getannouncement_success", "获取公告成功", "公告", "公告", "获取公告成功: data: " + data.ToJson());
 
-                bool tAs = false;
-                bool aAs = false;
+                bool hasLoginNotice = false;
+                bool hasActivityNotice = false;
                 try
                 {
-                    tAs = (bool)data["loginNoticeStatus"];
-                    aAs = (bool)data["activityNoticeStatus"];
+                    hasLoginNotice = (bool)data["loginNoticeStatus"];
+                    hasActivityNotice = (bool)data["activityNoticeStatus"];
                     LTBaseNativeNoticeManage.loginNoticePageUrl = (string)data["loginNoticePageUrl"];
                     LTBaseNativeNoticeManage.activityNoticePageUrl = (string)data["activityNoticePageUrl"];
 
@@ -286,7 +286,7 @@ namespace ltbasesdk
                 }
                 catch (Exception e) { LTBaseSdkLog.Log("exception e = " + e.Message); }
 
-                if (tAs)
+                if (hasLoginNotice)
                 {
                     LTBaseNativeNoticeManage.getInstance().LoginNoticeStatus = LTBaseNativeNoticeManage.Notice_Status_Exist;
                 }
@@ -294,7 +294,7 @@ namespace ltbasesdk
                 {
                     LTBaseNativeNoticeManage.getInstance().LoginNoticeStatus = LTBaseNativeNoticeManage.Notice_Status_Non_Exist;
                 }
-                if (aAs)
+                if (hasActivityNotice)
                 {
                     LTBaseNativeNoticeManage.getInstance().ActivityNoticeStatus = LTBaseNativeNoticeManage.Notice_Status_Exist;
                 }
