@@ -76,7 +76,7 @@ namespace ltbasesdk
             }
             this.activityNoticeStatus = LTBaseNativeNoticeManage.Notice_Status_Unknown;
             activityNoticePageUrl = "";
-            startServiceConnection(2);
+            startServiceConnection(LTBaseParam.LTBASESDK_GAME_NOTICE_TYPE_SDK);
         }
 
         public void showNotice(string serverId)
@@ -95,21 +95,21 @@ namespace ltbasesdk
                 return;
             }
             this.loginNoticeStatus = LTBaseNativeNoticeManage.Notice_Status_Unknown;
-            this.startServiceConnection(1);
+            this.startServiceConnection(LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_USER);
         }
 
         public void showAutomaticNotice()
         {
             ISPromptstart = true;
             this.loginNoticeStatus = LTBaseNativeNoticeManage.Notice_Status_Unknown;
-            this.startServiceConnection(0);
+            this.startServiceConnection(LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_SDK);
         }
 
         private void startServiceConnection(int type)
         {
             ShowCurrentType = type;
             LTBaseSdkLog.Log("startServiceConnection type = " + type + " loginNoticePageUrl = " + loginNoticePageUrl);
-            if ((type == 1) || (type == 0))
+            if ((type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_USER) || (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_SDK))
             {
                 getNoticeNetData("login");
             }
@@ -126,7 +126,7 @@ namespace ltbasesdk
             {
                 return;
             }
-            if (type == 1)
+            if (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_USER)
             {
                 if (loginNoticeStatus != LTBaseNativeNoticeManage.Notice_Status_Exist)
                 {
@@ -136,7 +136,7 @@ namespace ltbasesdk
                     return;
                 }
             }
-            else if (type == 2)
+            else if (type == LTBaseParam.LTBASESDK_GAME_NOTICE_TYPE_SDK)
             {
                 if (activityNoticeStatus != LTBaseNativeNoticeManage.Notice_Status_Exist)
                 {
@@ -146,7 +146,7 @@ namespace ltbasesdk
                     return;
                 }
             }
-            else if (type == 0)//自动弹出
+            else if (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_SDK)//自动弹出
             {
                 if (loginNoticeStatus != LTBaseNativeNoticeManage.Notice_Status_Exist)
                 {
@@ -165,7 +165,7 @@ namespace ltbasesdk
 
             this.mLTBaseNativeNoticeView = new ObraRaWebview(null, null);
             LTBaseSdkLog.Log("openNotice type = " + type);
-            if (type == 1)
+            if (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_USER)
             {
                 LTBaseSdkLog.Log("openNotice loginNoticePageUrl = " + loginNoticePageUrl);
                 if ((this.loginNoticeStatus == LTBaseNativeNoticeManage.Notice_Status_Exist) && (!OBRARAUtils.isEmpty(loginNoticePageUrl)))
@@ -178,7 +178,7 @@ namespace ltbasesdk
                     this.mLTBaseNativeNoticeView.showWebView(type, loginNoticePageUrl, new mSDKNoticeListener());
                 }
             }
-            else if (type == 0)
+            else if (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_SDK)
             {
                 LTBaseSdkLog.Log("openNotice loginNoticePageUrl = " + loginNoticePageUrl);
                 LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_loginnotice_open", "打开登录公告", "公告", "公告", "");
@@ -215,7 +215,7 @@ namespace ltbasesdk
                 Dictionary<string, object> map = new Dictionary<string, object>();
                 LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("4012", "sdkclient_LOGIN_NOTICE_CLOSE", map);
 
-                if (type == 1)
+                if (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_USER)
                 {
                     LTBaseSdkLog.Log("游戏登录公告展示类型 用户主动触发 关闭");
                     if (LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener != null)
@@ -223,7 +223,7 @@ namespace ltbasesdk
                         LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener.LTBaseSDKLoginNoticeClose();
                     }
                 }
-                else if (type == 0)
+                else if (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_SDK)
                 {
                     LTBaseSdkLog.Log("游戏登录公告展示类型 SDK弹出 关闭 ActivateCodeSwitch = " + LTBaseDataCollector.GetInstance().InitDataInfo.ActivateCodeSwitch);
                     switch (LTBaseNativeNoticeManage.ISPromptPostFlow)
@@ -239,7 +239,7 @@ namespace ltbasesdk
                     }
 
                 }
-                else if (type == 2)
+                else if (type == LTBaseParam.LTBASESDK_GAME_NOTICE_TYPE_SDK)
                 {
                     LTBaseSdkLog.Log("游戏公告展示类型. data = " + data);
                     if (LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener != null)
