@@ -27,9 +27,9 @@ namespace ltbasesdk
 				return;
 			}
 			string noticeType = "";
-			if (type == 0) {
+			if (type == LTBaseParam.GAME_NOTICE_TYPE_LOGIN) {
 				noticeType = "login";
-			} else if (type == 1) {
+			} else if (type == LTBaseParam.GAME_NOTICE_TYPE_ACTIVITY) {
 				noticeType = "activity";
 			} else {
 				LTBaseSdkLog.Log("LTBaseSDKLog noticeType is null, noticeType 不能为null");
