@@ -333,7 +333,7 @@ namespace ltbasesdk_statistics
         /// </summary>
         public int DetermineSpecialLogs(string logId)
         {
-            var mType = 2;
+            var periodicity = 2;
 
             if (logConfigsInfos != null)
             {
@@ -345,13 +345,13 @@ namespace ltbasesdk_statistics
                     {
                         // int.Parse throws on an empty or non-numeric periodicity. The field's
                         // default is an empty string.
-                        mType = int.Parse(info.periodicity);
+                        periodicity = int.Parse(info.periodicity);
                         break;
                     }
                 }
             }
 
-            return mType;
+            return periodicity;
         }
 
         private JsonData getDeviceObject()
