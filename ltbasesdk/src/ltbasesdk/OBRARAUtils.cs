@@ -22,7 +22,7 @@ namespace ltbasesdk
         /// Alphabet for CreateSecretKey. Its 29 entries are the modulus used to pick each
         /// character.
         /// </summary>
-        private static char[] constant =
+        private static char[] secretKeyAlphabet =
         {
             'a', 'c', 'e', 'g', 'i', 'k', 'm', 'o', 'q', 's', 'u', 'w', 'y', '0', '1', '2', '3', '4', '5', '6', '7', '8',
             '9', '*', '#', '^', '&', '$', '@'
@@ -325,7 +325,7 @@ namespace ltbasesdk
         /// </summary>
         public static string CreateSecretKey()
         {
-            int size = constant.Length;
+            int size = secretKeyAlphabet.Length;
             StringBuilder result = new StringBuilder(size);
             using (RandomNumberGenerator random = RandomNumberGenerator.Create())
             {
@@ -333,7 +333,7 @@ namespace ltbasesdk
                 for (int i = 0; i < 8; i++)
                 {
                     random.GetBytes(buffer);
-                    result.Append(constant[BitConverter.ToUInt32(buffer, 0) % (uint) size]);
+                    result.Append(secretKeyAlphabet[BitConverter.ToUInt32(buffer, 0) % (uint) size]);
                 }
             }
 
