@@ -708,14 +708,14 @@ namespace ltbasesdk
             {
                 // Splits on '&' and then on the first '='. "a=1&b=x=y" gives a → "1" and b →
                 // "x=y". Values are not URL-decoded, and __VIEWSTATE is dropped.
-                string[] sP = formData.Split('&');
+                string[] pairs = formData.Split('&');
                 Dictionary<string, string> dicList = new Dictionary<string, string>();
-                for (int i = 0; i <= sP.Length - 1; i++)
+                for (int i = 0; i <= pairs.Length - 1; i++)
                 {
-                    string temp = sP[i];
-                    int iP = temp.IndexOf("=");
-                    string key = temp.Substring(0, iP);
-                    string value = temp.Substring(iP + 1, temp.Length - iP - 1);
+                    string pair = pairs[i];
+                    int equalsIndex = pair.IndexOf("=");
+                    string key = pair.Substring(0, equalsIndex);
+                    string value = pair.Substring(equalsIndex + 1, pair.Length - equalsIndex - 1);
                     if (key != "__VIEWSTATE") //过滤viewstate
                     {
                         dicList.Add(key, value);
