@@ -467,9 +467,7 @@ namespace ltbasesdk
         /// </summary>
         public static long getTimeInMillis()
         {
-            long currentTimeMillis =
-                (DateTime.UtcNow.Ticks - new DateTime(1970, 1, 1).Ticks) / TimeSpan.TicksPerMillisecond;
-            return currentTimeMillis;
+            return (DateTime.UtcNow.Ticks - new DateTime(1970, 1, 1).Ticks) / TimeSpan.TicksPerMillisecond;
         }
 
         /// <summary>
@@ -514,8 +512,7 @@ namespace ltbasesdk
         {
             // The connection-description output is ignored; only the boolean result is used.
             int i = 0;
-            bool isConnected = InternetGetConnectedState(out i, 0);
-            return isConnected;
+            return InternetGetConnectedState(out i, 0);
         }
 
         /// <summary>
