@@ -62,7 +62,7 @@ public class LTAIhelpEntry
 
         // A URL starting with neither scheme leaves the base empty, so the result is a relative
         // path.
-        string urlContent = tempInitUrl + "/sdk3.0/customer-service-center/index.html?" +
+        return tempInitUrl + "/sdk3.0/customer-service-center/index.html?" +
             "productname=" + OBRARAUtils.UrlEncode(UnityEngine.Application.productName) +
             "&pcode=" + LTBaseDataCollector.GetInstance().getPcode() +
             "&userid=" + OBRARAUtils.getNotNull(LTBaseDataCollector.GetInstance().UserInfo.UserID) +
@@ -70,8 +70,6 @@ public class LTAIhelpEntry
             "&rolename=" + OBRARAUtils.UrlEncode(OBRARAUtils.getNotNull(LTBaseDataCollector.GetInstance().RoleInfo.RoleName)) +
             "&level=" + OBRARAUtils.getNotNull(LTBaseDataCollector.GetInstance().RoleInfo.RoleLv) +
             "&serverid=" + OBRARAUtils.getNotNull(LTBaseDataCollector.GetInstance().RoleInfo.GameServerId + "&gameversion=" + UnityEngine.Application.version);
-
-        return urlContent;
     }
 
     private static object _lock = new object();
