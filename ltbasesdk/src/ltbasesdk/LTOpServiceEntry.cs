@@ -30,8 +30,7 @@ namespace ltbasesdk
         public void EnterServiceQuestion()
         {
             setInitUrl();
-            ObraRaWebview mWebview = new ObraRaWebview();
-			mWebview.showWebView(initUrl);
+			new ObraRaWebview().showWebView(initUrl);
 		}
 
         private void setInitUrl()
