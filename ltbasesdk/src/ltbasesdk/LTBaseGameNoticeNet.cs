@@ -30,8 +30,7 @@ namespace ltbasesdk
 			try {
 				jsonData["noticeType"] = type;
 			} catch (JsonException) { }
-			string val = jsonData.ToJson();
-			startTask(NoticeUrl, val);
+			startTask(NoticeUrl, jsonData.ToJson());
 		}
 
 
@@ -115,8 +114,7 @@ namespace ltbasesdk
 				string reset = (string)Response["reset"];
 				if ((!OBRARAUtils.isEmpty(status)) && ("0".Equals(status)))
 				{
-					JsonData data2 = Response["data"];
-					mCallback.Success(data2);
+					mCallback.Success(Response["data"]);
 					return false;
 				}
 				else
