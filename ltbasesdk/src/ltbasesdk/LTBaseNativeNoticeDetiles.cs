@@ -19,8 +19,7 @@ namespace ltbasesdk
         {
             this.mLTBaseSDKActivityDetilsListener = listener;
 
-            lTBaseNativeNoticeDetilsNet_Callback mLTBaseNativeNoticeDetilsNet_Callback = new lTBaseNativeNoticeDetilsNet_Callback(mLTBaseSDKActivityDetilsListener);
-            this.mLTBaseNativeNoticeDetilsNet = new LTBaseNativeNoticeDetilsNet(mLTBaseNativeNoticeDetilsNet_Callback);
+            this.mLTBaseNativeNoticeDetilsNet = new LTBaseNativeNoticeDetilsNet(new lTBaseNativeNoticeDetilsNet_Callback(mLTBaseSDKActivityDetilsListener));
         }
 
         private class lTBaseNativeNoticeDetilsNet_Callback : LTBaseNativeNoticeDetilsNet.LTBaseNativeNoticeNet_Net_callback
