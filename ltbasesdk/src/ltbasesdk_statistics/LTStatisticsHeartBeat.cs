@@ -41,8 +41,7 @@ namespace ltbasesdk_statistics
         private void Run(object state)
         {
             LTBaseSdkLog.Log("LTStatisticsLog LTStatisticsHeartBeat  Run state:"+state);
-            LTStatisticsMode mLTStatisticsMode = new LTStatisticsMode();
-            mLTStatisticsMode.sendModeHeartBeatLog();
+            new LTStatisticsMode().sendModeHeartBeatLog();
         }
 
         /// <summary>
