@@ -533,8 +533,7 @@ namespace ltbasesdk_statistics
             // to zero. Every page shares the same flag array.
             while (mStatisticsData.SendingLogNumber > 0)
             {
-                string sendRes = mStatisticsData.createStatisticsRequestPacket(pageIndex);
-                sendHeadertHttpRequest(sendRes);
+                sendHeadertHttpRequest(mStatisticsData.createStatisticsRequestPacket(pageIndex));
                 pageIndex++;
             }
         }
@@ -562,8 +561,7 @@ namespace ltbasesdk_statistics
             LTBaseSdkLog.Log("LTStatisticsLog LTStatisticsMode sendHeadertHttpRequest start");
             // Heartbeat responses use the header listener, whose failure handling differs from
             // OnCompleteListener.
-            LTStatisticsNetWork mHttpNetWork = new LTStatisticsNetWork(new OnHeaderCompleteListener(mStatisticsData, mStatisticsDataFlag));
-            mHttpNetWork.sendLogs(sendRes, mStatisticsDataFlag);
+            new LTStatisticsNetWork(new OnHeaderCompleteListener(mStatisticsData, mStatisticsDataFlag)).sendLogs(sendRes, mStatisticsDataFlag);
         }
 
         /// <summary>
@@ -573,8 +571,7 @@ namespace ltbasesdk_statistics
         private void sendHttpRequest(string sendRes)
         {
             LTBaseSdkLog.Log("LTStatisticsLog LTStatisticsMode sendHttpRequest start");
-            LTStatisticsNetWork mHttpNetWork = new LTStatisticsNetWork(new OnCompleteListener(mStatisticsData, mStatisticsDataFlag));
-            mHttpNetWork.sendLogs(sendRes, mStatisticsDataFlag);
+            new LTStatisticsNetWork(new OnCompleteListener(mStatisticsData, mStatisticsDataFlag)).sendLogs(sendRes, mStatisticsDataFlag);
         }
 
         /// <summary>
