@@ -421,9 +421,8 @@ namespace ltbasesdk_statistics
                 // pages must be taken in order starting from 0.
                 for (var i = count * pageSize; i < mRequestDataNum + count * pageSize; i++)
                 {
-                    var _obj = createSubUpdateData(
-                        mDataInfo[i].logId, mDataInfo[i].logKey, mDataInfo[i].logVal);
-                    logJsonArray.Add(_obj);
+                    logJsonArray.Add(createSubUpdateData(
+                        mDataInfo[i].logId, mDataInfo[i].logKey, mDataInfo[i].logVal));
                 }
             }
 
@@ -444,13 +443,11 @@ namespace ltbasesdk_statistics
                 
                 if (!OBRARAUtils.isEmpty(infoVal))
                 {
-                    var jsonVal = JsonMapper.ToObject(infoVal);
-                    logObject["val"] = jsonVal;
+                    logObject["val"] = JsonMapper.ToObject(infoVal);
                 }
                 else
                 {
-                    var jsonVal = new JsonData();
-                    logObject["val"] = jsonVal;
+                    logObject["val"] = new JsonData();
                 }
             }
             catch (JsonException e)
