@@ -24,8 +24,7 @@ namespace ltbasesdk_statistics
 
         /// <summary>
         /// Row states in the local store: DATA_ADD means stored and waiting, DATA_SENDING means
-        /// handed to a request. The same strings also serve as log ids "0" (launch) and "1"
-        /// (heartbeat), matching InitLogId and HeartBeatLogId.
+        /// handed to a request.
         /// </summary>
         private const string DATA_ADD = "0";
         private const string DATA_SENDING = "1";
@@ -73,7 +72,7 @@ namespace ltbasesdk_statistics
                 //jsonexception 在json生成时会产生非法json异常
                 LTBaseSdkLog.Log("LTStatisticsLog" + e.Message);
             }
-            LTStatisticsDBOption.GetInstance().addStatisticsInfo(DATA_ADD, "lauch", obj.ToJson(), DATA_ADD);
+            LTStatisticsDBOption.GetInstance().addStatisticsInfo(InitLogId.ToString(), "lauch", obj.ToJson(), DATA_ADD);
             LTStatisticsDBOption.GetInstance().addStatisticsInfo(SDK_INIT_START.ToString(), "sdk-init-start", obj.ToJson(), DATA_ADD);
             LTBaseSdkLog.Log("LTStatisticsLog initStatisticsLog LT_STATISTICS_ID_SDK_LAUCH  LT_STATISTICS_ID_SDK_INIT_START end");
 
@@ -96,7 +95,7 @@ namespace ltbasesdk_statistics
 
                 // Id "0" is on the immediate list in sendStrategyLog, so this is sent without
                 // being stored first.
-                sendStrategyLog(DATA_ADD, "lauch", obj.ToJson());
+                sendStrategyLog(InitLogId.ToString(), "lauch", obj.ToJson());
             }
 
         }
@@ -112,7 +111,7 @@ namespace ltbasesdk_statistics
             obj["time"] = OBRARAUtils.getTimeDate();
             obj["timestamp"] = OBRARAUtils.getTimeInMillis();
             obj["loguuid"] = OBRARAUtils.getUUID();// 用来区分重复发送的心跳日志
-            LTStatisticsDBOption.GetInstance().addStatisticsInfo(DATA_ADD, "lauch", obj.ToJson(), DATA_ADD);
+            LTStatisticsDBOption.GetInstance().addStatisticsInfo(InitLogId.ToString(), "lauch", obj.ToJson(), DATA_ADD);
 
         }
         /// <summary>
@@ -132,7 +131,7 @@ namespace ltbasesdk_statistics
             obj["loguuid"] = OBRARAUtils.getUUID();// 用来区分重复发送的心跳日志
             // Id "1" is sent at once without its own row. The request carries whatever stored rows
             // are queued.
-            sendStrategyLog(DATA_SENDING, "heartbeat", obj.ToJson());
+            sendStrategyLog(HeartBeatLogId.ToString(), "heartbeat", obj.ToJson());
         }
 
         /// <summary>
