@@ -361,18 +361,18 @@ namespace ltbasesdk
         //读配置文件
         public static string ReadConfigCfg(string cfgname, string key)
         {
-            string serverurl = "error";
+            string value = "error";
             string path = Application.streamingAssetsPath + cfgname;
             if (File.Exists(path))
             {
                 Configcfg Cfgconfig = new Configcfg(path);
                 if (Cfgconfig.keyVal.ContainsKey(key))
                 {
-                    serverurl = Cfgconfig.keyVal[key];
+                    value = Cfgconfig.keyVal[key];
                 }
                 else
                 {
-                    serverurl = "";
+                    value = "";
                 }
             }
             else
@@ -380,7 +380,7 @@ namespace ltbasesdk
                 LTBaseSdkLog.Log(".cfg文件不存在");
             }
 
-            return serverurl;
+            return value;
         }
 
         public static string ReadConfigIni(string section, string key)
