@@ -212,8 +212,7 @@ namespace ltbasesdk
 
             public void NoticeClose(int type, string data)
             {
-                Dictionary<string, object> map = new Dictionary<string, object>();
-                LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("4012", "sdkclient_LOGIN_NOTICE_CLOSE", map);
+                LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("4012", "sdkclient_LOGIN_NOTICE_CLOSE", new Dictionary<string, object>());
 
                 if (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_USER)
                 {
@@ -321,8 +320,7 @@ namespace ltbasesdk
 
         public void getNoticeNetData(string type)
         {
-            Dictionary<string, object> map = new Dictionary<string, object>();
-            LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("4010", "sdkclient_GETLOGIN_NOTICE_START", map);
+            LTBaseSDK.GetInstance().LTBaseSDKSendGameInfoLog("4010", "sdkclient_GETLOGIN_NOTICE_START", new Dictionary<string, object>());
             mLTBaseNativeNoticeNet.sendGetNotice(type, roleServerId);
         }
 
