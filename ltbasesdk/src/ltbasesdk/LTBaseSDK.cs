@@ -540,7 +540,7 @@ namespace ltbasesdk
             LTBaseSdkLog.Log("LTBaseSDKLog sendType = " + sendType);
             // Only types up to 2 are accepted, where 2 matches GAME_ROLE_TYPE_REGISTER; negative
             // values still pass this check.
-            if (sendType > 2)
+            if (sendType > GAME_ROLE_TYPE_REGISTER)
             {
                 LTBaseSdkLog.Log("角色信息设置错误，数据上报类型错误 sendType = " + sendType);
                 return;
