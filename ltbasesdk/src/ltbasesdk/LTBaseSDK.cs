@@ -355,12 +355,12 @@ namespace ltbasesdk
             sdkLogin();
         }
 
-        private IEnumerator ResetClick(float arr)
+        private IEnumerator ResetClick(float seconds)
         {
             LTBaseSdkLog.Log("LTBaseSDKLogLTBaseSDKShowLoginView isClickLogin == false ======== ");
             // The log line above is written when the coroutine starts, not when the flag is
             // actually reset.
-            yield return new WaitForSeconds(arr);
+            yield return new WaitForSeconds(seconds);
             this.isClickLogin = false;
         }
 
@@ -373,8 +373,8 @@ namespace ltbasesdk
             LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_login_call", "游戏调用登录", "注册登录", "注册登录", "游戏调用登录接口");  //3101
 
             // 初始化没有成功，或者未联网  显示弹框之类
-            bool isOutPut = LTAccountEntry.GetInstance().checkLogin(LTInitNetWork.INIT_NET_LOGIN);
-            if (!isOutPut)
+            bool canLogin = LTAccountEntry.GetInstance().checkLogin(LTInitNetWork.INIT_NET_LOGIN);
+            if (!canLogin)
             {
                 return;
             }
@@ -610,8 +610,8 @@ namespace ltbasesdk
             //上报 sdk-switch-start
             LTStatisticsEntry.GetInstance().sendSdkEventLog("3004", "sdk-login-start", null);
             LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_login_call", "游戏调用登录", "注册登录", "注册登录", "游戏调用切换登录接口");  //3101
-            bool isOutPut = LTAccountEntry.GetInstance().checkLogin(LTInitNetWork.INIT_NET_LOGIN);
-            if (!isOutPut)
+            bool canLogin = LTAccountEntry.GetInstance().checkLogin(LTInitNetWork.INIT_NET_LOGIN);
+            if (!canLogin)
             {
                 return;
             }
@@ -969,8 +969,8 @@ namespace ltbasesdk
             LTBaseSdkLog.Log("LTBaseSDKLogLTBaseSDK, LTBaseSDKOpenWebview url:" + url);
             if (!OBRARAUtils.isEmpty(url))
             {
-                ObraRaWebview ltPrePrivacyWebview = new ObraRaWebview();
-                ltPrePrivacyWebview.showWebView(url, null);
+                ObraRaWebview webview = new ObraRaWebview();
+                webview.showWebView(url, null);
             }
         }
 
