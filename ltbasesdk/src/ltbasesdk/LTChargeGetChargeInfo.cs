@@ -66,7 +66,7 @@ namespace ltbasesdk
 			{
 				mListener.start();
 			}
-			string str = ReqData_getChargeInfo_new(0, propid, propname, propcount, chargeCash, currencyType, virtualCoinUnit, virtualCoin, rolelv, roleviplv);
+			string str = ReqData_getChargeInfo_new(net_flag_getcharge, propid, propname, propcount, chargeCash, currencyType, virtualCoinUnit, virtualCoin, rolelv, roleviplv);
 			LTBaseDataCollector.GetInstance().ChargeInfo = new LTChargeInfo
 			{
 				PropId = propid,
