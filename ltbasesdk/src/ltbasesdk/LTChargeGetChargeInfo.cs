@@ -50,7 +50,7 @@ namespace ltbasesdk
                 string message = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_payurlerror");
                 LTBaseSdkLog.Log("message = = = " + message);
 				LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 计费中心地址错误");
-				mListener?.GetChargeInfo_Res(-1, -2, "", null);
+				mListener?.GetChargeInfo_Res(-1, LTBaseErrorCode.SDK_Error_Url, "", null);
                 return;
             }
 			startTask(GetBilling_Url, ReqData_getChargeInfo_new(net_flag_getcharge, propid, propname, propcount, chargeCash, currencyType, virtualCoinUnit, virtualCoin, rolelv, roleviplv));
@@ -193,7 +193,7 @@ namespace ltbasesdk
 			if (OBRARAUtils.isEmpty(GetBilling_Url))
 			{
 				string message = OBRARAUtils.ReadConfigIni("LTTipsInfo", "ltbase_tip_payurlerror");
-				mListener?.GetChargeInfo_Res(-1, -2, "", null);
+				mListener?.GetChargeInfo_Res(-1, LTBaseErrorCode.SDK_Error_Url, "", null);
 				return;
 			}
 			startTask(GetBilling_Url, ReqData_GiftExchange(net_flag_GiftExchange, GiftCode, url, extendParams));
