@@ -236,18 +236,18 @@ namespace ltbasesdk
 				mListener?.GetChargeInfo_Res(-1, -1, "", null);
 				return false;
 			}
-			JsonData ks = null;
+			JsonData common = null;
 			JsonData res = null;
 			string reset = "-1";
 			string status = "-1";
 			try
 			{
 				JsonData Response = JsonMapper.ToObject(req);
-				ks = Response["common"];
+				common = Response["common"];
 				res = Response["options"];
-				status = (string)ks["status"];
-				reset = (string)ks["reset"];
-				desc = (string)ks["desc"];
+				status = (string)common["status"];
+				reset = (string)common["reset"];
+				desc = (string)common["desc"];
 				LTBaseDataCollector.GetInstance().StatusInfo = "下单回调状态: reset = " + reset + "  status = " + status + "  errorDesc = " + desc;
 				LTBaseSdkLog.Log("---------" + LTBaseDataCollector.GetInstance().StatusInfo);
 				if (status == "1" && reset == "26000")
