@@ -128,9 +128,9 @@ namespace ltbasesdk
                     }
 
             }
-            catch (JsonException Exception)
+            catch (JsonException e)
             {
-                   LTBaseSdkLog.Log(Exception.Message);
+                   LTBaseSdkLog.Log(e.Message);
             }
 
             LTGameUserData mLTGameUserData =  new  LTGameUserData();
@@ -480,9 +480,9 @@ namespace ltbasesdk
                     JsonDataUserInfo["userName"] = email;
                 }
             }
-            catch (JsonException Exception)
+            catch (JsonException e)
             {
-                LTBaseSdkLog.Log(Exception.Message);
+                LTBaseSdkLog.Log(e.Message);
             }
 
             LTGameUserData mLTGameUserData =  new  LTGameUserData();
