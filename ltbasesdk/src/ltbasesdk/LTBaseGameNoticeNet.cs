@@ -36,17 +36,17 @@ namespace ltbasesdk
 
 		protected void startTask(string url, string data)
 		{
-			hg = url;
+			requestUrl = url;
 			Run(data);
 		}
 
 		protected void Run(object data)
 		{
-			LTBaseSdkLog.Log("url == " + hg);
+			LTBaseSdkLog.Log("url == " + requestUrl);
 			LTBaseSdkLog.Log("data == " + data);
 			string dataEn = LTBaseSdkDes.LTBASE_Encrypt((string)data);
 			LTBaseSdkLog.Log("dataEn == " + dataEn);
-			base.request = new HTTPRequest(new Uri(hg + "?secretStr=" + dataEn), HTTPMethods.Post, isKeepAlive: false, disableCache: true, OnRequestFinished);
+			base.request = new HTTPRequest(new Uri(requestUrl + "?secretStr=" + dataEn), HTTPMethods.Post, isKeepAlive: false, disableCache: true, OnRequestFinished);
 			request.SetHeaderList(LTBaseDataCollector.GetInstance().getNetHeader());
 			request.Send();
 		}
@@ -66,8 +66,8 @@ namespace ltbasesdk
 			}
 			else
 			{
-				LTBaseSdkLog.Log("response == null url: " + hg + "  reason : " + request.Exception);
-				LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError", "网络错误", "SDK_NetError", "网络错误", "URL == " + hg + "  Error Info: " + request.Exception);
+				LTBaseSdkLog.Log("response == null url: " + requestUrl + "  reason : " + request.Exception);
+				LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError", "网络错误", "SDK_NetError", "网络错误", "URL == " + requestUrl + "  Error Info: " + request.Exception);
 			}
 			LTBaseSdkLog.Log("res: " + dataDe);
 			Response(dataDe);

@@ -113,19 +113,19 @@ namespace ltbasesdk
 
         protected void startTask(string url, string data)
         {
-            this.hg = url;
+            this.requestUrl = url;
             this.Run(data);
         }
 
         protected void Run(System.Object data)
         {
-            LTBaseSdkLog.Log("url == " + this.hg);
+            LTBaseSdkLog.Log("url == " + this.requestUrl);
             LTBaseSdkLog.Log("data == " + data);
 
             string res = LTBaseSdkDes.LTBASE_Encrypt((string)data);
             LTBaseSdkLog.Log("dataEn == " + res);
 
-            request = new HTTPRequest(new System.Uri(this.hg + "?secretStr=" + res), HTTPMethods.Post, false, true, OnRequestFinished);
+            request = new HTTPRequest(new System.Uri(this.requestUrl + "?secretStr=" + res), HTTPMethods.Post, false, true, OnRequestFinished);
             request.SetHeaderList(LTBaseDataCollector.GetInstance().getNetHeader());
             request.Send();
         }
@@ -145,8 +145,8 @@ namespace ltbasesdk
             }
             else
             {
-                LTBaseSdkLog.Log("response == null url: " + this.hg + "  reason : " + request.Exception);
-                LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError", "网络错误", "SDK_NetError", "网络错误", "URL == " + hg + "  Error Info: " + request.Exception);
+                LTBaseSdkLog.Log("response == null url: " + this.requestUrl + "  reason : " + request.Exception);
+                LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError", "网络错误", "SDK_NetError", "网络错误", "URL == " + requestUrl + "  Error Info: " + request.Exception);
             }
             LTBaseSdkLog.Log("res: " + res);
             this.Response(res);

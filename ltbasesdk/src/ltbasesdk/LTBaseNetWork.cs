@@ -6,19 +6,19 @@ namespace ltbasesdk
 {
     public abstract class LTBaseNetWork
     {
-        protected string hg;
+        protected string requestUrl;
         protected HTTPRequest request;
         protected void startTask(string url, string data)
         {
             LTBaseSdkLog.Log(" startTask data = " + data);
-            this.hg = url;
+            this.requestUrl = url;
             this.Run(data);
         }
         protected void Run(System.Object data)
         {
             LTBaseSdkLog.Log("data == " + data);
-            LTBaseSdkLog.Log("url == " + this.hg);
-            request = new HTTPRequest(new System.Uri(this.hg), HTTPMethods.Post, false, true, OnRequestFinished);
+            LTBaseSdkLog.Log("url == " + this.requestUrl);
+            request = new HTTPRequest(new System.Uri(this.requestUrl), HTTPMethods.Post, false, true, OnRequestFinished);
             string res = LTBaseSdkDes.LTBASE_Encrypt((string)data);
             LTBaseSdkLog.Log("key == " + res);
             request.RawData = System.Text.Encoding.UTF8.GetBytes(res);
@@ -31,7 +31,7 @@ namespace ltbasesdk
             string res = null;
             if (response != null)
             {
-                LTBaseSdkLog.Log("fanhui" + response.StatusCode+ " Url:"+ hg);
+                LTBaseSdkLog.Log("fanhui" + response.StatusCode+ " Url:"+ requestUrl);
                 string datares = response.DataAsText;
                 LTBaseSdkLog.Log("Request Finished!Text received DataAsText: " + response.DataAsText);
                 if (!OBRARAUtils.isEmpty(datares))
@@ -42,8 +42,8 @@ namespace ltbasesdk
             }
             else
             {
-                LTBaseSdkLog.Log("response == null url: " + this.hg + "  reason : " + request.Exception);
-                LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError","网络错误","SDK_NetError", "网络错误", "URL == " + hg+"  Error Info: "+request.Exception);
+                LTBaseSdkLog.Log("response == null url: " + this.requestUrl + "  reason : " + request.Exception);
+                LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError","网络错误","SDK_NetError", "网络错误", "URL == " + requestUrl+"  Error Info: "+request.Exception);
             }
             LTBaseSdkLog.Log("res: " + res);
             this.Response(res);

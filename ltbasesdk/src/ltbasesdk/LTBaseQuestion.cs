@@ -39,9 +39,9 @@ namespace ltbasesdk
                     }
                 }
                 collector.startloading();
-                hg = url;
+                requestUrl = url;
                 string secretStr = LTBaseSdkDes.LTBASE_Encrypt(json.ToJson());
-                request = new HTTPRequest(new Uri(hg + "?secretStr=" + secretStr), HTTPMethods.Post, false, true, OnRequestFinished);
+                request = new HTTPRequest(new Uri(requestUrl + "?secretStr=" + secretStr), HTTPMethods.Post, false, true, OnRequestFinished);
                 request.SetHeaderList(collector.getNetHeader());
                 request.Send();
             }

@@ -287,19 +287,19 @@ namespace ltbasesdk
         {
             LTBaseSdkLog.Log(" startTask data = " + data);
 
-            hg = url;
+            requestUrl = url;
             Run(data);
         }
         protected void Run(object data)
         {
             LTBaseSdkLog.Log("data == " + data);
-            LTBaseSdkLog.Log("url == " + hg);
+            LTBaseSdkLog.Log("url == " + requestUrl);
             _key = OBRARAUtils.CreateSecretKey();
             LTBaseSdkLog.Log("_key created");
             string dataEn = LTBaseSdkDes.LTBASE_EncryptDataKey((string)data, _key);
             string dk = LTBaseSdkDes.EncryptByDESFromdefKey(_key);
             LTBaseSdkLog.Log("jsonStr=" + dataEn + "&dk=" + dk);
-            request = new BestHTTP.HTTPRequest(new Uri(hg + "?jsonStr=" + dataEn + "&dk=" + dk), BestHTTP.HTTPMethods.Post, false, true, OnRequestFinished);
+            request = new BestHTTP.HTTPRequest(new Uri(requestUrl + "?jsonStr=" + dataEn + "&dk=" + dk), BestHTTP.HTTPMethods.Post, false, true, OnRequestFinished);
             request.SetHeaderList(LTBaseDataCollector.GetInstance().getNetHeader());
             request.Send();
         }
@@ -318,8 +318,8 @@ namespace ltbasesdk
             }
             else
             {
-                LTBaseSdkLog.Log("response == null url: " + hg + "  reason : " + request.Exception);
-                LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError", "网络错误", "SDK_NetError", "网络错误", "URL == " + hg + "  Error Info: " + request.Exception);
+                LTBaseSdkLog.Log("response == null url: " + requestUrl + "  reason : " + request.Exception);
+                LTBaseDataCollector.GetInstance().SendSDKCustomDBUG("SDK_NetError", "网络错误", "SDK_NetError", "网络错误", "URL == " + requestUrl + "  Error Info: " + request.Exception);
             }
             LTBaseSdkLog.Log("res: " + dataDe);
             Response(dataDe);

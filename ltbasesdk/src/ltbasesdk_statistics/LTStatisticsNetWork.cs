@@ -40,19 +40,19 @@ namespace ltbasesdk_statistics
         }
         
         protected void startTask(string _url,string _data){
-            // The URL is held in the base-class field hg, which Run and the logs read.
-            hg = _url;
+            // The URL is held in the base-class field requestUrl, which Run and the logs read.
+            requestUrl = _url;
             Run(_data);
         }
         
         protected void Run(object data)
         {
             LTBaseSdkLog.Log("LTStatisticsLog LTStatisticsNetWork Run data:"+data);
-            LTBaseSdkLog.Log("LTStatisticsLog LTStatisticsNetWork Run Url:"+hg);
+            LTBaseSdkLog.Log("LTStatisticsLog LTStatisticsNetWork Run Url:"+requestUrl);
 
             // POST request. The body is the packet text encoded as UTF-8, with headers taken from
             // LTBaseDataCollector.
-            request = new HTTPRequest(new Uri(hg), HTTPMethods.Post, true, true,OnRequestFinished);
+            request = new HTTPRequest(new Uri(requestUrl), HTTPMethods.Post, true, true,OnRequestFinished);
             request.RawData = (Encoding.UTF8).GetBytes((string)data);
             request.SetHeaderList(LTBaseDataCollector.GetInstance().getNetHeader());
             request.Send();
@@ -65,13 +65,13 @@ namespace ltbasesdk_statistics
             // res_tem stays null, which Response reports as failure.
             if (response != null)
             {
-                LTBaseSdkLog.Log("fanhui"+response.StatusCode +" url:"+hg);
+                LTBaseSdkLog.Log("fanhui"+response.StatusCode +" url:"+requestUrl);
                 res_tem = response.DataAsText;
                 LTBaseSdkLog.Log("Request Finished!Text received DataAsText: " + response.DataAsText); 
             }
             else
             {
-                LTBaseSdkLog.Log("response == null url: "+hg +"  reason : "+request.Exception);
+                LTBaseSdkLog.Log("response == null url: "+requestUrl +"  reason : "+request.Exception);
             }
 
             LTBaseSdkLog.Log("res_tem: " + res_tem);
