@@ -44,9 +44,9 @@ namespace ltbasesdk
             }
         }
 
-        protected override bool Response(string req)
+        protected override bool Response(string res)
         {
-            LTBaseSdkLog.Log("LTBaseDataReportToServer " + mType + " response = " + req);
+            LTBaseSdkLog.Log("LTBaseDataReportToServer " + mType + " response = " + res);
             return true;
         }
     }

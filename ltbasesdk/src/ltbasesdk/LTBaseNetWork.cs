@@ -48,6 +48,6 @@ namespace ltbasesdk
             LTBaseSdkLog.Log("res: " + res);
             this.Response(res);
         }
-        protected abstract bool Response(string req);
+        protected abstract bool Response(string res);
     }
 }

@@ -52,15 +52,15 @@ namespace ltbasesdk
             }
         }
 
-        protected override bool Response(string req)
+        protected override bool Response(string res)
         {
             LTBaseDataCollector.GetInstance().hideloading();
             string url = null;
             try
             {
-                if (!OBRARAUtils.isEmpty(req))
+                if (!OBRARAUtils.isEmpty(res))
                 {
-                    JsonData response = JsonMapper.ToObject(req);
+                    JsonData response = JsonMapper.ToObject(res);
                     if ("0".Equals((string)response["status"]))
                     {
                         url = (string)response["data"]["url"];
@@ -77,7 +77,7 @@ namespace ltbasesdk
             }
             if (OBRARAUtils.isEmpty(url))
             {
-                LTBaseSdkLog.Log("LTBaseQuestion no questionnaire link, response = " + req);
+                LTBaseSdkLog.Log("LTBaseQuestion no questionnaire link, response = " + res);
                 return false;
             }
             new ObraRaWebview().showWebView(url, null);

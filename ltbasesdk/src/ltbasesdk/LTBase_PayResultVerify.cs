@@ -38,12 +38,12 @@ namespace ltbasesdk
             }
         }
 
-        protected override bool Response(string req)
+        protected override bool Response(string res)
         {
-            LTBaseSdkLog.Log("LTBase_PayResultVerify Response = " + req);
+            LTBaseSdkLog.Log("LTBase_PayResultVerify Response = " + res);
             try
             {
-                if (!OBRARAUtils.isEmpty(req) && "1".Equals((string)JsonMapper.ToObject(req)["status"]))
+                if (!OBRARAUtils.isEmpty(res) && "1".Equals((string)JsonMapper.ToObject(res)["status"]))
                 {
                     return true;
                 }
@@ -52,7 +52,7 @@ namespace ltbasesdk
             {
                 LTBaseSdkLog.Log("LTBase_PayResultVerify Response parse fail: " + e.Message);
             }
-            Fail("response: " + req);
+            Fail("response: " + res);
             return false;
         }
 

@@ -225,12 +225,12 @@ namespace ltbasesdk
 			return Req.ToJson();
 		}
 
-		protected override bool Response(string req)
+		protected override bool Response(string data)
 		{
 			LTBaseDataCollector.GetInstance().StatusInfo = "下单回调状态: ";
 			LTBaseDataCollector.GetInstance().DataInfo = "下单回调数据: ";
 			string desc = "";
-			if (req == null || req == "")
+			if (data == null || data == "")
 			{
 				LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 服务端返回数据为null");
 				mListener?.GetChargeInfo_Res(-1, -1, "", null);
@@ -242,7 +242,7 @@ namespace ltbasesdk
 			string status = "-1";
 			try
 			{
-				JsonData Response = JsonMapper.ToObject(req);
+				JsonData Response = JsonMapper.ToObject(data);
 				common = Response["common"];
 				res = Response["options"];
 				status = (string)common["status"];
@@ -252,7 +252,7 @@ namespace ltbasesdk
 				LTBaseSdkLog.Log("---------" + LTBaseDataCollector.GetInstance().StatusInfo);
 				if (status == "1" && reset == "26000")
 				{
-					LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 服务端返回限制 req:" + req);
+					LTBaseDataCollector.GetInstance().SendSDKCustomPoint("sdkclient_placeorder_fail", "SDK下单失败", "支付", "支付", " 服务端返回限制 req:" + data);
 					new LTMessageBoxUI(new DialogInfo() { openType = OpenMessageType.Middle, warnInfo =desc , onMiddle = onClickConfirm });
 					return true;
 				}

@@ -231,16 +231,16 @@ namespace ltbasesdk
                 }
             }
 
-            protected override bool Response(string req)
+            protected override bool Response(string res)
             {
-                LTBaseSdkLog.Log("PocketBuffWalletLogic " + mService + " response = " + req);
+                LTBaseSdkLog.Log("PocketBuffWalletLogic " + mService + " response = " + res);
                 JsonData data = null;
                 string desc = "";
                 try
                 {
-                    if (!OBRARAUtils.isEmpty(req))
+                    if (!OBRARAUtils.isEmpty(res))
                     {
-                        JsonData response = JsonMapper.ToObject(req);
+                        JsonData response = JsonMapper.ToObject(res);
                         if ("1".Equals((string)response["status"]))
                         {
                             data = response["data"];

@@ -55,14 +55,14 @@ namespace ltbasesdk
             }
         }
 
-        protected override bool Response(string req)
+        protected override bool Response(string res)
         {
             JsonData data = null;
             try
             {
-                if (!OBRARAUtils.isEmpty(req))
+                if (!OBRARAUtils.isEmpty(res))
                 {
-                    JsonData response = JsonMapper.ToObject(req);
+                    JsonData response = JsonMapper.ToObject(res);
                     if ("1".Equals((string)response["status"]))
                     {
                         data = response["data"];
