@@ -73,7 +73,7 @@ namespace ltbasesdk
                 JsonData subJd = new JsonData();
                 jd["service"] = "palm.platform.ucenter.thirdHiddenLogin";
                 jd["sessionId"] = LTBaseDataCollector.GetInstance().InitDataInfo.SessionId;
-                jd["userPlatformId"] = isStringNull(userPlatformId);
+                jd["userPlatformId"] = getNotNull(userPlatformId);
                 foreach (KeyValuePair<string, string> kvp in logindata)
                 {
                     subJd[kvp.Key] = kvp.Value;
@@ -210,7 +210,7 @@ namespace ltbasesdk
             mOnCompleteListener.onComplete_Fail(code,_data);
         }
 
-		private string isStringNull(string arg)
+		private string getNotNull(string arg)
 		{
 			
 			return arg == null ? "" : arg;

@@ -86,35 +86,35 @@ namespace ltbasesdk
 			try {
 				options["chargeCash"] = chargeCash;
 				options["currencyType"] = currencyType;
-                options["propId"] = isStringNull(propid);
-                options["virtualCoinUnit"] = isStringNull_2(virtualCoinUnit);
-                options["virtualCoin"] = isStringNull_2(virtualCoin);
-                options["propName"] = isStringNull(propname);
-                options["propCount"] = isStringNull(propcount);
-                options["sdkVersion"] = isStringNull(LTBaseConstant.SDKVER);
-                options["userId"] = isStringNull(mUserInfo.UserID);
-                options["userIdV1"] = isStringNull(mUserInfo.UserID_V1);
-                options["userIdV2"] = isStringNull(mUserInfo.UserID_V2);
-                options["deviceType"] = isStringNull(mUserInfo.UserDeviceType);
-                options["userVersion"] = isStringNull(LTBaseDataCollector.GetInstance().InitDataInfo.UserVersion);
-                options["roleId"] = isStringNull(mRoleInfo.RoleId);
-                options["roleName"] = isStringNull(mRoleInfo.RoleName);
-                options["gameType"] = isStringNull("1");
-                options["gameServerId"] = isStringNull(mRoleInfo.GameServerId);
-                options["gameClientVersion"] = isStringNull(LTBaseDataCollector.GetInstance().GameInfo.GameVersion);
-                options["extendParams"] = isStringNull(ExtendParams);
-                options["deliverUrl"] = isStringNull(Gameurl);
-                options["roleLevel"] = isStringNull(rolelv);
-                options["roleVipLevel"] = isStringNull(roleviplv);
+                options["propId"] = getNotNull(propid);
+                options["virtualCoinUnit"] = getNotEmptyOrMinusOne(virtualCoinUnit);
+                options["virtualCoin"] = getNotEmptyOrMinusOne(virtualCoin);
+                options["propName"] = getNotNull(propname);
+                options["propCount"] = getNotNull(propcount);
+                options["sdkVersion"] = getNotNull(LTBaseConstant.SDKVER);
+                options["userId"] = getNotNull(mUserInfo.UserID);
+                options["userIdV1"] = getNotNull(mUserInfo.UserID_V1);
+                options["userIdV2"] = getNotNull(mUserInfo.UserID_V2);
+                options["deviceType"] = getNotNull(mUserInfo.UserDeviceType);
+                options["userVersion"] = getNotNull(LTBaseDataCollector.GetInstance().InitDataInfo.UserVersion);
+                options["roleId"] = getNotNull(mRoleInfo.RoleId);
+                options["roleName"] = getNotNull(mRoleInfo.RoleName);
+                options["gameType"] = getNotNull("1");
+                options["gameServerId"] = getNotNull(mRoleInfo.GameServerId);
+                options["gameClientVersion"] = getNotNull(LTBaseDataCollector.GetInstance().GameInfo.GameVersion);
+                options["extendParams"] = getNotNull(ExtendParams);
+                options["deliverUrl"] = getNotNull(Gameurl);
+                options["roleLevel"] = getNotNull(rolelv);
+                options["roleVipLevel"] = getNotNull(roleviplv);
 
                 JsonData channelInfo = LTChannelsManage.GetInstance().channelsPayJson();
                 if (channelInfo == null)
                 {
                     channelInfo = new JsonData();
                 }
-                channelInfo["age"] = isStringNull(mUserInfo.UserAge);
-                channelInfo["isAdult"] = isStringNull(mUserInfo.UserisAdult);
-                channelInfo["identityId"] = isStringNull(mUserInfo.IdentityId);
+                channelInfo["age"] = getNotNull(mUserInfo.UserAge);
+                channelInfo["isAdult"] = getNotNull(mUserInfo.UserisAdult);
+                channelInfo["identityId"] = getNotNull(mUserInfo.IdentityId);
                 options["channelInfo"] = channelInfo;
 
                 options["netGameExtendInfo"] = OBRARAUtils.StringTransformation(rolelv) + "|" + OBRARAUtils.StringTransformation(roleviplv);
@@ -146,25 +146,25 @@ namespace ltbasesdk
                     default:
                         break;
                 }
-                head["tokenId"] = isStringNull(mUserInfo.UserToken);
-                head["sessionId"] = isStringNull(LTBaseDataCollector.GetInstance().InitDataInfo.SessionId);
-                head["serviceId"] = isStringNull(LTBaseDataCollector.GetInstance().DataLocalInfo.ServiceID);
-                head["channelId"] = isStringNull(LTBaseDataCollector.GetInstance().DataLocalInfo.ChannelID);
-                head["deviceGroupId"] = isStringNull(LTBaseDataCollector.GetInstance().DataLocalInfo.DeviceGroupID);
-                head["localeId"] = isStringNull(LTBaseDataCollector.GetInstance().DataLocalInfo.LocaleID);
+                head["tokenId"] = getNotNull(mUserInfo.UserToken);
+                head["sessionId"] = getNotNull(LTBaseDataCollector.GetInstance().InitDataInfo.SessionId);
+                head["serviceId"] = getNotNull(LTBaseDataCollector.GetInstance().DataLocalInfo.ServiceID);
+                head["channelId"] = getNotNull(LTBaseDataCollector.GetInstance().DataLocalInfo.ChannelID);
+                head["deviceGroupId"] = getNotNull(LTBaseDataCollector.GetInstance().DataLocalInfo.DeviceGroupID);
+                head["localeId"] = getNotNull(LTBaseDataCollector.GetInstance().DataLocalInfo.LocaleID);
 
-                head["pCode"] = isStringNull(LTBaseDataCollector.GetInstance().getPcode());
-                optionsinfo["mac"] = isStringNull(LTBaseDataCollector.GetInstance().MapPhoneInfo["p_info_mac"]);
+                head["pCode"] = getNotNull(LTBaseDataCollector.GetInstance().getPcode());
+                optionsinfo["mac"] = getNotNull(LTBaseDataCollector.GetInstance().MapPhoneInfo["p_info_mac"]);
                 optionsinfo["idfa"] = "";
                 optionsinfo["deviceUniqueId"] = "";
-                optionsinfo["phoneNum"] = isStringNull(LTBaseDataCollector.GetInstance().MapPhoneInfo["p_info_phonenum"]);
+                optionsinfo["phoneNum"] = getNotNull(LTBaseDataCollector.GetInstance().MapPhoneInfo["p_info_phonenum"]);
                 head["device"] = optionsinfo;
             }
             catch (JsonException) { }
             return head;
         }
 
-        private string isStringNull(string arg)
+        private string getNotNull(string arg)
         {
             if (arg == null)
             {
@@ -173,7 +173,7 @@ namespace ltbasesdk
             return arg;
         }
 
-		private string isStringNull_2(string arg)
+		private string getNotEmptyOrMinusOne(string arg)
         {
             if (OBRARAUtils.isEmpty(arg))
             {
@@ -206,15 +206,15 @@ namespace ltbasesdk
 			try
 			{
 				options["gamecode"] = GiftCode;
-				options["userId"] = isStringNull(mUserInfo.UserID);
-				options["roleId"] = isStringNull(mRoleInfo.RoleId);
-				options["roleName"] = isStringNull(mRoleInfo.RoleName);
-				options["roleLevel"] = isStringNull(mRoleInfo.RoleLv);
-				options["roleVipLevel"] = isStringNull(mRoleInfo.RoleVipLv);
-				options["gameServerName"] = isStringNull(mRoleInfo.GameServerName);
-				options["gameServerId"] = isStringNull(mRoleInfo.GameServerId);
-				options["deliverUrl"] = isStringNull(URL);
-				options["extendParams"] = isStringNull(extendParams);
+				options["userId"] = getNotNull(mUserInfo.UserID);
+				options["roleId"] = getNotNull(mRoleInfo.RoleId);
+				options["roleName"] = getNotNull(mRoleInfo.RoleName);
+				options["roleLevel"] = getNotNull(mRoleInfo.RoleLv);
+				options["roleVipLevel"] = getNotNull(mRoleInfo.RoleVipLv);
+				options["gameServerName"] = getNotNull(mRoleInfo.GameServerName);
+				options["gameServerId"] = getNotNull(mRoleInfo.GameServerId);
+				options["deliverUrl"] = getNotNull(URL);
+				options["extendParams"] = getNotNull(extendParams);
 
 				Req["common"] = ReqData_head(flag);
 				Req["options"] = options;
