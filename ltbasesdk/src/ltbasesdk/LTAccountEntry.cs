@@ -173,7 +173,7 @@ namespace ltbasesdk
             if (!LTBaseDataCollector.GetInstance().isBaseNetInitSuccess)
             {
                 LTBaseSdkLog.Log(" LTAccountEntry isBaseNetInitSuccess:" + LTBaseDataCollector.GetInstance().isBaseNetInitSuccess);
-                ObraRaWebview.ISPromptPostFlow = 2;
+                ObraRaWebview.ISPromptPostFlow = ObraRaWebview.PromptPostFlow_SwitchLogin;
                 return;
             }
             // The prompt page opens at most once while ISPromptOver stays true. isExecuteLogin is
@@ -181,7 +181,7 @@ namespace ltbasesdk
             if (LTBaseDataCollector.GetInstance().checkOpenPrompt() && !ObraRaWebview.ISPromptOver)
             {
                 LTBaseDataCollector.isExecuteLogin = false;
-                ObraRaWebview.ISPromptPostFlow = 2;
+                ObraRaWebview.ISPromptPostFlow = ObraRaWebview.PromptPostFlow_SwitchLogin;
                 ObraRaWebview mObraRaWebview = new ObraRaWebview(null, null);
                 mObraRaWebview.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.AccountPromptUrl);
                 ObraRaWebview.ISPromptOver = true;
@@ -214,13 +214,13 @@ namespace ltbasesdk
             if (!LTBaseDataCollector.GetInstance().isBaseNetInitSuccess)
             {
                 LTBaseSdkLog.Log(" LTAccountEntry isBaseNetInitSuccess:" + LTBaseDataCollector.GetInstance().isBaseNetInitSuccess);
-                ObraRaWebview.ISPromptPostFlow = 1;
+                ObraRaWebview.ISPromptPostFlow = ObraRaWebview.PromptPostFlow_Login;
                 return;
             }
             if (LTBaseDataCollector.GetInstance().checkOpenPrompt() && !ObraRaWebview.ISPromptOver)
             {
                 LTBaseDataCollector.isExecuteLogin = false;
-                ObraRaWebview.ISPromptPostFlow = 1;
+                ObraRaWebview.ISPromptPostFlow = ObraRaWebview.PromptPostFlow_Login;
                 ObraRaWebview mObraRaWebview = new ObraRaWebview(null, null);
                 mObraRaWebview.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.AccountPromptUrl);
                 ObraRaWebview.ISPromptOver = true;
@@ -231,9 +231,9 @@ namespace ltbasesdk
                 // The notice goes first when the switch is "1", its status is not 2 and it has not
                 // already started. Flow 1 is recorded for the notice manager.
                 if ("1".Equals(LTBaseDataCollector.GetInstance().DataLocalInfo.LTLoginFrontNoticeSwitch) &&
-                    LTBaseNativeNoticeManage.getInstance().LoginNoticeStatus != 2 && !LTBaseNativeNoticeManage.ISPromptstart)
+                    LTBaseNativeNoticeManage.getInstance().LoginNoticeStatus != LTBaseNativeNoticeManage.Notice_Status_Non_Exist && !LTBaseNativeNoticeManage.ISPromptstart)
                 {
-                    LTBaseNativeNoticeManage.ISPromptPostFlow = 1;
+                    LTBaseNativeNoticeManage.ISPromptPostFlow = LTBaseNativeNoticeManage.PromptPostFlow_Login;
                     LTBaseSdkLog.Log(" 登录账号 开始执行 执行登陆公告接口 ");
                     LTBaseNativeNoticeManage.getInstance().showAutomaticNotice();
                 }
