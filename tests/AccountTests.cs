@@ -12,7 +12,7 @@ using static Tests.GameSession;
 namespace Tests
 {
     /// <summary>Setters, the order error tip, and third-party login and bind from the SDK's pages.</summary>
-    public class AccountTests : JobTest
+    public class AccountTests : GameTest
     {
         /// <summary>Login opens the first-launch page instead of logging in a tourist.</summary>
         private void NoAutoLogin()

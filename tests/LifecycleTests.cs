@@ -7,7 +7,7 @@ using static Tests.GameSession;
 namespace Tests
 {
     /// <summary>Start and init, login, switch, logout and exit, through LTBaseSDK.</summary>
-    public class LifecycleTests : JobTest
+    public class LifecycleTests : GameTest
     {
         private const string AccountLogin = "{\"userId\":\"{0}\",\"userName\":\"player1\",\"password\":\"pass1\",\"loginType\":\"login\","
             + "\"currentUserType\":\"common\",\"originalUserType\":\"common\",\"loginTime\":\"2999-01-01 00:00:00\"}";

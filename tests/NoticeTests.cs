@@ -9,7 +9,7 @@ using static Tests.GameSession;
 namespace Tests
 {
     /// <summary>Login and activity notices, the game notice list and activity details, through LTBaseSDK.</summary>
-    public class NoticeTests : JobTest
+    public class NoticeTests : GameTest
     {
         /// <summary>The game's notice listeners: each call recorded as its name and values.</summary>
         private class Heard : LTBaseSDKNoticeListener, LTBaseSDKActivityDetilsListener, LTBaseGameNoticeListener

@@ -10,7 +10,7 @@ using static Tests.GameSession;
 namespace Tests
 {
     /// <summary>The SDK's web pages and the page calls they rest on, through LTBaseSDK.</summary>
-    public class PageTests : JobTest
+    public class PageTests : GameTest
     {
         private static bool Open(string pathPart) => UnityEngine.Object.FindObjectsOfType<Browser>().Any(b => b.Url.Contains(pathPart));
 

@@ -13,7 +13,7 @@ using static Tests.GameSession;
 namespace Tests
 {
     /// <summary>Pay (Steam and the SDK's own pay page) and gift codes, through LTBaseSDK.</summary>
-    public class PayTests : JobTest
+    public class PayTests : GameTest
     {
         private readonly ConcurrentQueue<string> served = new ConcurrentQueue<string>();
 

@@ -19,7 +19,7 @@ using RoleInfo = ltbasesdk.LTRoleInfo;
 namespace Tests
 {
     /// <summary>Role info, statistics, getters, float view, QR code and wallet, limit tip and splash, onDestroy.</summary>
-    public class RestTests : JobTest
+    public class RestTests : GameTest
     {
         /// <summary>The game's listeners: each records "name values".</summary>
         private class Listener : LTBaseUpdatePCDNPathListener, LTBaseQRcodeListener

@@ -6,8 +6,8 @@ using static Tests.GameSession;
 
 namespace Tests
 {
-    /// <summary>The SDK's own dialogs where the jobs show them: the exit dialog and the heartbeat's countdown.</summary>
-    public class UiTests : JobTest
+    /// <summary>The SDK's own dialogs where its flows show them: the exit dialog and the heartbeat's countdown.</summary>
+    public class UiTests : GameTest
     {
         [Fact]
         public void OfficialExitAsksFirstAndOnlyItsConfirmButtonExits()

@@ -7,15 +7,15 @@ using LTServer;
 namespace Tests
 {
     /// <summary>
-    /// A job test: the server stand-in runs in the test's own process, the game in one of its
+    /// A game test: the server stand-in runs in the test's own process, the game in one of its
     /// own (GameSession.Run), with the SDK's data copied to a fresh folder.
     /// </summary>
-    public abstract class JobTest : IDisposable
+    public abstract class GameTest : IDisposable
     {
         protected readonly ServerStandIn Server = new ServerStandIn(GameSession.Port);
         protected readonly string Dir = GameSession.NewDir();
 
-        protected JobTest()
+        protected GameTest()
         {
             Server.Start();
         }
