@@ -394,7 +394,7 @@ namespace ltbasesdk
 
         private static string userplatForm = "";
         /// <summary>
-        /// Platform ids sent to the server. GlobalBindListener compares the user's platform id
+        /// Platform ids sent to the server. SteamBindListener compares the user's platform id
         /// against these to pick the login type and bound list.
         /// </summary>
         private static string userPlatformIdAppleSign = "0493";
@@ -413,11 +413,11 @@ namespace ltbasesdk
             public static int LOGIN_TYPE_AUTHORSIZE = 2;
 
             int loginType;
-            LTBase_Channels_Steam mLTBase_Channels_Global;
+            LTBase_Channels_Steam mLTBase_Channels_Steam;
 
-            public AppleLoginListener(LTBase_Channels_Steam global, int type)
+            public AppleLoginListener(LTBase_Channels_Steam steam, int type)
             {
-                mLTBase_Channels_Global = global;
+                mLTBase_Channels_Steam = steam;
                 loginType = type;
             }
             public void loginListener(string id, Dictionary<string, object> arg)
@@ -432,11 +432,11 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global AppleLoginListener state:" + state);
                     if (loginType == LOGIN_TYPE_LOGIN)
                     {
-                        mLTBase_Channels_Global.AppleLoginVerify(true, code, idToken);
+                        mLTBase_Channels_Steam.AppleLoginVerify(true, code, idToken);
                     }
                     else if (loginType == LOGIN_TYPE_BINDACCOUNT)
                     {
-                        mLTBase_Channels_Global.AppleLoginVerify(false, code, idToken);
+                        mLTBase_Channels_Steam.AppleLoginVerify(false, code, idToken);
                     }
                     else
                     {
@@ -452,7 +452,7 @@ namespace ltbasesdk
                         }
                         // Authorize mode reports status "0" with the raw code and token instead of
                         // verifying them on the server.
-                        mLTBase_Channels_Global.UnionCallBackAuthorsize("0", "appleLogin", jsondata);
+                        mLTBase_Channels_Steam.UnionCallBackAuthorsize("0", "appleLogin", jsondata);
                     }
                     return;
                 }
@@ -461,15 +461,15 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global AppleLoginListener Fail:");
                     if (loginType == LOGIN_TYPE_LOGIN)
                     {
-                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                        mLTBase_Channels_Steam.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
                     }
                     else if (loginType == LOGIN_TYPE_BINDACCOUNT)
                     {
-                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
+                        mLTBase_Channels_Steam.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
                     }
                     else
                     {
-                        mLTBase_Channels_Global.UnionCallBackAuthorsize("1", "appleLogin", null);
+                        mLTBase_Channels_Steam.UnionCallBackAuthorsize("1", "appleLogin", null);
                     }
                 }
                 else if ("Cance".Equals(id))
@@ -477,15 +477,15 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global AppleLoginListener Cance:");
                     if (loginType == LOGIN_TYPE_LOGIN)
                     {
-                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                        mLTBase_Channels_Steam.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
                     }
                     else if (loginType == LOGIN_TYPE_BINDACCOUNT)
                     {
-                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
+                        mLTBase_Channels_Steam.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
                     }
                     else
                     {
-                        mLTBase_Channels_Global.UnionCallBackAuthorsize("1", "appleLogin", null);
+                        mLTBase_Channels_Steam.UnionCallBackAuthorsize("1", "appleLogin", null);
                     }
                 }
             }
@@ -498,11 +498,11 @@ namespace ltbasesdk
         private class TwitterLoginListener : LTBaseOtherLoginListener
         {
             bool isLogin;
-            LTBase_Channels_Steam mLTBase_Channels_Global;
+            LTBase_Channels_Steam mLTBase_Channels_Steam;
 
-            public TwitterLoginListener(LTBase_Channels_Steam global, bool login)
+            public TwitterLoginListener(LTBase_Channels_Steam steam, bool login)
             {
-                mLTBase_Channels_Global = global;
+                mLTBase_Channels_Steam = steam;
                 this.isLogin = login;
             }
             public void loginListener(string id, Dictionary<string, object> arg)
@@ -513,7 +513,7 @@ namespace ltbasesdk
                     string code = (string)arg["code"];
                     string idToken = (string)arg["idToken"];
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global TwitterLoginListener state:" + state);
-                    mLTBase_Channels_Global.TwitterLoginVerify(isLogin, code, idToken);
+                    mLTBase_Channels_Steam.TwitterLoginVerify(isLogin, code, idToken);
                     return;
                 }
                 else if ("Fail".Equals(id))
@@ -521,11 +521,11 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global TwitterLoginListener Fail:");
                     if (isLogin)
                     {
-                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                        mLTBase_Channels_Steam.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
                     }
                     else
                     {
-                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
+                        mLTBase_Channels_Steam.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
                     }
                 }
                 else if ("Cance".Equals(id))
@@ -533,11 +533,11 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global TwitterLoginListener Cance:");
                     if (isLogin)
                     {
-                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                        mLTBase_Channels_Steam.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
                     }
                     else
                     {
-                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
+                        mLTBase_Channels_Steam.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
                     }
                 }
             }
@@ -546,11 +546,11 @@ namespace ltbasesdk
         private class FacebookLoginListener : LTBaseOtherLoginListener
         {
             bool isLogin;
-            LTBase_Channels_Steam mLTBase_Channels_Global;
+            LTBase_Channels_Steam mLTBase_Channels_Steam;
 
-            public FacebookLoginListener(LTBase_Channels_Steam global, bool login)
+            public FacebookLoginListener(LTBase_Channels_Steam steam, bool login)
             {
-                mLTBase_Channels_Global = global;
+                mLTBase_Channels_Steam = steam;
                 this.isLogin = login;
             }
             public void loginListener(string id, Dictionary<string, object> arg)
@@ -562,7 +562,7 @@ namespace ltbasesdk
                     string state = (string)arg["state"];
                     string idToken = (string)arg["idToken"];
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global FacebookLoginListener state:" + state);
-                    mLTBase_Channels_Global.FacebookLoginVerify(isLogin, idToken);
+                    mLTBase_Channels_Steam.FacebookLoginVerify(isLogin, idToken);
                     return;
                 }
                 else if ("Fail".Equals(id))
@@ -570,11 +570,11 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global FacebookLoginListener Fail:");
                     if (isLogin)
                     {
-                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                        mLTBase_Channels_Steam.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
                     }
                     else
                     {
-                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
+                        mLTBase_Channels_Steam.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
                     }
                 }
                 else if ("Cance".Equals(id))
@@ -582,11 +582,11 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global FacebookLoginListener Cance:");
                     if (isLogin)
                     {
-                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                        mLTBase_Channels_Steam.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
                     }
                     else
                     {
-                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
+                        mLTBase_Channels_Steam.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
                     }
                 }
             }
@@ -595,11 +595,11 @@ namespace ltbasesdk
         private class GoogleLoginListener : LTBaseOtherLoginListener
         {
             bool isLogin;
-            LTBase_Channels_Steam mLTBase_Channels_Global;
+            LTBase_Channels_Steam mLTBase_Channels_Steam;
 
-            public GoogleLoginListener(LTBase_Channels_Steam global, bool login)
+            public GoogleLoginListener(LTBase_Channels_Steam steam, bool login)
             {
-                mLTBase_Channels_Global = global;
+                mLTBase_Channels_Steam = steam;
                 this.isLogin = login;
             }
             public void loginListener(string id, Dictionary<string, object> arg)
@@ -610,7 +610,7 @@ namespace ltbasesdk
                     string code = (string)arg["code"];
                     string idToken = (string)arg["idToken"];
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global GoogleLoginListener state:" + state);
-                    mLTBase_Channels_Global.GoogleLoginVerify(isLogin, code, idToken);
+                    mLTBase_Channels_Steam.GoogleLoginVerify(isLogin, code, idToken);
                     return;
                 }
                 else if ("Fail".Equals(id))
@@ -618,11 +618,11 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global GoogleLoginListener Fail:");
                     if (isLogin)
                     {
-                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
+                        mLTBase_Channels_Steam.UnionCallBackLoginFail(LTLogin.LOGIN_FAIL, "");
                     }
                     else
                     {
-                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
+                        mLTBase_Channels_Steam.UnionCallBackBindFail(LTLogin.LOGIN_FAIL, "");
                     }
                 }
                 else if ("Cance".Equals(id))
@@ -630,11 +630,11 @@ namespace ltbasesdk
                     LTBaseSdkLog.LogWarning("LTBaseSDKLogLTBase_Channels_Global GoogleLoginListener Cance:");
                     if (isLogin)
                     {
-                        mLTBase_Channels_Global.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
+                        mLTBase_Channels_Steam.UnionCallBackLoginFail(LTLogin.LOGIN_CANCEL, "");
                     }
                     else
                     {
-                        mLTBase_Channels_Global.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
+                        mLTBase_Channels_Steam.UnionCallBackBindFail(LTLogin.LOGIN_CANCEL, "");
                     }
                 }
             }
@@ -955,13 +955,13 @@ namespace ltbasesdk
         {
             if (isLogin)
             {
-                mLTBaseLoginVerify = new LTBaseLoginVerify(userplatformId, new GlobalLoginVerifyListener(this, isLogin));
+                mLTBaseLoginVerify = new LTBaseLoginVerify(userplatformId, new SteamLoginVerifyListener(this, isLogin));
                 mLTBaseLoginVerify.setResponseAllData(true);
                 mLTBaseLoginVerify.start(logindata);
             }
             else
             {
-                mLTBaseAccountNetBindAccount = new LTBaseAccountNetBindAccount(new GlobalBindListener(this));
+                mLTBaseAccountNetBindAccount = new LTBaseAccountNetBindAccount(new SteamBindListener(this));
                 mLTBaseAccountNetBindAccount.setResponseAllData(true);
                 // The "2" is passed unchanged as the bind call's second argument.
                 mLTBaseAccountNetBindAccount.sendNetBindStart(userplatformId, "2", logindata);
@@ -972,44 +972,44 @@ namespace ltbasesdk
         /// Hides loading before forwarding; the UnionCallBack methods hide it again, so it is
         /// hidden twice.
         /// </summary>
-        private class GlobalLoginVerifyListener : LTBaseLoginVerify.OnCompleteListener
+        private class SteamLoginVerifyListener : LTBaseLoginVerify.OnCompleteListener
         {
             bool isLogin;
-            LTBase_Channels_Steam mLTBase_Channels_Global;
-            public GlobalLoginVerifyListener(LTBase_Channels_Steam global, bool login)
+            LTBase_Channels_Steam mLTBase_Channels_Steam;
+            public SteamLoginVerifyListener(LTBase_Channels_Steam steam, bool login)
             {
-                mLTBase_Channels_Global = global;
+                mLTBase_Channels_Steam = steam;
                 this.isLogin = login;
             }
             public void onComplete_Fail(int code, string message)
             {
                 LTBaseSdkLog.Log(" LTBaseDataCollector LTBaseLoginVerifyListener onComplete_Fail code = " + code + " message = " + message);
                 LTBaseDataCollector.GetInstance().hideloading();
-                mLTBase_Channels_Global.UnionCallBackLoginFail(code, message);
+                mLTBase_Channels_Steam.UnionCallBackLoginFail(code, message);
             }
 
             public void onComplete_Success(string user_token, string userinfo)
             {
                 LTBaseSdkLog.Log(" LTBaseDataCollector LTBaseLoginVerifyListener onComplete_Success userinfo = " + userinfo);
                 LTBaseDataCollector.GetInstance().hideloading();
-                mLTBase_Channels_Global.UnionCallBackLoginSuccess(user_token, userinfo);
+                mLTBase_Channels_Steam.UnionCallBackLoginSuccess(user_token, userinfo);
             }
         }
 
-        private class GlobalBindListener : LTBaseAccountNet.IAccount_Net_callback
+        private class SteamBindListener : LTBaseAccountNet.IAccount_Net_callback
         {
 
-            LTBase_Channels_Steam mLTBase_Channels_Global;
+            LTBase_Channels_Steam mLTBase_Channels_Steam;
 
-            public GlobalBindListener(LTBase_Channels_Steam global)
+            public SteamBindListener(LTBase_Channels_Steam steam)
             {
-                mLTBase_Channels_Global = global;
+                mLTBase_Channels_Steam = steam;
             }
 
             public void Fail(int code, string msg)
             {
                 LTBaseSdkLog.Log(" LTBaseDataCollector GlobalBindListener Fail code = " + code + " message = " + msg);
-                mLTBase_Channels_Global.UnionCallBackBindFail(code, msg);
+                mLTBase_Channels_Steam.UnionCallBackBindFail(code, msg);
             }
 
             public void Success(string token, JsonData userinfo)
@@ -1057,7 +1057,7 @@ namespace ltbasesdk
                 // 绑定后保存本地
                 LTUserInfoDatabase.save(LTBaseDataCollector.GetInstance().UserInfo);
                 LTBaseSdkLog.Log(" LTBaseDataCollector GlobalBINDVerifyListener onComplete_Success userinfo = " + LTBaseDataCollector.GetInstance().UserInfo);
-                mLTBase_Channels_Global.UnionCallBackBindSuccess(token, userinfo.ToJson());
+                mLTBase_Channels_Steam.UnionCallBackBindSuccess(token, userinfo.ToJson());
 
             }
         }
