@@ -20,7 +20,7 @@ namespace ltbasesdk
 
         public static bool isIsExecutePay = false;
 
-        public class mUpdateCallback : IUpdateCallback
+        public class UpdateCallback : IUpdateCallback
         {
             public void Success(int UpdateFlag)
             {
@@ -32,7 +32,7 @@ namespace ltbasesdk
             }
         }
 
-        private class mClose_callback : ObraRaWebview.RalroRo_Webview_Base_Close_callback
+        private class CloseCallback : ObraRaWebview.RalroRo_Webview_Base_Close_callback
         {
             public void Close_Webview()
             {
@@ -1484,7 +1484,7 @@ namespace ltbasesdk
             LTBaseSdkLog.Log(" initUpdateManager start");
             //埋点点击操作事件
             LTStatisticsEntry.GetInstance().sendSdkEventLog("3003", "sdk-update-start", null);
-            mUpdateManager = new UpdateManager(new mUpdateCallback());
+            mUpdateManager = new UpdateManager(new UpdateCallback());
             mUpdateManager.checkUpdate();
 
         }
@@ -1506,7 +1506,7 @@ namespace ltbasesdk
                 {
                     ObraRaWebview ralroRo_Webview = new ObraRaWebview(null, null);
                     //拥有回调function 跳进去
-                    ralroRo_Webview.setWebview_Base_Close_callback(new mClose_callback());
+                    ralroRo_Webview.setWebview_Base_Close_callback(new CloseCallback());
                     ralroRo_Webview.showWebView(LTBaseDataCollector.GetInstance().InitDataInfo.AccountPromptUrl, null, null);
                     ObraRaWebview.ISPromptOver = true;
                 }

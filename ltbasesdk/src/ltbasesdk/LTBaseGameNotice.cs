@@ -40,14 +40,14 @@ namespace ltbasesdk
 		}
 		private void sendNet(string noticeType)
 		{
-			mLTBaseGameNoticeNet = new LTBaseGameNoticeNet(new mGameNoticeNet_Net_callback(ltBaseGameNoticeListener));
+			mLTBaseGameNoticeNet = new LTBaseGameNoticeNet(new GameNoticeNetCallback(ltBaseGameNoticeListener));
 			mLTBaseGameNoticeNet.sendGetNotice(noticeType);
 		}
 
-		private class mGameNoticeNet_Net_callback : LTBaseGameNoticeNet.GameNoticeNet_Net_callback
+		private class GameNoticeNetCallback : LTBaseGameNoticeNet.GameNoticeNet_Net_callback
 		{
 			private LTBaseGameNoticeListener _ltBaseGameNoticeListener;
-			public mGameNoticeNet_Net_callback(LTBaseGameNoticeListener lTBaseGameNoticeListener)
+			public GameNoticeNetCallback(LTBaseGameNoticeListener lTBaseGameNoticeListener)
 			{
 				_ltBaseGameNoticeListener = lTBaseGameNoticeListener;
 			}

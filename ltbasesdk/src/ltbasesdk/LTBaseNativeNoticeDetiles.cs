@@ -19,13 +19,13 @@ namespace ltbasesdk
         {
             this.mLTBaseSDKActivityDetilsListener = listener;
 
-            this.mLTBaseNativeNoticeDetilsNet = new LTBaseNativeNoticeDetilsNet(new lTBaseNativeNoticeDetilsNet_Callback(mLTBaseSDKActivityDetilsListener));
+            this.mLTBaseNativeNoticeDetilsNet = new LTBaseNativeNoticeDetilsNet(new NoticeDetilsNetCallback(mLTBaseSDKActivityDetilsListener));
         }
 
-        private class lTBaseNativeNoticeDetilsNet_Callback : LTBaseNativeNoticeDetilsNet.LTBaseNativeNoticeNet_Net_callback
+        private class NoticeDetilsNetCallback : LTBaseNativeNoticeDetilsNet.LTBaseNativeNoticeNet_Net_callback
         {
             private LTBaseSDKActivityDetilsListener ltBaseSDKActivityDetilsListener;
-            public lTBaseNativeNoticeDetilsNet_Callback(LTBaseSDKActivityDetilsListener LtBaseSDKActivityDetilsListener)
+            public NoticeDetilsNetCallback(LTBaseSDKActivityDetilsListener LtBaseSDKActivityDetilsListener)
             {
                 this.ltBaseSDKActivityDetilsListener = LtBaseSDKActivityDetilsListener;
             }
@@ -56,7 +56,7 @@ namespace ltbasesdk
                     {
                         ltBaseSDKActivityDetilsListener.LTBaseSDKActivityDetilsStart(LTBaseNativeNoticeDetiles.mActivityId);
                     }
-                    mLTSpecifyingWebView = new ObraRaWebview(new mClose_callback(ltBaseSDKActivityDetilsListener), null);
+                    mLTSpecifyingWebView = new ObraRaWebview(new CloseCallback(ltBaseSDKActivityDetilsListener), null);
                     mLTSpecifyingWebView.WebviewZoom = 3f;
                     mLTSpecifyingWebView.adjustmentProportion(0.82f, 0.82f);
                     mLTSpecifyingWebView.isShowNavigationBar = true;
@@ -72,10 +72,10 @@ namespace ltbasesdk
         }
 
 
-        private class mClose_callback : ObraRaWebview.RalroRo_Webview_Base_Close_callback
+        private class CloseCallback : ObraRaWebview.RalroRo_Webview_Base_Close_callback
         {
             LTBaseSDKActivityDetilsListener mLTBaseSDKActivityDetilsListener;
-            public mClose_callback(LTBaseSDKActivityDetilsListener lTBaseSDKActivityDetilsListener)
+            public CloseCallback(LTBaseSDKActivityDetilsListener lTBaseSDKActivityDetilsListener)
             {
                 mLTBaseSDKActivityDetilsListener = lTBaseSDKActivityDetilsListener;
             }

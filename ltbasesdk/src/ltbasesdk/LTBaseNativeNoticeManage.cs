@@ -50,7 +50,7 @@ namespace ltbasesdk
 
         public LTBaseNativeNoticeManage()
         {
-            this.mLTBaseNativeNoticeNet = new LTBaseNativeNoticeNet(new mLTBaseNativeNoticeNet_Net_callback());
+            this.mLTBaseNativeNoticeNet = new LTBaseNativeNoticeNet(new NativeNoticeNetCallback());
         }
 
         public int LoginNoticeStatus
@@ -150,14 +150,14 @@ namespace ltbasesdk
             {
                 if (loginNoticeStatus != LTBaseNativeNoticeManage.Notice_Status_Exist)
                 {
-                    new mSDKNoticeListener().NoticeClose(type, "");
+                    new NoticeListener().NoticeClose(type, "");
                     return;
                 }
                 else
                 {
                     if (!isOpenLoginNotice())
                     {
-                        new mSDKNoticeListener().NoticeClose(type, "");
+                        new NoticeListener().NoticeClose(type, "");
                         return;
                     }
                 }
@@ -175,7 +175,7 @@ namespace ltbasesdk
                         LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener.LTBaseSDKLoginNoticeStart();
                     }
                     this.mLTBaseNativeNoticeView.adjustmentProportion(0.89f, 0.82f);
-                    this.mLTBaseNativeNoticeView.showWebView(type, loginNoticePageUrl, new mSDKNoticeListener());
+                    this.mLTBaseNativeNoticeView.showWebView(type, loginNoticePageUrl, new NoticeListener());
                 }
             }
             else if (type == LTBaseParam.LTBASESDK_LOGIN_NOTICE_TYPE_SDK)
@@ -185,7 +185,7 @@ namespace ltbasesdk
                 if ((this.loginNoticeStatus == LTBaseNativeNoticeManage.Notice_Status_Exist) && (!OBRARAUtils.isEmpty(loginNoticePageUrl)))
                 {
                     this.mLTBaseNativeNoticeView.adjustmentProportion(0.89f, 0.82f);
-                    this.mLTBaseNativeNoticeView.showWebView(type, loginNoticePageUrl, new mSDKNoticeListener());
+                    this.mLTBaseNativeNoticeView.showWebView(type, loginNoticePageUrl, new NoticeListener());
                     OBRARAUtils.SetString("sp_loginNotice_version_Key", loginNoticePopupVersion);
                 }
             }
@@ -199,7 +199,7 @@ namespace ltbasesdk
                         LTBaseDataCollector.GetInstance().LtBaseSDKNoticeListener.LTBaseSDKActivityNoticeStart();
                     }
                     this.mLTBaseNativeNoticeView.adjustmentProportion(0.89f, 0.82f);
-                    this.mLTBaseNativeNoticeView.showWebView(type, activityNoticePageUrl, new mSDKNoticeListener());
+                    this.mLTBaseNativeNoticeView.showWebView(type, activityNoticePageUrl, new NoticeListener());
                 }
             }
 
@@ -207,7 +207,7 @@ namespace ltbasesdk
 
 
 
-        private class mSDKNoticeListener : SDKNoticeListener
+        private class NoticeListener : SDKNoticeListener
         {
 
             public void NoticeClose(int type, string data)
@@ -249,7 +249,7 @@ namespace ltbasesdk
             }
         }
 
-        public class mLTBaseNativeNoticeNet_Net_callback : LTBaseNativeNoticeNet.LTBaseNativeNoticeNet_Net_callback
+        public class NativeNoticeNetCallback : LTBaseNativeNoticeNet.LTBaseNativeNoticeNet_Net_callback
         {
             public void Fail(int code,string desc)
             {
