@@ -513,10 +513,10 @@ public class ObraRaWebview
                     key = (string) jsondata["key"];
             if (!OBRARAUtils.isEmpty(filename) && !OBRARAUtils.isEmpty(key))
             {
-                if ("/ltgame.cfg".Substring(1).Equals(filename))
-                    configValue = OBRARAUtils.ReadConfigCfg("/ltgame.cfg", key);
-                else if ("/prop.cfg".Substring(1).Equals(filename))
-                    configValue = OBRARAUtils.ReadConfigCfg("/prop.cfg", key);
+                if (LTBaseConstant.SDKCFGNAME.Substring(1).Equals(filename))
+                    configValue = OBRARAUtils.ReadConfigCfg(LTBaseConstant.SDKCFGNAME, key);
+                else if (LTBaseConstant.SDKPROPCFG.Substring(1).Equals(filename))
+                    configValue = OBRARAUtils.ReadConfigCfg(LTBaseConstant.SDKPROPCFG, key);
             }
         }
         catch (JsonException e)
