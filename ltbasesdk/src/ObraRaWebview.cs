@@ -1241,7 +1241,6 @@ public class ObraRaWebview
         }
         catch (JsonException e)
         {
-            $"{e}".ToString();
         }
 
         if (payResult != null && payResult.Equals("1"))

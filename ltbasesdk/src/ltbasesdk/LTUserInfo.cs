@@ -1190,7 +1190,6 @@ namespace ltbasesdk
             }
             catch (JsonException e)
             {
-                e.ToString();
             }
             return "";
         }
